@@ -1,0 +1,68 @@
+using UnityEngine;
+using BrinoRel;
+
+[System.Serializable]
+public class DItem
+{
+    public int id;
+    public int count;
+    public int mGiftState;
+    public float mGiftTimeStamp;
+    public float mSkillLastSeconds;
+
+    public DItem Clone()
+    {
+        DItem dmc = new DItem();
+        dmc.id = this.id;
+        dmc.count = this.count;
+        return dmc;
+    }
+
+    public void Open()
+    {
+        CD2Item cd = CfgDataHelper.Instance.GetCD2ItemByID(id);
+        if(cd.p3 > 0)
+        {
+            mGiftState = 1;
+            mGiftTimeStamp = cd.p3 * 60;
+        }
+        else
+        {
+            mGiftState = 2;
+        }
+    }
+
+    public void OpenIm()
+    {
+        mGiftState = 2;
+    }
+
+    public void GetGift()
+    {
+        mGiftState = 0;
+    }
+
+    public void UseSkill()
+    {
+        CD4Skill cD = CfgDataHelper.Instance.GetCD4SkillByItemID(id);
+        if (cD != null)
+        {
+            SDKManager.SendEventS("Skill_use", "skillid", id);
+
+            //增加
+            if(cD.stp == 1)
+            {
+                mSkillLastSeconds = cD.p1 * 60;
+            }
+            else if (cD.stp == 2)
+            {
+                mSkillLastSeconds = cD.p1 * 60;
+            }
+            else if (cD.stp == 3)
+            {
+                //金币立刻得到
+                DPlayerHelper.Instance.AddGoldByPlus(cD.p1);
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Attribute that stores a display name on a serialized field; fields across these scripts use it
+ * to label themselves in the inspector.
+ */
+using UnityEngine;
+
+/// <summary>
+/// 自定义Unity的Inspector名称的特性
+/// </summary>
+public class HeaderNameAttribute : PropertyAttribute
+{
+    public string Name { get; private set; }
+
+    /// <summary>
+    /// 自定义名字
+    /// </summary>
+    /// <param name="name"></param>
+    public HeaderNameAttribute(string name)
+    {
+        Name = name;
+    }
+}

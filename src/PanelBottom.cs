@@ -1,0 +1,139 @@
+using DG.Tweening;
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using BrinoRel.UI.Component;
+using BrinoRel.Util;
+
+public abstract class PanelBottom : IFUIPanel
+{
+    public Ease mEaseType = Ease.Linear;//动画
+
+    public abstract void ShowNew(Action cb=null, bool ani = true);
+    public abstract void HideNew(Action cb = null);
+
+    public void ShowAni(int anidir)
+    {
+        ShowNew(null,anidir!=0);
+
+        RectTransform rectTransform = this.GetComponent<RectTransform>();
+        if (rectTransform != null)
+        {
+            float width = rectTransform.rect.width;
+
+            if (anidir == -1)
+            {
+                DOTween.To(() =>
+                {
+                    return width;
+                },
+                (v) =>
+                {
+                    OnShowAniUpdate(v);
+                },
+                 0, 0.25f
+                ).SetEase(mEaseType).OnComplete(() =>
+                {
+                    OnShowAniComplete();
+                });
+            }
+            else if (anidir == 1)
+            {
+                DOTween.To(() =>
+                {
+                    return -width;
+                },
+                (v) =>
+                {
+                    OnShowAniUpdate(v);
+                },
+                 0, 0.25f
+                ).SetEase(mEaseType).OnComplete(() =>
+                {
+                    OnShowAniComplete();
+                });
+            }
+            else
+            {
+                OnShowAniUpdate(0);
+            }
+        }
+    }
+
+    public void OnShowAniUpdate(float v2)
+    {
+        RectTransform rectTransform = this.GetComponent<RectTransform>();
+        if (rectTransform != null)
+        {
+
+            Vector2 offsetmin = rectTransform.offsetMin;
+            offsetmin.x = v2;
+            rectTransform.offsetMin = offsetmin;
+            Vector2 offsetmax = rectTransform.offsetMax;
+            offsetmax.x = v2;
+            rectTransform.offsetMax = offsetmax;
+        }
+    }
+
+
+    public void OnShowAniComplete()
+    {
+
+    }
+    public void HideAni(int anidir=0)
+    {
+        if (this.gameObject.activeInHierarchy)
+        {
+
+            RectTransform rectTransform = this.GetComponent<RectTransform>();
+            if (rectTransform != null)
+            {
+                DOTween.Clear(false);//杀掉前一个动画tween
+
+                float width = rectTransform.rect.width;
+
+                if (anidir == -1)
+                {
+                    DOTween.To(() =>
+                    {
+                        return 0;
+                    },
+                    (v) =>
+                    {
+                        OnShowAniUpdate(v);
+                    },
+                    -width, 0.25f
+                    ).SetEase(mEaseType).OnComplete(() =>
+                    {
+                        OnHideAniComplete();
+                    });
+                }
+                else if (anidir == 1)
+                {
+                    DOTween.To(() =>
+                    {
+                        return 0;
+                    },
+                    (v) =>
+                    {
+                        OnShowAniUpdate(v);
+                    },
+                    width, 0.25f
+                    ).SetEase(mEaseType).OnComplete(() =>
+                    {
+                        OnHideAniComplete();
+                    });
+                }
+                else
+                {
+                    HideNew(null);
+                }
+            }
+        }
+    }
+    public void OnHideAniComplete()
+    {
+        HideNew(null);
+    }
+}

@@ -1,0 +1,283 @@
+using BrinoRel.Util;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class SCameraController : MonoBehaviour
+{
+    private static SCameraController instance;
+
+    private bool mTouchedDown = false;
+
+    public static SCameraController Instance
+    {
+        get { return instance; }
+    }
+
+    [HeaderName("相机跟随目标")]
+    public CatTouched target;
+
+    float leftBound;
+    float rightBound;
+    float bottomBound;
+    float topBound;
+
+    public void FollowTargetCat(CatTouched target)
+    {
+        this.target = target;
+    }
+
+    private void Awake()
+    {
+        instance = this;
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        InputController.Instance.SetSCameraController(this);
+
+        OnUpdateCameraBound();
+    }
+
+    protected bool mMoveToTarget;
+    protected Vector3 mTargetPosition;
+    public void MoveToLocation(Transform transform, System.Action cb = null)
+    {
+        mTargetPosition = GameUtil.Instance.GetTransformCenterV3(transform);
+        mMoveToTarget = true;
+
+        StartCoroutine(Delay(cb));
+    }
+
+    private System.Collections.IEnumerator Delay(System.Action cb)
+    {
+        yield return new WaitForSeconds(0.8f);
+
+        if (cb != null)
+        {
+            cb();
+        }
+    }
+
+    protected float currentVelocity;
+    protected float currentVelocityX;
+    protected float currentVelocityY;
+
+    protected Vector2 mCameraPositon;
+    protected Vector2 mMousePositonMove;
+    protected bool mMouseMove;
+    protected Vector3 mMousePositonDefault = new Vector2();
+
+    protected Vector2 CameraDir;
+    protected Vector2 CameraDirP = new Vector2();
+    protected float CameraDirXCurrentVelocity;
+    protected float CameraDirYCurrentVelocity;
+
+    protected float updateTick;
+
+    public void UpdateCamera()
+    {
+        Camera main = Camera.main;
+
+        if (GameUtil.Instance.IsTouchUp())
+        {
+            mTouchedDown = false;
+        }
+
+        if (mTouchedDown)
+        {
+            mMoveToTarget = false;
+            Vector2 touchWorldPoint;
+            {
+                touchWorldPoint = Input.mousePosition;
+                if (Input.touchCount > 0)
+                {
+                    touchWorldPoint = Input.GetTouch(0).position;
+                }
+                mMousePositonMove = (Vector2)(Camera.main.ScreenToWorldPoint(touchWorldPoint) - Camera.main.transform.position);
+
+                float yd = touchWorldPoint.x - CameraDirP.x;
+                float xd = touchWorldPoint.y - CameraDirP.y;
+                CameraDirP.x = Mathf.SmoothDamp(CameraDirP.x, touchWorldPoint.x, ref CameraDirXCurrentVelocity, 0.1f);
+                CameraDirP.y = Mathf.SmoothDamp(CameraDirP.y, touchWorldPoint.y, ref CameraDirYCurrentVelocity, 0.1f);
+                CameraDir.x = yd;
+                CameraDir.y = xd;
+
+                if (!mMouseMove)
+                {
+                    float xDistance = touchWorldPoint.x - mMousePositonDefault.x;
+                    float yDistance = touchWorldPoint.y - mMousePositonDefault.y;
+
+                    float xdstance = System.Math.Abs(xDistance);
+                    float ydstance = System.Math.Abs(yDistance);
+                    if (xdstance > 10.0f || ydstance > 10.0f)
+                    {
+                        mMouseMove = true;
+                        GameUtil.Instance.TouchMove();
+                        mCameraPositon = Camera.main.ScreenToWorldPoint(touchWorldPoint);
+                    }
+                }
+                else
+                {
+                    Vector2 targetP = mCameraPositon - mMousePositonMove;
+                    float x = Mathf.Clamp(targetP.x, leftBound, rightBound);
+                    float y = Mathf.Clamp(targetP.y, bottomBound, topBound);
+                    main.transform.position = new Vector3(targetP.x, y, main.transform.position.z);
+                }
+            }
+
+            if (target != null)
+            {
+                target.ClearTouchedMenu();
+                target = null;
+            }
+        }
+        else
+        {
+            if (mMoveToTarget)
+            {
+                mMouseMove = false;
+                if (GameUtil.Instance.IsTouchDown())
+                {
+                    if (!GameUtil.Instance.IsPointerOverGameObject())
+                    {
+                        GameUtil.Instance.TouchDown();
+                        OnTouchedScreen();
+                    }
+                }
+
+                {
+                    float currentPositionX = main.transform.position.x;
+                    float currentPositionY = main.transform.position.y;
+                    float currentPositionLenZ = main.transform.position.z;
+                    Vector3 pos = main.transform.position;
+
+                    pos.x = mTargetPosition.x;
+                    pos.y = mTargetPosition.y;
+
+                    if (currentPositionX != pos.x)
+                    {
+                        currentPositionX = Mathf.SmoothDamp(currentPositionX, pos.x, ref currentVelocityX, 0.5f);
+                        currentPositionX = Mathf.Clamp(currentPositionX, leftBound, rightBound);
+                    }
+
+                    if (currentPositionY != pos.y)
+                    {
+                        currentPositionY = Mathf.SmoothDamp(currentPositionY, pos.y, ref currentVelocityY, 0.5f);
+                        currentPositionY = Mathf.Clamp(currentPositionY, bottomBound, topBound);
+                    }
+
+                    CameraDir.x = Mathf.SmoothDamp(CameraDir.x, 0.0f, ref CameraDirXCurrentVelocity, 0.2f);
+                    CameraDir.y = Mathf.SmoothDamp(CameraDir.y, 0.0f, ref CameraDirYCurrentVelocity, 0.2f);
+                    currentPositionX -= CameraDir.x * 0.001f;
+                    currentPositionY -= CameraDir.y * 0.001f;
+                    currentPositionY = Mathf.Clamp(currentPositionY, bottomBound, topBound);
+
+                    float _currentPositionX = Mathf.Clamp(currentPositionX, leftBound, rightBound);
+                    if (currentPositionX != _currentPositionX)
+                    {
+                        currentPositionX = Mathf.SmoothDamp(currentPositionX, _currentPositionX, ref currentVelocity, 0.1f);
+                    }
+
+                    main.transform.position = new Vector3(currentPositionX, currentPositionY, currentPositionLenZ);
+                }
+                return;
+            }
+
+            mMouseMove = false;
+            if (GameUtil.Instance.IsTouchDown())
+            {
+                if (!GameUtil.Instance.IsPointerOverGameObject())
+                {
+                    GameUtil.Instance.TouchDown();
+                    OnTouchedScreen();
+                }
+            }
+
+            {
+                float currentPositionX = main.transform.position.x;
+                float currentPositionY = main.transform.position.y;
+                float currentPositionLenZ = main.transform.position.z;
+
+                if (target != null)
+                {
+                    Vector3 pos = main.transform.position;
+
+                    pos.x = target.transform.position.x;
+                    pos.y = target.transform.position.y;
+
+                    if (currentPositionX != pos.x)
+                    {
+                        currentPositionX = Mathf.SmoothDamp(currentPositionX, pos.x, ref currentVelocityX, 0.5f);
+                        currentPositionX = Mathf.Clamp(currentPositionX, leftBound, rightBound);
+                    }
+
+                    if (currentPositionY != pos.y)
+                    {
+                        currentPositionY = Mathf.SmoothDamp(currentPositionY, pos.y, ref currentVelocityY, 0.5f);
+                        currentPositionY = Mathf.Clamp(currentPositionY, bottomBound, topBound);
+                    }
+                }
+
+                CameraDir.x = Mathf.SmoothDamp(CameraDir.x, 0.0f, ref CameraDirXCurrentVelocity, 0.2f);
+                CameraDir.y = Mathf.SmoothDamp(CameraDir.y, 0.0f, ref CameraDirYCurrentVelocity, 0.2f);
+                currentPositionX -= CameraDir.x * 0.001f;
+                currentPositionY -= CameraDir.y * 0.001f;
+                currentPositionY = Mathf.Clamp(currentPositionY, bottomBound, topBound);
+
+                float _currentPositionX = Mathf.Clamp(currentPositionX, leftBound, rightBound);
+                if (currentPositionX != _currentPositionX)
+                {
+                    currentPositionX = Mathf.SmoothDamp(currentPositionX, _currentPositionX, ref currentVelocity, 0.1f);
+                }
+
+                main.transform.position = new Vector3(currentPositionX, currentPositionY, currentPositionLenZ);
+            }
+        }
+    }
+
+    public void OnTouchedScreen()
+    {
+        mMousePositonDefault = Input.mousePosition;
+        if (Input.touchCount > 0)
+        {
+            mMousePositonDefault = Input.GetTouch(0).position;
+        }
+
+        CameraDirP = mMousePositonDefault;
+        mMouseMove = false;
+        mTouchedDown = true;
+
+        OnUpdateCameraBound();
+    }
+
+    public void ClearTouchDown()
+    {
+        mMouseMove = false;
+        mTouchedDown = false;
+
+        OnUpdateCameraBound();
+    }
+
+    public void OnUpdateCameraBound()
+    {
+        if (Time.realtimeSinceStartup > updateTick)
+        {
+            updateTick = Time.realtimeSinceStartup + 1.0f;
+
+            Bounds b = new Bounds();
+
+            SpriteRenderer sr = GameScene.instance.mCameraCollider;
+            if (sr != null)
+                b.Encapsulate(sr.bounds);
+
+            Camera c = Camera.main;
+            float vertExtent = c.orthographicSize; // camera size        
+            float horzExtent = c.aspect * vertExtent;
+            leftBound = b.min.x + horzExtent;
+            rightBound = b.max.x - horzExtent;
+            bottomBound = b.min.y + vertExtent;
+            topBound = b.max.y - vertExtent;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+/*
+ * Drives the SpriteCycle's scroll from the target's x times factor.x and sets this object's local
+ * y to the target's y times factor.y. If no target is set, it uses the main camera.
+ */
+using UnityEngine;
+
+[ExecuteInEditMode]
+[RequireComponent(typeof(SpriteCycle))]
+public class SpriteCycleParallax : MonoBehaviour {
+
+    public Transform target;
+    public Vector2 factor;
+
+    private SpriteCycle spriteCicle;
+
+    void Awake()
+    {
+        spriteCicle = GetComponent<SpriteCycle>();
+    }
+
+    void Start()
+    {
+        if (!target && Camera.main)
+        {
+            target = Camera.main.transform;
+        }
+    }
+
+    void Update()
+    {
+        if (target && spriteCicle)
+        {
+            // For example, with factor.x 0.5 and the target at x=10, the strip scrolls by 5.
+            spriteCicle.position = target.position.x * factor.x;
+            var y = transform.localPosition;
+            y.y = target.position.y * factor.y;
+            transform.localPosition = y;
+        }
+    }
+}

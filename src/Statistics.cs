@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Statistics : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
