@@ -1,4 +1,3 @@
-using BrinoRel.UI.Action;
 using BrinoRel.UI.Component;
 using BrinoRel.UI.UIEffect;
 using BrinoRel.Util;

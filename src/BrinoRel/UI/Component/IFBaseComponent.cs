@@ -93,7 +93,7 @@ namespace BrinoRel.UI.Component
         {
             return GetIntParamKV(key, ComponentParams, def);
         }
-        public int GetIntParamKV(string key, List<IFBtnParam> attr, int? def)
+        public int GetIntParamKV(string key, List<IFBtnParam> attr, int? def = null)
         {
             object val = GetParamKV(key, attr);
             int r;

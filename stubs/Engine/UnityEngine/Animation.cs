@@ -1,0 +1,123 @@
+// Stand-in for UnityEngine's Animator, RuntimeAnimatorController, AnimatorOverrideController,
+// AnimationClip and AnimationEvent. There are no clip assets: a clip is a name, a length and the
+// events added to it. Play(state) starts the clip of that name in the controller (an override
+// replaces the base clip of the same name); as the Animator's time passes each event's time, the
+// event's function is sent to the GameObject by name (SendMessage). A clip plays once and stops.
+// Parameters are only remembered; there is no state machine behind them.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+	}
+
+	public class AnimationClip : Object
+	{
+		internal readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
+
+		public float length { get; set; }
+
+		public void AddEvent(AnimationEvent evt) => mEvents.Add(evt);
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
+		private readonly AnimationClip[] mClips;
+
+		public RuntimeAnimatorController(params AnimationClip[] clips) { mClips = clips; }
+
+		public virtual AnimationClip[] animationClips => (AnimationClip[])mClips.Clone();
+	}
+
+	public class AnimatorOverrideController : RuntimeAnimatorController
+	{
+		private readonly Dictionary<string, AnimationClip> mOverrides = new Dictionary<string, AnimationClip>();
+
+		public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
+
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+		public AnimationClip this[string name]
+		{
+			get
+			{
+				if (mOverrides.TryGetValue(name, out var c)) return c;
+				foreach (var b in BaseClips()) if (b.name == name) return b;
+				return null;
+			}
+			set => mOverrides[name] = value;
+		}
+
+		public override AnimationClip[] animationClips
+		{
+			get
+			{
+				var list = new List<AnimationClip>();
+				foreach (var b in BaseClips()) list.Add(mOverrides.TryGetValue(b.name, out var c) && c != null ? c : b);
+				return list.ToArray();
+			}
+		}
+
+		private AnimationClip[] BaseClips() => runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : new AnimationClip[0];
+	}
+
+	public class Animator : Behaviour
+	{
+		private readonly Dictionary<string, object> mParameters = new Dictionary<string, object>();
+		private AnimationClip mClip;
+		private float mTime;
+		private float mPrevTime;
+		private int mPlayCount;
+
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+		public void Play(string stateName) => Play(stateName, 0, 0f);
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			mClip = FindClip(stateName);
+			mTime = mClip != null ? normalizedTime * mClip.length : 0f;
+			mPrevTime = mTime == 0f ? float.NegativeInfinity : mTime;
+			mPlayCount++;
+		}
+
+		public void StopPlayback() => mClip = null;
+
+		public void SetInteger(string name, int value) => mParameters[name] = value;
+		public void SetBool(string name, bool value) => mParameters[name] = value;
+		public void SetFloat(string name, float value) => mParameters[name] = value;
+		public void SetTrigger(string name) => mParameters[name] = true;
+
+		// Per-frame advance while active and enabled (LateUpdate, so that the engine's message lookup
+		// never meets the Update(float) overload).
+		private void LateUpdate() => Update(Time.deltaTime);
+
+		public void Update(float deltaTime)
+		{
+			if (mClip == null) return;
+			mTime += deltaTime;
+			var clip = mClip;
+			int play = mPlayCount;
+			float from = mPrevTime, to = mTime;
+			mPrevTime = mTime;
+			foreach (var evt in clip.mEvents.ToArray())
+			{
+				if (evt.time <= from || evt.time > to) continue;
+				SendMessage(evt.functionName);
+				if (play != mPlayCount || mClip == null) return;
+			}
+			if (to >= clip.length) mClip = null;
+		}
+
+		private AnimationClip FindClip(string name)
+		{
+			var c = runtimeAnimatorController;
+			if (c is AnimatorOverrideController o) return o[name];
+			if (c != null) foreach (var clip in c.animationClips) if (clip.name == name) return clip;
+			return null;
+		}
+	}
+}

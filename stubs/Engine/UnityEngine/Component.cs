@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (components on a GameObject,
+// enabled flag, coroutines) and the SerializeField / HideInInspector attributes.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject mGameObject;
+		internal bool mAwoken;
+		internal bool mStarted;
+
+		public GameObject gameObject => mGameObject;
+		public Transform transform => mGameObject?.transform;
+		public string tag { get => mGameObject.tag; set => mGameObject.tag = value; }
+
+		public T GetComponent<T>() => mGameObject.GetComponent<T>();
+		public Component GetComponent(Type type) => mGameObject.GetComponent(type);
+		public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
+		public T GetComponentInChildren<T>() => mGameObject.GetComponentInChildren<T>(false);
+		public T GetComponentInChildren<T>(bool includeInactive) => mGameObject.GetComponentInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
+		public T[] GetComponentsInParent<T>(bool includeInactive = false) => mGameObject.GetComponentsInParent<T>(includeInactive);
+		public void SendMessage(string methodName) => mGameObject.SendMessage(methodName);
+	}
+
+	public class Behaviour : Component
+	{
+		public bool enabled = true;
+		public bool isActiveAndEnabled => enabled && gameObject != null && gameObject.activeInHierarchy;
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			var co = new Coroutine(this, routine);
+			EngineLoop.StartCoroutine(co);
+			return co;
+		}
+
+	}
+
+	public sealed class SerializeField : Attribute { }
+
+	public sealed class HideInInspector : Attribute { }
+}
