@@ -34,6 +34,7 @@ namespace Player
 				}
 			}
 			catch (IndexOutOfRangeException) { }
+			catch (FormatException) { }
 			return $"! usage: wait S | tap NAME | op NAME OP [k=v...] | drag X1 Y1 X2 Y2 [S] | key escape | pause | resume | show [NAME] | quit\n";
 		}
 
@@ -61,7 +62,14 @@ namespace Player
 			EventSystem.PointerOverUI = button != null;
 			Input.ReleaseMouseButton(0);
 			foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
-			if (button != null && go.activeInHierarchy) button.onClick.Invoke();
+			try
+			{
+				if (button != null && go.activeInHierarchy) button.onClick.Invoke();
+			}
+			catch (Exception e)
+			{
+				Debug.LogError(e);
+			}
 			EngineLoop.Frame();
 			return "";
 		}

@@ -67,6 +67,14 @@ namespace Player
 
 		private static IFUIButton Button(string name, Transform parent, string op = null) => Button<IFUIButton>(name, parent, op);
 
+		/// <summary>An Animator with blank placeholder clips of the given lengths, where the code cannot run without one.</summary>
+		private static Animator Animated(GameObject go, params (string name, float length)[] clips)
+		{
+			var animator = go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
+			animator.runtimeAnimatorController = new RuntimeAnimatorController(clips.Select(c => new AnimationClip { name = c.name, length = c.length }).ToArray());
+			return animator;
+		}
+
 		private static Text Label(string name, Transform parent) => Add<Text>(name, parent);
 
 		/// <summary>A cat as the room and the panels show it: Spine skeleton, animation, skin and walking.</summary>
@@ -264,6 +272,7 @@ namespace Player
 			var menu = Add<MenuButton>("MenuButton", canvas);
 			main.mMenuButton = menu;
 			menu.mMenuBottomAnimation = Add<MenuBottomAnimation>("MenuBottomAnimation", menu.transform);
+			menu.mMenuBottomAnimation.mAnimator = Animated(menu.mMenuBottomAnimation.gameObject, ("Bottom_in", 0.3f), ("Bottom_out", 0.3f));
 			menu.mBtnFurniture = Add<IFUISelectButton>("TabFurniture", menu.transform);
 			menu.mBtnCat = Add<IFUISelectButton>("TabCat", menu.transform);
 			menu.mBtnBag = Add<IFUISelectButton>("TabBag", menu.transform);

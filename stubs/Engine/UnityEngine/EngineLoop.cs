@@ -32,6 +32,11 @@ namespace UnityEngine
 		/// <summary>Forgets every object, coroutine, scene and clock value: a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			foreach (var go in sObjects)
+			{
+				go.mDestroyed = true;
+				foreach (var c in go.mComponents) c.mDestroyed = true;
+			}
 			sObjects.Clear();
 			sDestroyQueue.Clear();
 			sCoroutines.Clear();
@@ -65,20 +70,24 @@ namespace UnityEngine
 			return new Scope(() =>
 			{
 				if (--sDeferAwake > 0) return;
+				sBuilt = FindObjectsOfType<Component>(true);
 				foreach (var go in sObjects.GetRange(first, sObjects.Count - first)) FillSlots(go, true);
+				sBuilt = null;
 				foreach (var go in sObjects.ToArray()) if (go.transform.parent == null) AwakeTree(go);
 			});
 		}
 
 		private static readonly List<GameObject> sAssets = new List<GameObject>();
+		private static List<Component> sBuilt;
 
 		/// <summary>Slots ("DeclaringClass.field") that stay empty, as runtime-only references do in a scene.</summary>
 		public static readonly HashSet<string> EmptySlots = new HashSet<string>();
 
 		// Unity never hands a script an empty list or [Serializable] field, and the editor scene wires the
-		// component slots. Here: a list or class gets an empty one; a component slot gets an existing
-		// component of that type in the scene (the game's own types and the camera), else a new child named
-		// after the field carrying that component; a GameObject slot gets a new child. Assets stay empty.
+		// component slots. Here: a list or class gets an empty one; a component slot gets that component on
+		// the same object, else one the scene builder made (the game's own types and the camera), else a
+		// new child named after the field carrying that component; a GameObject slot gets a new child.
+		// Assets (and the Animator/AudioSource that play them) stay empty.
 		private static void FillSlots(GameObject go, bool scene)
 		{
 			foreach (var c in go.mComponents.ToArray())
@@ -96,9 +105,9 @@ namespace UnityEngine
 					else if (t == typeof(Transform) || t == typeof(RectTransform)) f.SetValue(c, NewChild(go, f.Name));
 					else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Animator).IsAssignableFrom(t) && !typeof(AudioSource).IsAssignableFrom(t))
 					{
-						Component found = null;
-						if (scene && (t.Assembly != typeof(Object).Assembly || t == typeof(Camera)))
-							found = go.GetComponentInChildren(t) ?? FindObjectsOfType<Component>(true).FirstOrDefault(t.IsInstanceOfType);
+						Component found = go.GetComponent(t);
+						if (found == null && scene && (t.Assembly != typeof(Object).Assembly || t == typeof(Camera)))
+							found = go.GetComponentInChildren(t) ?? sBuilt.FirstOrDefault(t.IsInstanceOfType);
 						if (found == null)
 						{
 							var child = NewChild(go, f.Name).gameObject;

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Game.Tests
+{
+	/// <summary>Starts the game through the Player's own scenes, as the program does.</summary>
+	public static class Play
+	{
+		public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "cats-" + Guid.NewGuid().ToString("N"));
+
+		/// <summary>A new process of the game on that data folder: the game's static state starts over.</summary>
+		public static void Start(string dataFolder)
+		{
+			FreshProcess();
+			Player.Game.Start(dataFolder);
+		}
+
+		public static void FreshProcess()
+		{
+			foreach (var type in typeof(GMainGame).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+				foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (f.IsLiteral || f.FieldType.IsValueType || f.FieldType == typeof(string)) continue;
+					object value = f.GetValue(null);
+					if (!f.IsInitOnly && (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType == type)) f.SetValue(null, null);
+					else if (f.IsInitOnly && value != null && value.GetType() == type)
+						foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+							field.SetValue(value, field.GetValue(Activator.CreateInstance(type, true)));
+				}
+		}
+
+		public static string Do(params string[] commands) => string.Concat(commands.Select(Player.Commands.Run));
+
+		public static string Scene => SceneManager.GetActiveScene().name;
+
+		/// <summary>Starts on a fresh data folder and plays until the main scene is up.</summary>
+		public static string StartInRoom()
+		{
+			string data = NewDataFolder();
+			Application.persistentDataPath = data;
+			PlayerPrefs.SetString("GuideStartingTimestamp", BrinoRel.Util.GameUtil.Instance.CurrentDayTimeStamp.ToString());
+			Start(data);
+			Do("wait 4");
+			return data;
+		}
+	}
+}
