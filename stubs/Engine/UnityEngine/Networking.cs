@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest: real HTTP through HttpClient on a background
-// task; the operation turns done at the end of the first frame after the reply is in, so callers
-// resume on the main thread. STANDIN_HOSTS ("host=http://127.0.0.1:PORT,host2=...") sends a named
+// task; the operation turns done at the end of the frame that sent it (the frame waits for the
+// reply), so callers resume on the main thread. STANDIN_HOSTS ("host=http://127.0.0.1:PORT,host2=...") sends a named
 // host to another scheme, host and port.
 using System;
 using System.Collections.Generic;
@@ -90,7 +90,9 @@ namespace UnityEngine.Networking
 
 		private void Poll()
 		{
-			if (!mTask.IsCompleted) return;
+			// The frame clock runs faster than real time: the frame waits (a while) for the reply, as if
+			// the network answered within the frame, so a run does not depend on the machine's speed.
+			if (!mTask.Wait(TimeSpan.FromSeconds(10))) return;
 			EngineLoop.FrameEnd -= Poll;
 			var r = mTask.Result;
 			downloadHandler.text = r.body;
