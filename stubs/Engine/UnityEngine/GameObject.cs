@@ -37,7 +37,7 @@ namespace UnityEngine
 		public Transform transform => mTransform;
 		public GameObject gameObject => this;
 		public bool activeSelf => mActiveSelf;
-		public bool activeInHierarchy => mActiveSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => !mIsAsset && mActiveSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy); // a prefab asset is in no scene
 
 		internal void Attach(Component c)
 		{
@@ -101,10 +101,11 @@ namespace UnityEngine
 			return c;
 		}
 
+		// As in Unity, the object itself is searched even when inactive; the active check is for children.
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
-			var list = new List<T>();
-			Collect(list, includeInactive);
+			var list = new List<T>(GetComponents<T>());
+			foreach (Transform child in mTransform) child.gameObject.Collect(list, includeInactive);
 			return list.ToArray();
 		}
 
