@@ -1158,7 +1158,7 @@ public class DPlayerHelper
             List<DStatistics> removestatis = new List<DStatistics>();
             foreach (DStatistics s in mstatistics)
             {
-                if (s.IsDailyTask())
+                if (s.IsDailyTask() || CfgDataHelper.Instance.CfgCD5MissionListDaily.Exists(m => m.condition == s.mConditionId))
                 {
                     removestatis.Add(s);
                 }

@@ -125,6 +125,7 @@ public class GMainGame : IFUIPanel
 
     protected void Update()
     {
+        base.Update();
         // 每秒计时
         if (mExitB)
         {

@@ -207,6 +207,7 @@ public abstract class IFUIScrollListV : MonoBehaviour
     protected void ScrollToTop()
     {
         var content_rt = mScrollContent.GetComponent<RectTransform>();
+        content_rt.SetY(0);
     }
     /// <summary>
     /// 更新内容的高度

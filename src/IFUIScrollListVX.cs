@@ -194,6 +194,7 @@ public abstract class IFUIScrollListVX : MonoBehaviour
     protected void ScrollToTop()
     {
         RectTransform mRect = mScrollContent.GetComponent<RectTransform>();
+        mRect.SetY(0);
     }
 
     protected void UpdateContentHeight()

@@ -9,6 +9,7 @@ public class UICatScrollList : IFUIScrollListV
     protected List<CD1Miao> mCatLv1List; // 所有等级1的猫列表
     protected List<CD1Miao> mCatShowList; // 过滤后的列表
     protected bool inited = false;
+    internal int mFocusCatId = 0; // 要定位的猫咪id
 
     public UICatItem GetCatItem(int id)
     {
@@ -49,6 +50,9 @@ public class UICatScrollList : IFUIScrollListV
             UpdateContentHeight();
             // 更新到top
             ScrollToTop();
+            // 定位到要选中的猫咪那一行
+            mScrollContent.GetComponent<RectTransform>().SetY(System.Math.Max(0, mCatShowList.FindIndex(d => d.id == mFocusCatId)) * mItemHeight);
+            mFocusCatId = 0;
             ClearAllItem();
             // 更新显示内容
             UpdateContentItems();

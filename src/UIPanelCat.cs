@@ -212,7 +212,7 @@ public class UIPanelCat : PanelBottom
 
     internal void SelectCatById(int id)
     {
-        
+        mScrollView.mFocusCatId = id;
     }
 
     public UICatItem FindFirstCat()

@@ -150,13 +150,13 @@ public class UIPanelOffLine : IFUIPanel
 
             if (offlineTime > 120)
             {
+                if (offlineTime > 24 * 60 * 60) // 最大离线时间
+                {
+                    offlineTime = 24 * 60 * 60;
+                }
                 int cnt = offlineTime / 50;
                 if (cnt > 0)
                 {
-                    if (offlineTime > 24 * 60 * 60) // 最大离线时间
-                    {
-                        offlineTime = 24 * 60 * 60;
-                    }
                     int hour = 0, min = 0;
                     if (offlineTime > 60 * 60)
                     {

@@ -1,4 +1,4 @@
-// The Player's commands: wait, tap, op, drag, key escape, pause/resume, show, quit. Each runs the
+// The Player's commands: wait, tap, op, drag, key escape, pause/resume, set, show, quit. Each runs the
 // frames it needs on the frame clock; `show` returns the screen as text.
 using System;
 using System.Collections.Generic;
@@ -23,31 +23,42 @@ namespace Player
 				switch (w[0])
 				{
 					case "wait": EngineLoop.Run(F(w[1])); return "";
-					case "tap": return Tap(w[1]);
+					case "tap": return Tap(w[1], w.Length > 2 ? F(w[2]) : 0f);
 					case "op": return Op(w[1], w[2], w.Skip(3));
 					case "drag": Drag(new Vector3(F(w[1]), F(w[2])), new Vector3(F(w[3]), F(w[4])), w.Length > 5 ? F(w[5]) : 0.5f); return "";
 					case "key" when w[1] == "escape": Input.PressKey(KeyCode.Escape); EngineLoop.Frame(); return "";
 					case "pause": EngineLoop.Broadcast("OnApplicationPause", true); EngineLoop.Frame(); return "";
 					case "resume": EngineLoop.Broadcast("OnApplicationPause", false); EngineLoop.Frame(); return "";
+					case "set": return Set(w[1], string.Join(" ", w.Skip(2)));
 					case "show": return Show(w.Length > 1 ? w[1] : null);
 					case "quit": Application.Quit(); EngineLoop.Frame(); return "";
 				}
 			}
 			catch (IndexOutOfRangeException) { }
 			catch (FormatException) { }
-			return $"! usage: wait S | tap NAME | op NAME OP [k=v...] | drag X1 Y1 X2 Y2 [S] | key escape | pause | resume | show [NAME] | quit\n";
+			return $"! usage: wait S | tap NAME [S] | op NAME OP [k=v...] | drag X1 Y1 X2 Y2 [S] | key escape | pause | resume | set NAME VALUE | show [NAME] | quit\n";
 		}
 
 		private static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-		/// <summary>The active object of that name, buttons first.</summary>
+		/// <summary>The active object of that name, buttons first; "A/B" is an object B somewhere under A.</summary>
 		public static GameObject Find(string name)
 		{
-			var all = EngineLoop.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ToList();
+			var path = name.Split('/');
+			var all = EngineLoop.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == path[^1] && Under(g.transform, path, path.Length - 2)).ToList();
 			return all.FirstOrDefault(g => g.GetComponent<UnityEngine.UI.Button>() != null) ?? all.FirstOrDefault();
 		}
 
-		private static string Tap(string name)
+		private static bool Under(Transform t, string[] path, int i)
+		{
+			if (i < 0) return true;
+			for (var p = t.parent; p != null; p = p.parent)
+				if (p.gameObject.name == path[i] && Under(p, path, i - 1)) return true;
+			return false;
+		}
+
+		// A tap: pointer down, held for `hold` seconds of frames (at least one), pointer up, click.
+		private static string Tap(string name, float hold = 0f)
 		{
 			var go = Find(name);
 			if (go == null) return $"! no active object named {name}\n";
@@ -58,8 +69,11 @@ namespace Player
 			EventSystem.PointerOverUI = button != null;
 			var data = new PointerEventData(EventSystem.current);
 			foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-			EngineLoop.Frame();
-			EventSystem.PointerOverUI = button != null;
+			for (int i = Math.Max(1, (int)Math.Round(hold / EngineLoop.FrameSeconds)); i > 0 && !EngineLoop.HasQuit; i--)
+			{
+				EngineLoop.Frame();
+				EventSystem.PointerOverUI = button != null;
+			}
 			Input.ReleaseMouseButton(0);
 			foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
 			try
@@ -89,6 +103,19 @@ namespace Player
 			UnityEngine.Object.Destroy(go);
 			EngineLoop.Frame();
 			return result;
+		}
+
+		// A slider moved to the value, or the text typed into an input field.
+		private static string Set(string name, string value)
+		{
+			var go = Find(name);
+			var slider = go != null ? go.GetComponent<UnityEngine.UI.Slider>() : null;
+			var input = go != null ? go.GetComponent<UnityEngine.UI.InputField>() : null;
+			if (slider == null && input == null) return $"! no active slider or input field named {name}\n";
+			if (slider != null) slider.value = F(value);
+			else input.text = value;
+			EngineLoop.Frame();
+			return "";
 		}
 
 		private static void Drag(Vector3 from, Vector3 to, float seconds)

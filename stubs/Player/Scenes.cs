@@ -83,7 +83,9 @@ namespace Player
 			go.AddComponent<SkeletonAnimation>();
 			go.AddComponent<SpineCatSkin>();
 			go.AddComponent<SpineCatMoveController>();
-			go.AddComponent<SpineCatAnimationController>();
+			var animation = go.AddComponent<SpineCatAnimationController>();
+			// The Spine animation names the editor picks (AniIdle1 -> "Idle1"…); the blank skeleton plays any name.
+			foreach (var f in typeof(SpineCatAnimationController).GetFields().Where(f => f.Name.StartsWith("Ani"))) f.SetValue(animation, f.Name.Substring(3));
 			go.AddComponent<SpineCat>();
 		}
 
@@ -91,6 +93,7 @@ namespace Player
 		{
 			var go = Go(name, parent);
 			var content = Go("Content", go.transform);
+			((RectTransform)content.transform).pivot = new Vector2(0.5f, 1f); // top-anchored: scrolled to the top, the lists show their first rows
 			go.AddComponent<ScrollRect>().content = (RectTransform)content.transform;
 			go.AddComponent<GameObjectPool>().mGameObject = sPrefabs[rowPrefab];
 			var list = go.AddComponent<TList>();
@@ -103,29 +106,67 @@ namespace Player
 		private static void Prefabs()
 		{
 			sPrefabs.Clear();
-			Prefab("CatMenu", go => { go.AddComponent<CatTouchedMenu>(); });
+			Prefab("CatMenu", go =>
+			{
+				var menu = go.AddComponent<CatTouchedMenu>();
+				menu.mButtonLike = Button("BtnCatDetails", go.transform, "catdetails");
+				menu.mButtonUpgrade = Button("BtnCatUpgrade", go.transform, "catupgrade");
+			});
 			Prefab("Cat", go =>
 			{
 				CatParts(go);
+				go.AddComponent<Renderer>(); // the skeleton's mesh renderer: SortObject sets its sortingOrder
 				go.AddComponent<Collider2D>().size = new Vector2(1.5f, 1.5f);
 				go.AddComponent<CatTouched>().mPrefab_CatDetails = sPrefabs["CatMenu"];
 				go.AddComponent<SortObject>().mObjectType = ObjectType.Mesh;
 			});
-			Prefab("DemandPopup", typeof(UICatDemandPopup));
+			Prefab("DemandPopup", go => go.AddComponent<UICatDemandPopup>().mButton = Button("BtnCatDemand", go.transform, "catdemand"));
 			Prefab("TipGold", typeof(TipCoin));
 			Prefab("TipDiamond", typeof(TipDiamond));
 			Prefab("TipItem", typeof(TipItem));
-			Prefab("TipMessage", go => { go.AddComponent<TMPro.TextMeshProUGUI>(); go.AddComponent<DMessage>(); });
+			Prefab("TipMessage", go =>
+			{
+				go.AddComponent<TMPro.TextMeshProUGUI>();
+				// IFAnimatorPlayer's controller: ClipState 1/2/3 plays the ClipIn/ClipStandby/ClipOut slots, 0 stops.
+				Animated(go, ("ClipIn", 0f), ("ClipStandby", 0f), ("ClipOut", 0f)).runtimeAnimatorController.OnInt("ClipState", null, "ClipIn", "ClipStandby", "ClipOut");
+				var tip = go.AddComponent<DMessage>();
+				tip.AniClip_In = new AnimationClip { name = "tip_in", length = 0.5f };
+				tip.AniClip_Out = new AnimationClip { name = "tip_out", length = 1f };
+			});
 			Prefab("UpgradeEffect", typeof(UICatItemUpgrade));
 			Prefab("CoinTip", typeof(UIGoldTip));
 			Prefab("Effect");
-			Prefab("GiftItem", typeof(UIPanelAwardGetGift_ItemAni));
+			Prefab("GiftItem", go => { Animated(go, ("award_get_icon_in", 0.3f)); go.AddComponent<UIPanelAwardGetGift_ItemAni>(); });
 			Prefab("GiftPreview", typeof(UIPanelAwardGetGift_ItemPreview));
 			Prefab("ItemIcon", typeof(UIPanelGetItemIcon));
 			Prefab("ShopItem", typeof(UIShopItem));
 			Prefab("TaskItem", typeof(UIPanelTaskItem));
-			Prefab("CatRow", go => go.AddComponent<UICatItem>().mUpgradeEffect = sPrefabs["UpgradeEffect"]);
-			Prefab("FurnitureRow", go => go.AddComponent<UIFurnitureItem>().mUpgradeEffect = sPrefabs["UpgradeEffect"]);
+			// A row's buttons and texts for one state sit under that state's object, so a row shows only its state's.
+			Prefab("CatRow", go =>
+			{
+				var row = go.AddComponent<UICatItem>();
+				row.mUpgradeEffect = sPrefabs["UpgradeEffect"];
+				row.mGetObj = Go("mGetObj", go.transform);
+				row.mBtnGet = Button("mBtnGet", row.mGetObj.transform);
+				row.mStateObj = Go("mStateObj", go.transform);
+				row.mBtnUpgrade = Button("mBtnUpgrade", row.mStateObj.transform);
+				row.mUpgradeText = Label("mUpgradeText", row.mStateObj.transform);
+			});
+			Prefab("FurnitureRow", go =>
+			{
+				var row = go.AddComponent<UIFurnitureItem>();
+				row.mUpgradeEffect = sPrefabs["UpgradeEffect"];
+				row.mUnLockObj = Go("mUnLockObj", go.transform);
+				row.mUnLockObjOptionDetail = Label("mUnLockObjOptionDetail", row.mUnLockObj.transform);
+				row.mUnBuyObj = Go("mUnBuyObj", go.transform);
+				row.mBuyButton = Button("mBuyButton", row.mUnBuyObj.transform);
+				row.mUnBuyObjOptionPrice = Label("mUnBuyObjOptionPrice", row.mUnBuyObj.transform);
+				row.mUnBuyObjOptionR2 = Label("mUnBuyObjOptionR2", row.mUnBuyObj.transform);
+				row.mBuyObj = Go("mBuyObj", go.transform);
+				row.mUpgradeButton = Button("mUpgradeButton", row.mBuyObj.transform);
+				row.mBuyObjOptionUpgradePrice = Label("mBuyObjOptionUpgradePrice", row.mBuyObj.transform);
+				row.mBuyObjOptionR2 = Label("mBuyObjOptionR2", row.mBuyObj.transform);
+			});
 			Prefab("BagItemRow", typeof(UIPanelBagItemItem));
 			Prefab("BagSkillRow", typeof(UIPanelBagSkillItem));
 			Prefab("BagGiftRow", typeof(UIPanelBagGiftItem));
@@ -138,8 +179,8 @@ namespace Player
 					fo.id = id;
 					fo.mLevelRes = new List<FurnitureObjectAttr>
 					{
-						new FurnitureObjectAttr { lv = 0, obj = Go("Lv0", go.transform) },
-						new FurnitureObjectAttr { lv = 1, obj = Go("Lv1", go.transform) },
+						new FurnitureObjectAttr { lv = 0, obj = Add<SpriteRenderer>("Lv0", go.transform).gameObject },
+						new FurnitureObjectAttr { lv = 1, obj = Add<SpriteRenderer>("Lv1", go.transform).gameObject },
 					};
 					go.AddComponent<PolyNavObstacle>();
 					go.AddComponent<SortObject>();
@@ -158,6 +199,8 @@ namespace Player
 			Add<SDKManager>("SDKManager");
 			var sound = Add<IFSoundManager>("IFSoundManager");
 			sound.mClickedSound = new AudioClip { name = "click" };
+			sound.mSoundsList = new[] { "bt_pop", "bt_close", "click", "new_furniture", "new_cat", "upgrade", "get_reward", "open_box", "done", "bt_shop_buy" }
+				.Select(n => new AudioClip { name = n }).ToList();
 			sound.mAudioSourceMusic = Add<AudioSource>("Music", sound.transform);
 			var canvas = Go("Canvas");
 			var load = canvas.AddComponent<MainLoad>();
@@ -217,6 +260,7 @@ namespace Player
 			scene.mCameraColliderLv2 = Add<SpriteRenderer>("AreaLv2", world.transform);
 			scene.mCameraColliderLv2.size = new Vector2(48, 14);
 			scene.mCameraColliderLv2.transform.position = new Vector3(12, 0, 0);
+			Add<Area2UnlockedCheck>("Area2Blocker", world.transform); // goes when window 300004 reaches level 10
 			scene.mCatPrefab = sPrefabs["Cat"];
 
 			Go("DPlayerComponent").AddComponent<DPlayerComponent>();
@@ -230,19 +274,22 @@ namespace Player
 			var paw = Button<BtnTouchGold>("BtnTouchGold", canvas, "touch_gold");
 			paw.mEffect = sPrefabs["Effect"];
 			paw.mIFProgressBar = Add<IFProgressBar>("Energy", paw.transform);
-			Button<BtnFurniture>("BtnFurniture", canvas);
-			Button<BtnCat>("BtnCat", canvas);
-			Button<BtnBag>("BtnBag", canvas);
+			var btnFurniture = Button<BtnFurniture>("BtnFurniture", canvas);
+			var btnCat = Button<BtnCat>("BtnCat", canvas);
+			var btnBag = Button<BtnBag>("BtnBag", canvas);
 			Button<BtnShop>("BtnShop", canvas);
 			main.mUIGold = Add<UIGold>("UIGold", canvas);
 			main.mUIGold.coinObject = sPrefabs["CoinTip"];
 			var diamond = Add<UIDiamond>("UIDiamond", canvas);
 			main.mButtonDiamond = Button("BtnDiamond", diamond.transform);
-			Add<UIComfort>("UIComfort", canvas);
+			var comfort = Add<UIComfort>("UIComfort", canvas);
+			comfort.mButtonComfort = Button("BtnComfort", comfort.transform);
+			comfort.mComfortProgressBar = Add<IFProgressBar>("ComfortProgress", comfort.transform);
 
 			var fold = Add<MenuFoldRight>("MenuFoldRight", canvas);
 			fold.mMenuTrans = Go("MenuTrans", fold.transform);
 			fold.mMenuBtnFold = Button("BtnFold", fold.transform);
+			fold.mMenuFoldedY = 600;
 			fold.mMenuBtnDailySign = Button("BtnDailySign", fold.mMenuTrans.transform, "Menu_DailySign");
 			fold.mMenuBtnSetting = Button("BtnSetting", fold.mMenuTrans.transform, "Menu_Setting");
 
@@ -253,17 +300,37 @@ namespace Player
 			tips.mTipGold = sPrefabs["TipGold"];
 			tips.mTipDiamond = sPrefabs["TipDiamond"];
 			tips.mTipItem = sPrefabs["TipItem"];
+			// The tips fly to the counters and the bag button.
+			tips.mTipGoldPoint = main.mUIGold.transform;
+			tips.mTipDiamondPoint = diamond.transform;
+			tips.mTipBagPoint = btnBag.transform;
 			Add<MessageTipHelper>("MessageTipHelper", canvas).mTipMessage = sPrefabs["TipMessage"];
 			var guide = Add<GuideHelper>("GuideHelper", canvas);
-			guide.gameObject.AddComponent<GuideLv1>();
+			// The guide's hand, text and click layer stay hidden until a step shows them.
+			guide.mGuideHand = Go("GuideHand", guide.transform, false);
+			guide.mGuideTextObject = Go("GuideTextObject", guide.transform, false);
+			guide.mGuideText = Label("GuideText", guide.mGuideTextObject.transform);
+			guide.mGuideClickPanel = Button("GuideClickPanel", guide.transform);
+			guide.mGuideClickPanel.gameObject.SetActive(false);
+			var lv1 = Add<GuideLv1>("GuideLv1", canvas);
+			lv1.mLv1_0_TouchedButton = paw;
+			lv1.mLv1_1_MenuButton = lv1.mLv1_2_MenuButton = main.mMenuButton;
+			lv1.mLv1_1_FurnitureButton = btnFurniture;
+			lv1.mLv1_1_UIPanelFurniture = main.mMenuButton.mUIPanelFurniture;
+			lv1.mLv1_2_CatButton = btnCat;
+			lv1.mLv1_2_UIPanelCat = main.mMenuButton.mUIPanelCat;
+			lv1.mLv1_3_UIPanelGetNewCat = main.mUIPanelGetNewCat;
 			var tasks = Add<TaskHelper>("TaskHelper", canvas);
 			tasks.mPTaskFloat = Add<PTaskFloat>("PTaskFloat", tasks.transform);
+			Animated(tasks.mPTaskFloat.gameObject, ("btn_task_in", 0.3f), ("btn_task_standby", 1f), ("btn_task_out", 0.3f));
 			tasks.mPTaskFloatBtn = Button<PTaskFloatBtn>("PTaskFloatBtn", tasks.transform);
 			tasks.mUIPanelTask = Add<UIPanelTask>("UIPanelTask", canvas, false);
 			var daily = Add<UIPanelTaskDaily>("UIPanelTaskDaily", tasks.mUIPanelTask.transform);
 			daily.mTaskPrefab = sPrefabs["TaskItem"];
 			var mainTasks = Add<UIPanelTaskMain>("UIPanelTaskMain", tasks.mUIPanelTask.transform);
 			mainTasks.mTaskPrefab = sPrefabs["TaskItem"];
+			tasks.mUIPanelTask.mUIPanelTaskSelButton_DailyTask = Button<UIPanelTaskSelButton>("TabDailyTask", tasks.mUIPanelTask.transform);
+			tasks.mUIPanelTask.mUIPanelTaskSelButton_MainTask = Button<UIPanelTaskSelButton>("TabMainTask", tasks.mUIPanelTask.transform);
 			Add<VideoAd>("VideoAd", canvas).mIFUIButton = Button<FreeVideoBtn>("FreeVideoBtn", canvas);
 		}
 
@@ -273,10 +340,11 @@ namespace Player
 			main.mMenuButton = menu;
 			menu.mMenuBottomAnimation = Add<MenuBottomAnimation>("MenuBottomAnimation", menu.transform);
 			menu.mMenuBottomAnimation.mAnimator = Animated(menu.mMenuBottomAnimation.gameObject, ("Bottom_in", 0.3f), ("Bottom_out", 0.3f));
-			menu.mBtnFurniture = Add<IFUISelectButton>("TabFurniture", menu.transform);
-			menu.mBtnCat = Add<IFUISelectButton>("TabCat", menu.transform);
-			menu.mBtnBag = Add<IFUISelectButton>("TabBag", menu.transform);
-			menu.mBtnShop = Add<IFUISelectButton>("TabShop", menu.transform);
+			menu.mBtnFurniture = Button<IFUISelectButton>("TabFurniture", menu.transform, "btngroup_furniture");
+			menu.mBtnCat = Button<IFUISelectButton>("TabCat", menu.transform, "btngroup_cat");
+			menu.mBtnBag = Button<IFUISelectButton>("TabBag", menu.transform, "btngroup_bag");
+			menu.mBtnShop = Button<IFUISelectButton>("TabShop", menu.transform, "btngroup_shop");
+			Button("BtnHide", menu.transform, "hide");
 			menu.mUISkillBuff = Add<UISkillBuff>("UISkillBuff", canvas);
 			menu.mUISkillBuff.mUISkillBuffItemList = new List<UISkillBuffItem>();
 			for (int i = 0; i < 3; i++) menu.mUISkillBuff.mUISkillBuffItemList.Add(Add<UISkillBuffItem>("SkillBuff" + i, menu.mUISkillBuff.transform));
@@ -287,6 +355,7 @@ namespace Player
 			menu.mUIPanelCat = Add<UIPanelCat>("UIPanelCat", menu.transform, false);
 			List<UICatScrollList>(menu.mUIPanelCat.transform, "CatList", "CatRow", l => menu.mUIPanelCat.mScrollView = l);
 			menu.mUIPanelCat.mIFUISelectButton_Filter = Filters(menu.mUIPanelCat.transform, 6);
+			for (int i = 0; i < 6; i++) menu.mUIPanelCat.mIFUISelectButton_Filter[i].UpdateParam("op", "filter").UpdateParam("ft", i);
 
 			var bag = menu.mUIPanelBag = Add<UIPanelBag>("UIPanelBag", menu.transform, false);
 			bag.mIFUISelectButton_Filter = Filters(bag.transform, 3);
@@ -296,6 +365,9 @@ namespace Player
 			List<UIPanelBagGiftVList>(bag.mUIPanelBagGift.transform, "GiftList", "BagGiftRow", l => bag.mUIPanelBagGift.mUIPanelBagGiftVList = l);
 			bag.mUIPanelBagItem = Add<UIPanelBagItem>("UIPanelBagItem", bag.transform);
 			List<UIPanelBagItemVList>(bag.mUIPanelBagItem.transform, "ItemList", "BagItemRow", l => bag.mUIPanelBagItem.mUIPanelBagItemVList = l);
+			bag.mUIPanelBagItem.mUIBagItemTipLeft = Add<UIBagItemTip>("BagItemTipLeft", bag.mUIPanelBagItem.transform);
+			bag.mUIPanelBagItem.mUIBagItemTipMiddle = Add<UIBagItemTip>("BagItemTipMiddle", bag.mUIPanelBagItem.transform);
+			bag.mUIPanelBagItem.mUIBagItemTipRight = Add<UIBagItemTip>("BagItemTipRight", bag.mUIPanelBagItem.transform);
 
 			var shop = menu.mUIPanelShop = Add<UIPanelShop>("UIPanelShop", menu.transform, false);
 			shop.mIFUISelectButton_Filter = Filters(shop.transform, 2);
@@ -304,38 +376,77 @@ namespace Player
 			var rows = JsonDataHelper<CD7ItemShop>.LoadJsonResources("data/CD7ItemShop").data;
 			shop.mUIPanelShopDiamond = Add<UIPanelShopDiamond>("UIPanelShopDiamond", shop.transform);
 			shop.mUIPanelShopDiamond.mDiamondItemList = DiamondItems(shop.mUIPanelShopDiamond.transform, rows.Where(r => r.r2 == 4));
+			shop.mUIPanelShopDiamond.mButtonDiamondWatchVideo = Button("BtnDiamondWatchVideo", shop.mUIPanelShopDiamond.transform);
 			shop.mUIPanelShopDiamondVideo = Add<UIPanelShopDiamondVideo>("UIPanelShopDiamondVideo", shop.transform);
 			shop.mUIPanelShopDiamondVideo.mDiamondItemList = DiamondItems(shop.mUIPanelShopDiamondVideo.transform, rows.Where(r => r.r2 == 4));
-			foreach (var r in rows.Where(r => r.r7 > 0)) Add<UIPanelShopDiamondItemVideo>("DiamondVideo" + r.id, shop.mUIPanelShopDiamondVideo.transform).mShopItemId = r.id;
+			foreach (var r in rows.Where(r => r.r7 > 0))
+			{
+				var video = Add<UIPanelShopDiamondItemVideo>("DiamondVideo" + r.id, shop.mUIPanelShopDiamondVideo.transform);
+				video.mShopItemId = r.id;
+				video.mButtonWatch = Button("Watch" + r.id, video.transform);
+				video.mButtonGet = Button("Get" + r.id, video.transform);
+				video.mVideoProgressBar = Add<IFProgressBar>("VideoProgress", video.transform);
+			}
+			// The four panels fill the menu's area, the width they slide by when tabs switch.
+			((RectTransform)menu.transform).sizeDelta = new Vector2(1080, 900);
+			foreach (var panel in new PanelBottom[] { menu.mUIPanelFurniture, menu.mUIPanelCat, bag, shop })
+			{
+				var rt = (RectTransform)panel.transform;
+				rt.anchorMin = Vector2.zero;
+				rt.anchorMax = Vector2.one;
+				rt.sizeDelta = Vector2.zero;
+			}
 		}
 
 		private static List<IFUISelectButton> Filters(Transform parent, int count)
 			=> Enumerable.Range(0, count).Select(i => Add<IFUISelectButton>("Filter" + i, parent)).ToList();
 
 		private static List<UIPanelShopDiamondItem> DiamondItems(Transform parent, IEnumerable<CD7ItemShop> rows)
-			=> rows.Select(r => { var item = Add<UIPanelShopDiamondItem>("Diamond" + r.id, parent); item.mShopItemId = r.id; return item; }).ToList();
+			=> rows.Select(r => { var item = Add<UIPanelShopDiamondItem>("Diamond" + r.id, parent); item.mShopItemId = r.id; item.mButtonBuy = Button("Buy" + r.id, item.transform); return item; }).ToList();
 
 		private static void Popups(GMainGame main, Transform canvas)
 		{
 			main.mUIPanelDemand = Add<UIPanelDemand>("UIPanelDemand", canvas, false);
-			CatParts(main.mUIPanelDemand.mCatTouchedGameObject = Go("DemandCat", main.mUIPanelDemand.transform));
+			CatParts(Go("DemandCat", main.mUIPanelDemand.transform));
+			main.mUIPanelDemand.mCatTouchedGameObject = Go("PettingHand", main.mUIPanelDemand.transform);
 			main.mUIPanelCatLike = Add<UIPanelCatLike>("UIPanelCatLike", canvas, false);
 			CatParts(Go("LikeCat", main.mUIPanelCatLike.transform));
 			main.mUIPanelCatLike.mUIPanelCatLike_Item = Enumerable.Range(0, 2).Select(i => Add<UIPanelCatLike_Item>("LikeItem" + i, main.mUIPanelCatLike.transform)).ToList();
+			main.mUIPanelCatLike.mCatR1Sprites = Enumerable.Range(0, 6).Select(i => new Sprite { name = "r1_" + i }).ToList();
+			main.mUIPanelCatLike.mIFProgressBar_Like = Add<IFProgressBar>("LikeProgress", main.mUIPanelCatLike.transform);
+			main.mUIPanelCatLike.mIFUIButton_Upgrade = Button("BtnLikeUp", main.mUIPanelCatLike.transform);
+			main.mUIPanelCatLike.mIFUIButton_PreCat = Button("BtnPreCat", main.mUIPanelCatLike.transform);
+			main.mUIPanelCatLike.mIFUIButton_NextCat = Button("BtnNextCat", main.mUIPanelCatLike.transform);
+			main.mUIPanelCatLike.mIFUIButton_NextAnimation = Button("BtnNextAni", main.mUIPanelCatLike.transform);
+			main.mUIPanelCatLike.mIFUIButton_NextSlot = Button("BtnNextSlot", main.mUIPanelCatLike.transform);
 			main.mUIPanelDailySign = Add<UIPanelDailySign>("UIPanelDailySign", canvas, false);
 			main.mUIPanelDailySign.mSignItemList = Enumerable.Range(1, 7).Select(i => Add<UIPanelDailySignItem>("Day" + i, main.mUIPanelDailySign.transform)).ToList();
+			main.mUIPanelDailySign.mButtonGetSignAward = Button("BtnGetSignAward", main.mUIPanelDailySign.transform);
+			main.mUIPanelDailySign.mButtonGetSignAwardx2 = Button("BtnGetSignAwardx2", main.mUIPanelDailySign.transform);
 			main.mUIPanelOffLine = Add<UIPanelOffLine>("UIPanelOffLine", canvas, false);
+			main.mUIPanelOffLine.mButton_Get = Button("BtnGet", main.mUIPanelOffLine.transform);
+			main.mUIPanelOffLine.mButton_Getx2 = Button("BtnGetx2", main.mUIPanelOffLine.transform);
 			main.mUIPanelSetting = Add<UIPanelSetting>("UIPanelSetting", canvas, false);
+			main.mUIPanelSetting.mBtnMusic = Button<IFUISelectButton>("BtnMusic", main.mUIPanelSetting.transform);
+			main.mUIPanelSetting.mBtnSound = Button<IFUISelectButton>("BtnSound", main.mUIPanelSetting.transform);
+			main.mUIPanelSetting.mBtnExchange = Button("BtnExchange", main.mUIPanelSetting.transform);
 			main.mUIPanelGetNewCat = Add<UIPanelGetNewCat>("UIPanelGetNewCat", canvas, false);
 			CatParts(Go("NewCat", main.mUIPanelGetNewCat.transform));
+			main.mUIPanelGetNewCat.mCatLvSpriteList = Enumerable.Range(1, 5).Select(i => new Sprite { name = "r1_" + i }).ToList();
 			main.mUIPanelAwardGetGift = Add<UIPanelAwardGetGift>("UIPanelAwardGetGift", canvas, false);
 			main.mUIPanelAwardGetGift.mPGiftItem = sPrefabs["GiftItem"];
 			main.mUIPanelAwardGetGift.mPGiftPreviewItem = sPrefabs["GiftPreview"];
+			main.mUIPanelAwardGetGift.mButtonGetGiftItems = Button("BtnGetGiftItems", main.mUIPanelAwardGetGift.transform);
+			Animated(main.mUIPanelAwardGetGift.gameObject, ("award_get_gift_in", 0.3f), ("award_get_gift_out", 0.3f), ("award_get_gift_out2", 0.3f), ("award_get_gift_standby", 1f), ("award_get_gift_standby2", 1f));
 			main.mUIPanelAwardGet = Add<UIPanelAwardGet>("UIPanelAwardGet", canvas, false);
 			main.mUIPanelAwardGet.mPGiftItem = sPrefabs["GiftItem"];
 			main.mUIPanelAwardGet.mPGiftPreviewItem = sPrefabs["GiftPreview"];
+			main.mUIPanelAwardGet.mButtonGetGiftItems = Button("BtnGetAwardItems", main.mUIPanelAwardGet.transform);
+			Animated(main.mUIPanelAwardGet.gameObject, ("award_get_in", 0.3f), ("award_get_out", 0.3f), ("award_get_out2", 0.3f), ("award_get_standby", 1f), ("award_get_standby2", 1f));
 			main.mUIPanelGetItem = Add<UIPanelGetItem>("UIPanelGetItem", canvas, false);
 			main.mUIPanelGetItem.mItemIconPrefab = sPrefabs["ItemIcon"];
+			main.mUIPanelGetItem.mUIButtonClose = Button("BtnGetItemClose", main.mUIPanelGetItem.transform);
+			main.mUIPanelGetItem.mUIButtonGet2X = Button("BtnGetItemx2", main.mUIPanelGetItem.transform);
 		}
 	}
 }

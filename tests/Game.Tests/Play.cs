@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,18 +20,23 @@ namespace Game.Tests
 			Player.Game.Start(dataFolder);
 		}
 
+		private static Dictionary<FieldInfo, object> sInitialValues;
+
 		public static void FreshProcess()
 		{
-			foreach (var type in typeof(GMainGame).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-				foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				{
-					if (f.IsLiteral || f.FieldType.IsValueType || f.FieldType == typeof(string)) continue;
-					object value = f.GetValue(null);
-					if (!f.IsInitOnly && (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType == type)) f.SetValue(null, null);
-					else if (f.IsInitOnly && value != null && value.GetType() == type)
-						foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-							field.SetValue(value, field.GetValue(Activator.CreateInstance(type, true)));
-				}
+			var statics = typeof(GMainGame).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral)).ToList();
+			sInitialValues ??= statics.Where(f => !f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string))).ToDictionary(f => f, f => f.GetValue(null));
+			foreach (var f in statics)
+			{
+				var type = f.DeclaringType;
+				object value = f.GetValue(null);
+				if (sInitialValues.TryGetValue(f, out var initial)) f.SetValue(null, initial);
+				else if (!f.IsInitOnly && (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType == type)) f.SetValue(null, null);
+				else if (f.IsInitOnly && value != null && value.GetType() == type)
+					foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+						field.SetValue(value, field.GetValue(Activator.CreateInstance(type, true)));
+			}
 		}
 
 		public static string Do(params string[] commands) => string.Concat(commands.Select(Player.Commands.Run));

@@ -3,7 +3,9 @@
 // events added to it. Play(state) starts the clip of that name in the controller (an override
 // replaces the base clip of the same name); as the Animator's time passes each event's time, the
 // event's function is sent to the GameObject by name (SendMessage). A clip plays once and stops.
-// Parameters are only remembered; there is no state machine behind them.
+// The asset's state machine is reduced to what the code drives: setting an int parameter to a value
+// plays the state the controller maps that value to (the Player gives the map); other parameters
+// are only remembered.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,9 +29,21 @@ namespace UnityEngine
 	{
 		private readonly AnimationClip[] mClips;
 
+		// (int parameter, value) -> state to play; a null state stops the Animator.
+		private readonly Dictionary<(string, int), string> mIntStates = new Dictionary<(string, int), string>();
+
 		public RuntimeAnimatorController(params AnimationClip[] clips) { mClips = clips; }
 
 		public virtual AnimationClip[] animationClips => (AnimationClip[])mClips.Clone();
+
+		/// <summary>The asset's transitions on an int parameter: value i plays states[i] (null: nothing plays).</summary>
+		public RuntimeAnimatorController OnInt(string parameter, params string[] states)
+		{
+			for (int i = 0; i < states.Length; i++) mIntStates[(parameter, i)] = states[i];
+			return this;
+		}
+
+		internal virtual bool IntState(string parameter, int value, out string state) => mIntStates.TryGetValue((parameter, value), out state);
 	}
 
 	public class AnimatorOverrideController : RuntimeAnimatorController
@@ -62,6 +76,12 @@ namespace UnityEngine
 		}
 
 		private AnimationClip[] BaseClips() => runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : new AnimationClip[0];
+
+		internal override bool IntState(string parameter, int value, out string state)
+		{
+			state = null;
+			return runtimeAnimatorController != null && runtimeAnimatorController.IntState(parameter, value, out state);
+		}
 	}
 
 	public class Animator : Behaviour
@@ -86,7 +106,15 @@ namespace UnityEngine
 
 		public void StopPlayback() => mClip = null;
 
-		public void SetInteger(string name, int value) => mParameters[name] = value;
+		// A changed value takes the controller's transition for it, if it has one.
+		public void SetInteger(string name, int value)
+		{
+			bool changed = !(mParameters.TryGetValue(name, out var old) && old is int o && o == value);
+			mParameters[name] = value;
+			if (!changed || runtimeAnimatorController == null || !runtimeAnimatorController.IntState(name, value, out var state)) return;
+			if (state == null) mClip = null;
+			else Play(state);
+		}
 		public void SetBool(string name, bool value) => mParameters[name] = value;
 		public void SetFloat(string name, float value) => mParameters[name] = value;
 		public void SetTrigger(string name) => mParameters[name] = true;

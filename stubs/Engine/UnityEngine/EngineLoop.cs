@@ -85,8 +85,9 @@ namespace UnityEngine
 
 		// Unity never hands a script an empty list or [Serializable] field, and the editor scene wires the
 		// component slots. Here: a list or class gets an empty one; a component slot gets that component on
-		// the same object, else one the scene builder made (the game's own types and the camera), else a
-		// new child named after the field carrying that component; a GameObject slot gets a new child.
+		// the same object, else one the scene builder made below it, else (the scene's singletons and the
+		// camera) one the builder made anywhere, else a new child named after the field carrying that
+		// component; a GameObject slot gets a new child.
 		// Assets (and the Animator/AudioSource that play them) stay empty.
 		private static void FillSlots(GameObject go, bool scene)
 		{
@@ -106,8 +107,10 @@ namespace UnityEngine
 					else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Animator).IsAssignableFrom(t) && !typeof(AudioSource).IsAssignableFrom(t))
 					{
 						Component found = go.GetComponent(t);
-						if (found == null && scene && (t.Assembly != typeof(Object).Assembly || t == typeof(Camera)))
-							found = go.GetComponentInChildren(t) ?? sBuilt.FirstOrDefault(t.IsInstanceOfType);
+						if (found == null && scene && t.Assembly != typeof(Object).Assembly)
+							found = sBuilt.FirstOrDefault(x => t.IsInstanceOfType(x) && x.transform.IsChildOf(go.transform));
+						if (found == null && scene && (t == typeof(Camera) || Singleton(t)))
+							found = sBuilt.FirstOrDefault(t.IsInstanceOfType);
 						if (found == null)
 						{
 							var child = NewChild(go, f.Name).gameObject;
@@ -120,6 +123,10 @@ namespace UnityEngine
 			}
 			foreach (Transform child in go.transform) FillSlots(child.gameObject, scene);
 		}
+
+		// The scene's singletons (a static field of their own type) are found wherever the builder put them.
+		private static bool Singleton(Type t) =>
+			t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == t);
 
 		private static Transform NewChild(GameObject parent, string name)
 		{
@@ -294,13 +301,21 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs to the next yield; false when the routine is over.</summary>
+		/// <summary>Runs to the next yield; false when the routine is over (or threw, which is logged).</summary>
 		internal bool Step()
 		{
 			while (mStack.Count > 0)
 			{
 				var it = mStack.Peek();
-				if (!it.MoveNext()) { mStack.Pop(); continue; }
+				try
+				{
+					if (!it.MoveNext()) { mStack.Pop(); continue; }
+				}
+				catch (Exception e)
+				{
+					Debug.LogError(e);
+					return false;
+				}
 				mWait = it.Current;
 				if (mWait is IEnumerator nested) { mStack.Push(nested); continue; }
 				if (mWait is WaitForSeconds w) mWaitUntil = Time.time + w.mSeconds;

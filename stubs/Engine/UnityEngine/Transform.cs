@@ -18,6 +18,7 @@ namespace UnityEngine
 		public Transform root => mParent == null ? this : mParent.root;
 		public int childCount => mChildren.Count;
 		public Transform GetChild(int index) => mChildren[index];
+		public bool IsChildOf(Transform p) => this == p || (mParent != null && mParent.IsChildOf(p));
 
 		public Vector3 localPosition { get => mLocalPosition; set => mLocalPosition = value; }
 		public Quaternion localRotation { get => mLocalRotation; set => mLocalRotation = value; }
