@@ -9,4 +9,5 @@ SERVER=$!
 trap 'kill $SERVER 2>/dev/null || true' EXIT
 for _ in $(seq 50); do (echo > "/dev/tcp/127.0.0.1/$PORT") 2>/dev/null && break; sleep 0.1; done
 export STANDIN_HOSTS="config.example=http://127.0.0.1:$PORT"
-dotnet run --project stubs/Player -- "$@"
+dotnet build stubs/Player/Player.csproj -nologo -v q 1>&2
+dotnet run --no-build --project stubs/Player -- "$@"
