@@ -1,7 +1,8 @@
 // The scenes and prefabs of the game, written as short builders (the editor scenes are not here).
 // Each builder creates the scene's root objects with the project's own components in the order their
-// Awake/Start need; the slots a builder leaves empty are filled by the engine stand-in (an existing
-// component of that type, else a new child named after the field). Art stays blank.
+// Awake/Start need; the slots a builder leaves empty are filled by the engine stand-in (a component
+// of that type the builder made below the slot's owner, or the scene's singleton, else a new child
+// named after the field). Art stays blank.
 using System;
 using System.Collections.Generic;
 using System.Linq;

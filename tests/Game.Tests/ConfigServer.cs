@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
@@ -10,25 +11,25 @@ namespace Game.Tests
 	/// while the returned scope lasts.</summary>
 	public static class ConfigServer
 	{
-		private static Process sServer;
-		private static int sPort;
+		private static readonly Dictionary<string, int> sPorts = new Dictionary<string, int>();
 		public static string LogFile { get; } = Path.Combine(Path.GetTempPath(), "cats-config-" + Guid.NewGuid().ToString("N") + ".log");
 
-		public static IDisposable Serve()
+		/// <summary>Serves stubs/ConfigServer, or another folder laid out the same way.</summary>
+		public static IDisposable Serve(string root = null)
 		{
-			if (sServer == null)
+			root ??= Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/ConfigServer");
+			if (!sPorts.TryGetValue(root, out int port))
 			{
 				var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
 				probe.Start();
-				sPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+				sPorts[root] = port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
-				string root = Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/ConfigServer");
-				var info = new ProcessStartInfo("bash", $"-c \"exec python3 -m http.server --bind 127.0.0.1 {sPort} --directory '{root}' 2>>'{LogFile}'\"");
-				sServer = Process.Start(info);
-				AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { sServer.Kill(); } catch { } };
-				for (int i = 0; i < 100 && !Listening(); i++) Thread.Sleep(50);
+				var info = new ProcessStartInfo("bash", $"-c \"exec python3 -m http.server --bind 127.0.0.1 {port} --directory '{root}' 2>>'{LogFile}'\"");
+				var server = Process.Start(info);
+				AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
+				for (int i = 0; i < 100 && !Listening(port); i++) Thread.Sleep(50);
 			}
-			Environment.SetEnvironmentVariable("STANDIN_HOSTS", $"config.example=http://127.0.0.1:{sPort}");
+			Environment.SetEnvironmentVariable("STANDIN_HOSTS", $"config.example=http://127.0.0.1:{port}");
 			return new Scope();
 		}
 
@@ -40,9 +41,9 @@ namespace Game.Tests
 			return n;
 		}
 
-		private static bool Listening()
+		private static bool Listening(int port)
 		{
-			try { using (new TcpClient("127.0.0.1", sPort)) return true; }
+			try { using (new TcpClient("127.0.0.1", port)) return true; }
 			catch (SocketException) { return false; }
 		}
 

@@ -42,10 +42,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithoutTheServerAdsStayOff()
+		public void WithoutTheServerAdsStayOffAndAReplyThatIsNotJsonFallsBackToTheBundledConfig()
 		{
 			Play.StartInRoom();
 			Assert.False(SDKManager.Instance.CanShowAD_Vivo());
+
+			string portal = Play.NewDataFolder();
+			Directory.CreateDirectory(Path.Combine(portal, "app/appid"));
+			File.WriteAllText(Path.Combine(portal, "app/appid/com.example.dreamkittyhome.vivo.json"), "<html>sign in to the wifi</html>");
+			using (ConfigServer.Serve(portal))
+			{
+				Play.StartInRoom();
+				Assert.True(SDKManager.Instance.CanShowAD_Vivo());
+			}
 		}
 
 		[Fact]
