@@ -117,7 +117,6 @@ namespace UnityEngine
 		}
 		public void SetBool(string name, bool value) => mParameters[name] = value;
 		public void SetFloat(string name, float value) => mParameters[name] = value;
-		public void SetTrigger(string name) => mParameters[name] = true;
 
 		// Per-frame advance while active and enabled (LateUpdate, so that the engine's message lookup
 		// never meets the Update(float) overload).

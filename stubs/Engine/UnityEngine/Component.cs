@@ -28,7 +28,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-		public bool isActiveAndEnabled => enabled && gameObject != null && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Input, Touch, TouchPhase, KeyCode and Screen. There is no device: the
 // Player sets one frame's input with the Set*/Press*/Release* methods before the frame runs, and
-// the per-frame part (button down/up, touches, keys, axes) is cleared at EngineLoop.FrameEnd.
-// Held mouse buttons and the mouse position stay until changed.
+// the per-frame part (button down/up, touches, keys) is cleared at EngineLoop.FrameEnd; the mouse
+// position stays until changed. No axis is ever moved (no joystick or keyboard is played).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,10 +36,8 @@ namespace UnityEngine
 	{
 		private static readonly bool[] sDown = new bool[3];
 		private static readonly bool[] sUp = new bool[3];
-		private static readonly bool[] sHeld = new bool[3];
 		private static readonly List<Touch> sTouches = new List<Touch>();
 		private static readonly HashSet<KeyCode> sKeys = new HashSet<KeyCode>();
-		private static readonly Dictionary<string, float> sAxes = new Dictionary<string, float>();
 
 		static Input()
 		{
@@ -52,39 +50,27 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) => sTouches[index];
 		public static bool GetMouseButtonDown(int button) => sDown[button];
 		public static bool GetMouseButtonUp(int button) => sUp[button];
-		public static bool GetMouseButton(int button) => sHeld[button];
 		public static bool GetKeyDown(KeyCode key) => sKeys.Contains(key);
 		public static bool GetKey(KeyCode key) => sKeys.Contains(key);
-		public static float GetAxis(string axisName) => sAxes.TryGetValue(axisName, out var v) ? v : 0f;
+		public static float GetAxis(string axisName) => 0f;
 
 		// ---- driven by the Player (or a test) ----
 		public static void SetMousePosition(Vector3 position) => mousePosition = position;
 
-		public static void PressMouseButton(int button)
-		{
-			sDown[button] = true;
-			sHeld[button] = true;
-		}
+		public static void PressMouseButton(int button) => sDown[button] = true;
 
-		public static void ReleaseMouseButton(int button)
-		{
-			sUp[button] = true;
-			sHeld[button] = false;
-		}
+		public static void ReleaseMouseButton(int button) => sUp[button] = true;
 
 		public static void AddTouch(Touch touch) => sTouches.Add(touch);
 
 		// GetKeyDown and GetKey answer true for this frame.
 		public static void PressKey(KeyCode key) => sKeys.Add(key);
 
-		public static void SetAxis(string axisName, float value) => sAxes[axisName] = value;
-
 		public static void ClearFrame()
 		{
 			for (int i = 0; i < 3; i++) { sDown[i] = false; sUp[i] = false; }
 			sTouches.Clear();
 			sKeys.Clear();
-			sAxes.Clear();
 		}
 	}
 

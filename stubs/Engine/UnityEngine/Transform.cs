@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public Transform parent { get => mParent; set => SetParent(value); }
 		public Transform root => mParent == null ? this : mParent.root;
-		public int childCount => mChildren.Count;
-		public Transform GetChild(int index) => mChildren[index];
 		public bool IsChildOf(Transform p) => this == p || (mParent != null && mParent.IsChildOf(p));
 
 		public Vector3 localPosition { get => mLocalPosition; set => mLocalPosition = value; }
