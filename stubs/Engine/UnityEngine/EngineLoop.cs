@@ -44,7 +44,6 @@ namespace UnityEngine
 			QuitRequested = HasQuit = false;
 			Time.Reset();
 			SceneManagement.SceneManager.Reset();
-			Resources.Reset();
 			PlayerPrefs.Reset();
 		}
 
@@ -121,7 +120,6 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (Transform child in go.transform) FillSlots(child.gameObject, scene);
 		}
 
 		// The scene's singletons (a static field of their own type) are found wherever the builder put them.
@@ -160,6 +158,9 @@ namespace UnityEngine
 		}
 
 		internal static bool Live(Component c) => !c.mDestroyed && c.mGameObject != null && !c.mGameObject.mIsAsset && c.mGameObject.activeInHierarchy;
+
+		// Live and, for a Behaviour, enabled: it gets Start, Update and LateUpdate.
+		private static bool Runs(Component c) => Live(c) && (!(c is Behaviour b) || b.enabled);
 
 		internal static void AwakeTree(GameObject go)
 		{
@@ -214,13 +215,13 @@ namespace UnityEngine
 			Time.Advance(dt);
 			var comps = FindObjectsOfType<Component>();
 			foreach (var c in comps)
-				if (!c.mStarted && c.mAwoken && Live(c) && (!(c is Behaviour b) || b.enabled)) { c.mStarted = true; Invoke(c, "Start"); }
+				if (!c.mStarted && c.mAwoken && Runs(c)) { c.mStarted = true; Invoke(c, "Start"); }
 			foreach (var c in comps)
-				if (c.mStarted && Live(c) && (!(c is Behaviour b) || b.enabled)) Invoke(c, "Update");
+				if (c.mStarted && Runs(c)) Invoke(c, "Update");
 			StepCoroutines(false);
 			PostUpdate?.Invoke();
 			foreach (var c in comps)
-				if (c.mStarted && Live(c) && (!(c is Behaviour b) || b.enabled)) Invoke(c, "LateUpdate");
+				if (c.mStarted && Runs(c)) Invoke(c, "LateUpdate");
 			StepCoroutines(true);
 			DestroyPending();
 			SceneManagement.SceneManager.LoadPending();
@@ -337,7 +338,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; protected internal set; }
-		public float progress => isDone ? 1f : 0f;
 	}
 
 	public class ResourceRequest : AsyncOperation

@@ -16,16 +16,7 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
-		public GameObject(string name) : this(name, false) { }
-
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-		}
-
-		internal GameObject(string name, bool quiet)
+		public GameObject(string name)
 		{
 			this.name = name;
 			mIsAsset = EngineLoop.sAssetScope > 0;

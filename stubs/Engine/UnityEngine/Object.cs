@@ -63,7 +63,7 @@ namespace UnityEngine
 
 		private static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
-			var dst = new GameObject(src.name, true);
+			var dst = new GameObject(src.name);
 			dst.tag = src.tag;
 			dst.mActiveSelf = src.mActiveSelf;
 			map[src] = dst;

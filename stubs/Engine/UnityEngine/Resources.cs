@@ -20,8 +20,6 @@ namespace UnityEngine
 		/// <summary>The Player and tests register prefabs here under the path the code loads them by.</summary>
 		public static void Register(string path, Object asset) => sAssets[path] = asset;
 
-		internal static void Reset() { }
-
 		public static Object Load(string path)
 		{
 			if (sAssets.TryGetValue(path, out var asset)) return asset;
