@@ -244,7 +244,7 @@ namespace Player
 
 			var world = Go("World");
 			var scene = world.AddComponent<GameScene>();
-			var nav = Add<PolyNav2D>("PolyNav2D", world.transform);
+			Add<PolyNav2D>("PolyNav2D", world.transform);
 			var points = Add<CatMovePoint>("CatMovePoint", world.transform);
 			points.mCatMovePoint = new List<Transform>();
 			for (int i = 0; i < 6; i++)

@@ -1,5 +1,4 @@
 using System.Linq;
-using BrinoRel.Util;
 using UnityEngine;
 using Xunit;
 
@@ -9,15 +8,7 @@ namespace Game.Tests
 	/// stops the paw's auto-fill nor waits on the buttons.</summary>
 	public static class Room
 	{
-		public static void Start()
-		{
-			string data = Play.NewDataFolder();
-			Application.persistentDataPath = data;
-			PlayerPrefs.SetString("GuideStartingTimestamp", GameUtil.Instance.CurrentDayTimeStamp.ToString());
-			PlayerPrefs.SetString("GuideData", "{\"mGuideDataList\":[{\"key\":\"GuideLv1\",\"value\":\"done\"}]}");
-			Play.Start(data);
-			Play.Do("wait 4");
-		}
+		public static void Start() => Play.StartInRoom(tutorialDone: true);
 
 		public static DPlayer Data => DPlayerHelper.Instance.Data;
 

@@ -34,8 +34,11 @@ namespace Game.Tests
 				if (sInitialValues.TryGetValue(f, out var initial)) f.SetValue(null, initial);
 				else if (!f.IsInitOnly && (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType == type)) f.SetValue(null, null);
 				else if (f.IsInitOnly && value != null && value.GetType() == type)
+				{
+					object fresh = Activator.CreateInstance(type, true);
 					foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-						field.SetValue(value, field.GetValue(Activator.CreateInstance(type, true)));
+						field.SetValue(value, field.GetValue(fresh));
+				}
 			}
 		}
 
@@ -43,12 +46,14 @@ namespace Game.Tests
 
 		public static string Scene => SceneManager.GetActiveScene().name;
 
-		/// <summary>Starts on a fresh data folder and plays until the main scene is up.</summary>
-		public static string StartInRoom()
+		/// <summary>Starts on a fresh data folder and plays until the main scene is up (optionally with the
+		/// level-1 tutorial already done).</summary>
+		public static string StartInRoom(bool tutorialDone = false)
 		{
 			string data = NewDataFolder();
 			Application.persistentDataPath = data;
 			PlayerPrefs.SetString("GuideStartingTimestamp", BrinoRel.Util.GameUtil.Instance.CurrentDayTimeStamp.ToString());
+			if (tutorialDone) PlayerPrefs.SetString("GuideData", "{\"mGuideDataList\":[{\"key\":\"GuideLv1\",\"value\":\"done\"}]}");
 			Start(data);
 			Do("wait 4");
 			return data;

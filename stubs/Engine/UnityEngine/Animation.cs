@@ -118,8 +118,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => mParameters[name] = value;
 		public void SetFloat(string name, float value) => mParameters[name] = value;
 
-		// Per-frame advance while active and enabled (LateUpdate, so that the engine's message lookup
-		// never meets the Update(float) overload).
+		// Per-frame advance while active and enabled, after the scripts' Update.
 		private void LateUpdate() => Update(Time.deltaTime);
 
 		public void Update(float deltaTime)
