@@ -80,6 +80,7 @@ public class InputController : MonoBehaviour
                         {
                             mCurrentTouchedGameObject = tagj;
                             mCurrentTouchedGameObject.OnTouchDown();
+                            mTouchedDown = true;
                             if (mSCameraController != null)
                             {
                                 mSCameraController.ClearTouchDown();

@@ -135,7 +135,7 @@ public class UICatItem : IFBaseComponent
             mCachedCD1Miao = CfgDataHelper.Instance.GetCD1MiaoByIDLevel(id, catInfo.lv);
         }
           
-        if (mCachedCD1Miao1 == null || mCachedCD1Miao1.id != id || mCachedCD1Miao1.lv != catInfo.lv)
+        if (mCachedCD1Miao1 == null || mCachedCD1Miao1.id != id || mCachedCD1Miao1.lv != catInfo.lv + 1)
         {
             mCachedCD1Miao1 = CfgDataHelper.Instance.GetCD1MiaoByIDLevel(id, catInfo.lv+1);
         }

@@ -43,7 +43,7 @@ public class UIPanelShopGift : IFUIPanel
 
     void OnWatchedAd(int id)
     {
-        var wt = PlayerPrefs.GetFloat(string.Format("vtick_{0}", id));
+        long.TryParse(PlayerPrefs.GetString(string.Format("vtick_{0}", id), "0"), out long wt);
         if (Time.realtimeSinceStartup > mNextClikTick && GameUtil.Instance.CurrentTimeStamp >= wt)
         {
             if (SDKManager.Instance.CanPlayRewardVideoLoaded)
@@ -53,8 +53,8 @@ public class UIPanelShopGift : IFUIPanel
                 SDKManager.SendEventS("WatchForGift");
                 SDKManager.Instance.ShowRewardVideo (delegate
                 {
-                    var w = GameUtil.Instance.CurrentTimeStamp + 300 * 1000f;
-                    PlayerPrefs.SetFloat (string.Format ("vtick_{0}", id), w);
+                    var w = GameUtil.Instance.CurrentTimeStamp + 300 * 1000L;
+                    PlayerPrefs.SetString (string.Format ("vtick_{0}", id), w + "");
                     GMainGame.Instance.HideMenuButton();
                     DPlayerHelper.Instance.BuyShopItem (id, null);
                 });

@@ -41,7 +41,7 @@ public class UIPanelShopGiftItem : IFBaseComponent
 
     CD7ItemShop mCD7ItemShop;
     CD2Item mCD2Item;
-    float mWaitTime;
+    long mWaitTime;
 
     public int GiftId
     {
@@ -53,7 +53,7 @@ public class UIPanelShopGiftItem : IFBaseComponent
         {
             _GiftId = value;
             mNeedUpdate = true;
-            mWaitTime = PlayerPrefs.GetFloat(string.Format("vtick_{0}", _GiftId));
+            long.TryParse(PlayerPrefs.GetString(string.Format("vtick_{0}", _GiftId), "0"), out mWaitTime);
         }
     }
 
@@ -109,7 +109,7 @@ public class UIPanelShopGiftItem : IFBaseComponent
         if (mUpdateTime < 0)
         {
             mUpdateTime = 0.2f;
-            mWaitTime = PlayerPrefs.GetFloat(string.Format("vtick_{0}", _GiftId));
+            long.TryParse(PlayerPrefs.GetString(string.Format("vtick_{0}", _GiftId), "0"), out mWaitTime);
             mNeedUpdate = true;
         }
         

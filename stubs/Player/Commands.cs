@@ -118,19 +118,27 @@ namespace Player
 			return "";
 		}
 
+		// A finger on the phone's screen: a touch that Unity also reports as the mouse.
 		private static void Drag(Vector3 from, Vector3 to, float seconds)
 		{
 			int frames = Math.Max(2, (int)(seconds / EngineLoop.FrameSeconds));
-			Input.SetMousePosition(from);
+			Finger(from, TouchPhase.Began);
 			Input.PressMouseButton(0);
 			EngineLoop.Frame();
 			for (int i = 1; i <= frames; i++)
 			{
-				Input.SetMousePosition(Vector3.Lerp(from, to, (float)i / frames));
+				Finger(Vector3.Lerp(from, to, (float)i / frames), TouchPhase.Moved);
 				EngineLoop.Frame();
 			}
+			Finger(to, TouchPhase.Ended);
 			Input.ReleaseMouseButton(0);
 			EngineLoop.Frame();
+		}
+
+		private static void Finger(Vector3 at, TouchPhase phase)
+		{
+			Input.SetMousePosition(at);
+			Input.AddTouch(new Touch { position = at, phase = phase });
 		}
 
 		/// <summary>The screen: the active objects under NAME (or every root) with their texts.</summary>

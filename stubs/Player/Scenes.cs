@@ -79,7 +79,7 @@ namespace Player
 		private static Text Label(string name, Transform parent) => Add<Text>(name, parent);
 
 		/// <summary>A cat as the room and the panels show it: Spine skeleton, animation, skin and walking.</summary>
-		private static void CatParts(GameObject go)
+		private static SpineCat CatParts(GameObject go)
 		{
 			go.AddComponent<SkeletonAnimation>();
 			go.AddComponent<SpineCatSkin>();
@@ -87,7 +87,7 @@ namespace Player
 			var animation = go.AddComponent<SpineCatAnimationController>();
 			// The Spine animation names the editor picks (AniIdle1 -> "Idle1"…); the blank skeleton plays any name.
 			foreach (var f in typeof(SpineCatAnimationController).GetFields().Where(f => f.Name.StartsWith("Ani"))) f.SetValue(animation, f.Name.Substring(3));
-			go.AddComponent<SpineCat>();
+			return go.AddComponent<SpineCat>();
 		}
 
 		private static void List<TList>(Transform parent, string name, string rowPrefab, Action<TList> setup = null) where TList : Component
@@ -135,7 +135,7 @@ namespace Player
 				tip.AniClip_Out = new AnimationClip { name = "tip_out", length = 1f };
 			});
 			Prefab("UpgradeEffect", typeof(UICatItemUpgrade));
-			Prefab("CoinTip", typeof(UIGoldTip));
+			Prefab("CoinTip", go => { Animated(go, ("coin_ani1", 1f)).runtimeAnimatorController.EntryState = "coin_ani1"; go.AddComponent<UIGoldTip>(); });
 			Prefab("Effect");
 			Prefab("GiftItem", go => { Animated(go, ("award_get_icon_in", 0.3f)); go.AddComponent<UIPanelAwardGetGift_ItemAni>(); });
 			Prefab("GiftPreview", typeof(UIPanelAwardGetGift_ItemPreview));
@@ -278,7 +278,8 @@ namespace Player
 			var btnFurniture = Button<BtnFurniture>("BtnFurniture", canvas);
 			var btnCat = Button<BtnCat>("BtnCat", canvas);
 			var btnBag = Button<BtnBag>("BtnBag", canvas);
-			Button<BtnShop>("BtnShop", canvas);
+			var btnShop = Button<BtnShop>("BtnShop", canvas);
+			main.mDotBtnShop = Go("mDotBtnShop", btnShop.transform, false); // nothing in the game turns it on
 			main.mUIGold = Add<UIGold>("UIGold", canvas);
 			main.mUIGold.coinObject = sPrefabs["CoinTip"];
 			var diamond = Add<UIDiamond>("UIDiamond", canvas);
@@ -355,11 +356,10 @@ namespace Player
 
 			menu.mUIPanelCat = Add<UIPanelCat>("UIPanelCat", menu.transform, false);
 			List<UICatScrollList>(menu.mUIPanelCat.transform, "CatList", "CatRow", l => menu.mUIPanelCat.mScrollView = l);
-			menu.mUIPanelCat.mIFUISelectButton_Filter = Filters(menu.mUIPanelCat.transform, 6);
-			for (int i = 0; i < 6; i++) menu.mUIPanelCat.mIFUISelectButton_Filter[i].UpdateParam("op", "filter").UpdateParam("ft", i);
+			menu.mUIPanelCat.mIFUISelectButton_Filter = Filters(menu.mUIPanelCat.transform, 0, 1, 2, 3, 4, 5);
 
 			var bag = menu.mUIPanelBag = Add<UIPanelBag>("UIPanelBag", menu.transform, false);
-			bag.mIFUISelectButton_Filter = Filters(bag.transform, 3);
+			bag.mIFUISelectButton_Filter = Filters(bag.transform, UIPanelBag.FILTER_SKILL, UIPanelBag.FILTER_GIFT, UIPanelBag.FILTER_ITEM);
 			bag.mUIPanelBagSkill = Add<UIPanelBagSkill>("UIPanelBagSkill", bag.transform);
 			List<UIPanelBagSkillVList>(bag.mUIPanelBagSkill.transform, "SkillList", "BagSkillRow", l => bag.mUIPanelBagSkill.mUIPanelBagSkillVList = l);
 			bag.mUIPanelBagGift = Add<UIPanelBagGift>("UIPanelBagGift", bag.transform);
@@ -371,7 +371,7 @@ namespace Player
 			bag.mUIPanelBagItem.mUIBagItemTipRight = Add<UIBagItemTip>("BagItemTipRight", bag.mUIPanelBagItem.transform);
 
 			var shop = menu.mUIPanelShop = Add<UIPanelShop>("UIPanelShop", menu.transform, false);
-			shop.mIFUISelectButton_Filter = Filters(shop.transform, 2);
+			shop.mIFUISelectButton_Filter = Filters(shop.transform, UIPanelShop.FILTER_GIFT, UIPanelShop.FILTER_DIAMOND);
 			shop.mUIPanelShopGift = Add<UIPanelShopGift>("UIPanelShopGift", shop.transform);
 			List<UIPanelShopGiftVList>(shop.mUIPanelShopGift.transform, "ShopGiftList", "ShopGiftRow");
 			var rows = JsonDataHelper<CD7ItemShop>.LoadJsonResources("data/CD7ItemShop").data;
@@ -399,8 +399,9 @@ namespace Player
 			}
 		}
 
-		private static List<IFUISelectButton> Filters(Transform parent, int count)
-			=> Enumerable.Range(0, count).Select(i => Add<IFUISelectButton>("Filter" + i, parent)).ToList();
+		/// <summary>A panel's filter tabs in its own tab order: tab i sends the panel `op filter` with `ft` filters[i].</summary>
+		private static List<IFUISelectButton> Filters(Transform parent, params object[] filters)
+			=> filters.Select((ft, i) => (IFUISelectButton)Add<IFUISelectButton>("Filter" + i, parent).UpdateParam("op", "filter").UpdateParam("ft", ft)).ToList();
 
 		private static List<UIPanelShopDiamondItem> DiamondItems(Transform parent, IEnumerable<CD7ItemShop> rows)
 			=> rows.Select(r => { var item = Add<UIPanelShopDiamondItem>("Diamond" + r.id, parent); item.mShopItemId = r.id; item.mButtonBuy = Button("Buy" + r.id, item.transform); return item; }).ToList();
@@ -411,7 +412,8 @@ namespace Player
 			CatParts(Go("DemandCat", main.mUIPanelDemand.transform));
 			main.mUIPanelDemand.mCatTouchedGameObject = Go("PettingHand", main.mUIPanelDemand.transform);
 			main.mUIPanelCatLike = Add<UIPanelCatLike>("UIPanelCatLike", canvas, false);
-			CatParts(Go("LikeCat", main.mUIPanelCatLike.transform));
+			main.mUIPanelCatLike.mSpineCat = CatParts(Go("LikeCat", main.mUIPanelCatLike.transform));
+			main.mUIPanelCatLike.mSpineCat.SaveCatPosition = false; // a preview: the room cat keeps its saved place
 			main.mUIPanelCatLike.mUIPanelCatLike_Item = Enumerable.Range(0, 2).Select(i => Add<UIPanelCatLike_Item>("LikeItem" + i, main.mUIPanelCatLike.transform)).ToList();
 			main.mUIPanelCatLike.mCatR1Sprites = Enumerable.Range(0, 6).Select(i => new Sprite { name = "r1_" + i }).ToList();
 			main.mUIPanelCatLike.mIFProgressBar_Like = Add<IFProgressBar>("LikeProgress", main.mUIPanelCatLike.transform);

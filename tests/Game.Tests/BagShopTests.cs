@@ -177,7 +177,8 @@ namespace Game.Tests
 				Assert.Equal(1, Count(210201));
 				Play.Do("tap BtnShop", "wait 1");
 				Assert.StartsWith("!", Play.Do("tap mButton_WatchADBtn"));
-				Assert.Contains("mWaiWatchAdText \"00:0", Play.Do("show ShopGiftList"));
+				string wait = System.Text.RegularExpressions.Regex.Match(Play.Do("show ShopGiftList"), "mWaiWatchAdText \"([0-9:]+)\"").Groups[1].Value;
+				Assert.InRange(System.TimeSpan.Parse(wait), System.TimeSpan.FromSeconds(295), System.TimeSpan.FromSeconds(300));
 			}
 		}
 

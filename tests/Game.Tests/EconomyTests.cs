@@ -21,8 +21,10 @@ namespace Game.Tests
 			for (int i = 0; i < 10 && Gold == 0; i++) Play.Do("wait 0.1", "tap BtnTouchGold");
 			Assert.Equal(10, Gold);
 			Assert.Contains("\"+10\"", Play.Do("show UIGold"));
+			Play.Do("wait 1.1");
+			Assert.DoesNotContain("CoinTip", Play.Do("show UIGold"));
 
-			Play.Do("wait 10.5");
+			Play.Do("wait 9.4");
 			Assert.Equal(20, Gold);
 
 			DPlayerHelper.Instance.AddItem(260102, 1);
@@ -105,6 +107,8 @@ namespace Game.Tests
 			Assert.Equal(2, Cat(100001).lv);
 			Assert.Equal(940, Gold);
 			Assert.Contains("Lv:2", Play.Do("show CatList/n0"));
+			string Gain(int lv) => "+" + BigInt.GetIntNumberAndUnit(CfgDataHelper.Instance.GetCD1MiaoByIDLevel(100001, lv).gain) + "<sprite=0>";
+			Assert.Contains($"{Gain(2)} / {Gain(3)}", Play.Do("show CatList/n0"));
 
 			Play.Do("tap TabCat", "wait 0.5", "op Canvas catupgrade id=100009", "wait 0.5");
 			Assert.True(Room.Active("CatList/n8"));
@@ -135,7 +139,9 @@ namespace Game.Tests
 		public void CatProfileRaisesIntimacyWithItemsAndBrowsesOwnedCats()
 		{
 			Room.Start();
-			DPlayerHelper.Instance.AddNewCat(100001);
+			var roomCat = GameScene.instance.AddCat(DPlayerHelper.Instance.AddNewCat(100001));
+			roomCat.RandomCatState = false;
+			roomCat.transform.localPosition = new UnityEngine.Vector3(1, 1, 0);
 			DPlayerHelper.Instance.AddNewCat(100002);
 			Play.Do("op Canvas catdetails id=100001", "wait 0.5");
 			Assert.Contains("\"小白\"", Play.Do("show UIPanelCatLike"));
@@ -151,6 +157,8 @@ namespace Game.Tests
 			Assert.Contains("\"小橘\"", Play.Do("show UIPanelCatLike"));
 			Play.Do("wait 0.1", "tap BtnPreCat");
 			Assert.Contains("\"小白\"", Play.Do("show UIPanelCatLike"));
+			Play.Do("wait 31");
+			Assert.Equal((1f, 1f), (Cat(100001).px, Cat(100001).py));
 		}
 
 		// Rules: a cat's upgrade waits for its furniture and the comfort level and ends at the top level;

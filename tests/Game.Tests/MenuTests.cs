@@ -18,6 +18,8 @@ namespace Game.Tests
 	// J6 bottom menu, J22 red dots, J38 right-hand menu.
 	public class MenuTests
 	{
+		private static bool Selected(string tab) => Player.Commands.Find(tab).GetComponent<BrinoRel.UI.Component.IFUISelectButton>().Select;
+
 		[Fact]
 		public void BottomMenuOpensSwitchesTabsAndClosesEveryWay()
 		{
@@ -37,10 +39,14 @@ namespace Game.Tests
 			Play.Do("tap TabCat", "wait 0.5");
 			Assert.False(Room.Active("MenuButton"));
 
-			Play.Do("tap BtnBag", "wait 0.5", "tap BtnHide", "wait 0.5");
+			Play.Do("tap BtnBag", "wait 0.5", "tap UIPanelBag/Filter1", "wait 0.1");
+			Assert.Equal((false, true, true), (Room.Active("UIPanelBagSkill"), Room.Active("UIPanelBagGift"), Selected("UIPanelBag/Filter1")));
+			Play.Do("tap BtnHide", "wait 0.5");
 			Assert.False(Room.Active("MenuButton"));
 
-			Play.Do("tap BtnShop", "wait 0.5", "key escape", "wait 0.5");
+			Play.Do("tap BtnShop", "wait 0.5", "tap UIPanelShop/Filter1", "wait 0.1");
+			Assert.Equal((false, true, true), (Room.Active("UIPanelShopGift"), Room.Active("UIPanelShopDiamond"), Selected("UIPanelShop/Filter1")));
+			Play.Do("key escape", "wait 0.5");
 			Assert.False(Room.Active("MenuButton"));
 
 			Play.Do("tap BtnDiamond", "wait 0.5");

@@ -82,6 +82,9 @@ namespace Game.Tests
 			var cat = OwnCat(100001);
 			Play.Do("drag 540 960 140 960");
 			Assert.True(CameraAt.x > 2);
+			var onCat = Camera.main.WorldToScreenPoint(cat.transform.position);
+			Play.Do(System.FormattableString.Invariant($"drag {onCat.x} {onCat.y} {onCat.x - 200} {onCat.y}"));
+			Assert.DoesNotContain("CatMenu", Play.Do("show RoomUI"));
 			Play.Do("tap Cat(Clone)", "wait 3");
 			Assert.Same(cat.GetComponent<CatTouched>(), SCameraController.Instance.target);
 			Assert.Equal(cat.transform.position.x, CameraAt.x, 0.1f);

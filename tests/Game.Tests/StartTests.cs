@@ -48,7 +48,8 @@ namespace Game.Tests
 		{
 			Play.StartInRoom();
 			Assert.Equal("main_ui", Play.Scene);
-			Assert.Equal(new[] { 300003, 300004 }, DPlayerHelper.Instance.DFurnitureList.Select(f => f.id).OrderBy(i => i).Take(2));
+			Assert.Equal(new[] { (300003, 0), (300004, 0) }, DPlayerHelper.Instance.DFurnitureList.Select(f => (f.id, f.lv)).OrderBy(f => f.id).Take(2));
+			Assert.Equal(Room.Data.mBasicGoldcoinPlus, (int)Room.Data.mGoldcoinPlus.Value);
 			Assert.Contains("Furniture300004(Clone)", Play.Do("show PolyNav2D"));
 			Assert.Contains("mLvText \"1\"", Play.Do("show UIComfort"));
 		}

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's Animator, RuntimeAnimatorController, AnimatorOverrideController,
 // AnimationClip and AnimationEvent. There are no clip assets: a clip is a name, a length and the
 // events added to it. Play(state) starts the clip of that name in the controller (an override
-// replaces the base clip of the same name); as the Animator's time passes each event's time, the
+// replaces the base clip of the same name), and an Animator starts with the controller's entry state,
+// if the Player gives one; as the Animator's time passes each event's time, the
 // event's function is sent to the GameObject by name (SendMessage). A clip plays once and stops.
 // The asset's state machine is reduced to what the code drives: setting an int parameter to a value
 // plays the state the controller maps that value to (the Player gives the map); other parameters
@@ -33,6 +34,9 @@ namespace UnityEngine
 		private readonly Dictionary<(string, int), string> mIntStates = new Dictionary<(string, int), string>();
 
 		public RuntimeAnimatorController(params AnimationClip[] clips) { mClips = clips; }
+
+		/// <summary>The state the asset enters when its Animator starts (null: none).</summary>
+		public string EntryState { get; set; }
 
 		public virtual AnimationClip[] animationClips => (AnimationClip[])mClips.Clone();
 
@@ -105,6 +109,12 @@ namespace UnityEngine
 		}
 
 		public void StopPlayback() => mClip = null;
+
+		private void Start()
+		{
+			var c = runtimeAnimatorController is AnimatorOverrideController o ? o.runtimeAnimatorController : runtimeAnimatorController;
+			if (c?.EntryState != null) Play(c.EntryState);
+		}
 
 		// A changed value takes the controller's transition for it, if it has one.
 		public void SetInteger(string name, int value)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AudioClip and AudioSource: no sound; the source remembers its settings
-// and the last clip played.
+// and the last clip played, and prints each clip it plays on standard error.
 namespace UnityEngine
 {
 	public class AudioClip : Object { }
@@ -11,6 +11,10 @@ namespace UnityEngine
 		public float volume = 1f;
 		public AudioClip lastPlayed;
 
-		public void PlayOneShot(AudioClip clip) => lastPlayed = clip;
+		public void PlayOneShot(AudioClip clip)
+		{
+			lastPlayed = clip;
+			Debug.Log("sound: " + clip?.name);
+		}
 	}
 }
