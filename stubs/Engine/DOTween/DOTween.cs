@@ -212,7 +212,7 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
-		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
 			=> DOTween.Add(new Tweener(() => target.position, v => target.position = v, endValue, duration, target));
 
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)

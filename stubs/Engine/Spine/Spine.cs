@@ -1,7 +1,7 @@
 // Stand-in for the Spine runtime (namespace Spine). There is no skeleton data: every animation
-// name is found, as a blank animation one second long, and a skeleton has no slots or bones unless
-// someone adds them. AnimationState plays one animation per track and raises Complete each time a
-// looping animation wraps, or once when a non-looping one reaches its end.
+// name is found, as a blank animation one second long, and a skeleton has no slots or bones (the
+// types are there for the code that walks them). AnimationState plays one animation per track and
+// raises Complete each time a looping animation wraps, or once when a non-looping one reaches its end.
 using System.Collections.Generic;
 
 namespace Spine
@@ -71,37 +71,17 @@ namespace Spine
 
 	public class BoneData
 	{
-		public BoneData(string name) { Name = name; }
 		public string Name { get; }
 	}
 
 	public class Bone
 	{
-		public Bone(BoneData data, Bone parent)
-		{
-			Data = data;
-			Parent = parent;
-		}
-
 		public BoneData Data { get; }
 		public Bone Parent { get; }
 	}
 
-	public class SlotData
-	{
-		public SlotData(string name) { Name = name; }
-		public string Name { get; }
-	}
-
 	public class Slot
 	{
-		public Slot(SlotData data, Bone bone)
-		{
-			Data = data;
-			Bone = bone;
-		}
-
-		public SlotData Data { get; }
 		public Bone Bone { get; }
 		public float A { get; set; } = 1f;
 	}

@@ -12,14 +12,12 @@ namespace Spine.Unity
 
 	public interface ISkeletonAnimation
 	{
-		event UpdateBonesDelegate UpdateComplete;
-		Skeleton Skeleton { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public class SpineAnimation : PropertyAttribute
 	{
-		public SpineAnimation(string startsWith = "", string dataField = "", bool includeNone = true, bool fallbackToTextField = false) { }
+		public SpineAnimation() { }
 	}
 
 	public class SkeletonDataAsset : UnityEngine.Object
@@ -37,7 +35,7 @@ namespace Spine.Unity
 
 		internal SkeletonData Data => skeletonDataAsset.GetSkeletonData(true);
 
-		public Skeleton Skeleton { get => mSkeleton ?? (mSkeleton = new Skeleton(Data)); set => mSkeleton = value; }
+		public Skeleton Skeleton => mSkeleton ?? (mSkeleton = new Skeleton(Data));
 	}
 
 	public class SkeletonAnimation : SkeletonRenderer, ISkeletonAnimation
@@ -80,7 +78,7 @@ namespace Spine.Unity
 
 		private SkeletonData Data => skeletonDataAsset.GetSkeletonData(true);
 
-		public Skeleton Skeleton { get => mSkeleton ?? (mSkeleton = new Skeleton(Data)); set => mSkeleton = value; }
+		public Skeleton Skeleton => mSkeleton ?? (mSkeleton = new Skeleton(Data));
 		public AnimationState AnimationState => mState ?? (mState = new AnimationState(Data));
 
 		private void Update()

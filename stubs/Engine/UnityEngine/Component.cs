@@ -16,12 +16,10 @@ namespace UnityEngine
 		public string tag { get => mGameObject.tag; set => mGameObject.tag = value; }
 
 		public T GetComponent<T>() => mGameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => mGameObject.GetComponent(type);
 		public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => mGameObject.GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => mGameObject.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => mGameObject.GetComponentsInChildren<T>(includeInactive);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => mGameObject.GetComponentsInParent<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>() => mGameObject.GetComponentsInChildren<T>(false);
+		public T[] GetComponentsInParent<T>() => mGameObject.GetComponentsInParent<T>(false);
 		public void SendMessage(string methodName) => mGameObject.SendMessage(methodName);
 	}
 

@@ -209,10 +209,10 @@ namespace UnityEngine
 			foreach (var c in FindObjectsOfType<Component>()) Invoke(c, name, args);
 		}
 
-		/// <summary>Runs one frame of the given length.</summary>
-		public static void Frame(float dt = FrameSeconds)
+		/// <summary>Runs one frame.</summary>
+		public static void Frame()
 		{
-			Time.Advance(dt);
+			Time.Advance(FrameSeconds);
 			var comps = FindObjectsOfType<Component>();
 			foreach (var c in comps)
 				if (!c.mStarted && c.mAwoken && Runs(c)) { c.mStarted = true; Invoke(c, "Start"); }

@@ -18,7 +18,6 @@ namespace UnityEngine.EventSystems
 
 	public interface IPointerExitHandler : IEventSystemHandler
 	{
-		void OnPointerExit(PointerEventData eventData);
 	}
 
 	public class PointerEventData
@@ -43,7 +42,6 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current
 		{
 			get => sCurrent ?? (sCurrent = new EventSystem());
-			set => sCurrent = value;
 		}
 
 		public bool IsPointerOverGameObject() => PointerOverUI;

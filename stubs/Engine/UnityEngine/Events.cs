@@ -18,7 +18,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) => mCalls.Add(call);
-		public void RemoveListener(UnityAction call) => mCalls.Remove(call);
 
 		public void Invoke()
 		{
@@ -29,7 +28,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => mCalls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => mCalls.Remove(call);
 
 		public void Invoke(T0 arg0)
 		{

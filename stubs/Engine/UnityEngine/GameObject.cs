@@ -70,8 +70,6 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() => mComponents.Where(c => !c.mDestroyed).OfType<T>().ToArray();
 
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return default;
@@ -83,13 +81,6 @@ namespace UnityEngine
 				if (t != null) return t;
 			}
 			return default;
-		}
-
-		internal Component GetComponentInChildren(Type type)
-		{
-			var c = GetComponent(type);
-			foreach (Transform child in mTransform) c = c ?? child.gameObject.GetComponentInChildren(type);
-			return c;
 		}
 
 		// As in Unity, the object itself is searched even when inactive; the active check is for children.

@@ -1,14 +1,13 @@
 // Stand-in for UnityEngine.Input, Touch, TouchPhase, KeyCode and Screen. There is no device: the
-// Player sets one frame's input with the Set*/Press*/Release* methods before the frame runs, and
-// the per-frame part (button down/up, touches, keys) is cleared at EngineLoop.FrameEnd; the mouse
-// position stays until changed. No axis is ever moved (no joystick or keyboard is played).
+// Player sets one frame's input with the Set*/Press*/Release*/AddTouch methods before the frame
+// runs, and the per-frame part (button down/up, touches, keys) is cleared at EngineLoop.FrameEnd;
+// the mouse position stays until changed. No axis is ever moved (no joystick or keyboard is played).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		UpArrow = 273,
 		DownArrow = 274,
@@ -20,14 +19,12 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Stationary,
 		Ended,
-		Canceled,
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
+		public int fingerId { get; }
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -76,7 +73,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1080;
-		public static int height { get; set; } = 1920;
+		public static int width { get; } = 1080;
+		public static int height { get; } = 1920;
 	}
 }

@@ -45,9 +45,9 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
-		public Vector3 min { get => center - extents; set => SetMinMax(value, max); }
-		public Vector3 max { get => center + extents; set => SetMinMax(min, value); }
+		public Vector3 size => extents * 2f;
+		public Vector3 min => center - extents;
+		public Vector3 max => center + extents;
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
@@ -82,12 +82,7 @@ namespace UnityEngine
 
 		public float xMin => x;
 		public float yMin => y;
-		public float xMax => x + width;
-		public float yMax => y + height;
-		public Vector2 min => new Vector2(x, y);
-		public Vector2 max => new Vector2(xMax, yMax);
 		public Vector2 size => new Vector2(width, height);
-		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
 	}
 
 	[Serializable]
@@ -95,8 +90,6 @@ namespace UnityEngine
 	{
 		public int left;
 		public int right;
-		public int top;
-		public int bottom;
 	}
 
 	public struct Color
@@ -107,7 +100,5 @@ namespace UnityEngine
 		public float a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		public static Color white => new Color(1, 1, 1, 1);
 	}
 }

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -14,18 +13,6 @@ namespace UnityEngine.Networking
 	{
 		string sectionName { get; }
 		byte[] sectionData { get; }
-	}
-
-	public class MultipartFormDataSection : IMultipartFormSection
-	{
-		public MultipartFormDataSection(string name, string data)
-		{
-			sectionName = name;
-			sectionData = Encoding.UTF8.GetBytes(data);
-		}
-
-		public string sectionName { get; }
-		public byte[] sectionData { get; }
 	}
 
 	public class DownloadHandler
@@ -56,7 +43,7 @@ namespace UnityEngine.Networking
 		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, null);
 		public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections) => new UnityWebRequest(uri, multipartFormSections);
 
-		public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
+		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 		public string error { get; private set; }
 		public bool isNetworkError { get; private set; }
 		public bool isHttpError { get; private set; }

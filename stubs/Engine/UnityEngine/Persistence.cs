@@ -33,7 +33,6 @@ namespace UnityEngine
 		private class Store
 		{
 			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 
@@ -54,10 +53,8 @@ namespace UnityEngine
 		private static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(sStore, Formatting.Indented));
 
 		public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void SetInt(string key, int value) { Data.ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Data.floats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Data.strings[key] = value; Save(); }
 	}
 

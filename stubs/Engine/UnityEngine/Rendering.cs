@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingOrder;
 
 		// Box around the transform position; a plain Renderer has no size.
@@ -16,7 +15,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 		private Vector2? mSize;
 
 		// Unset size follows the sprite (zero without one).
@@ -77,7 +75,6 @@ namespace UnityEngine
 		private Dictionary<string, float> mFloats = new Dictionary<string, float>();
 
 		public void SetFloat(string name, float value) => mFloats = new Dictionary<string, float>(mFloats) { [name] = value };
-		public float GetFloat(string name) => mFloats.TryGetValue(name, out var v) ? v : 0f;
 	}
 
 	public class CanvasRenderer : Component { }

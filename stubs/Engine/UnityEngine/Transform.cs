@@ -14,22 +14,20 @@ namespace UnityEngine
 		private Quaternion mLocalRotation = Quaternion.identity;
 		private Vector3 mLocalScale = Vector3.one;
 
-		public Transform parent { get => mParent; set => SetParent(value); }
+		public Transform parent => mParent;
 		public Transform root => mParent == null ? this : mParent.root;
 		public bool IsChildOf(Transform p) => this == p || (mParent != null && mParent.IsChildOf(p));
 
 		public Vector3 localPosition { get => mLocalPosition; set => mLocalPosition = value; }
 		public Quaternion localRotation { get => mLocalRotation; set => mLocalRotation = value; }
 		public Vector3 localScale { get => mLocalScale; set => mLocalScale = value; }
-		public Vector3 localEulerAngles { get => mLocalRotation.eulerAngles; set => mLocalRotation = Quaternion.Euler(value); }
+		public Vector3 localEulerAngles => mLocalRotation.eulerAngles;
 
 		public Quaternion rotation
 		{
 			get => mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation;
 			set => mLocalRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value;
 		}
-
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
 		public Vector3 lossyScale => mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale);
 

@@ -11,8 +11,6 @@ namespace UnityEngine.UI
 	{
 		private Material mMaterial;
 
-		public Color color = Color.white;
-
 		// Like Unity, an unset material reads as a default one, never null.
 		public virtual Material material { get => mMaterial ?? (mMaterial = new Material()); set => mMaterial = value; }
 		public virtual Material materialForRendering => material;
@@ -39,7 +37,7 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 	}
 
 	public class Slider : Selectable
@@ -48,7 +46,7 @@ namespace UnityEngine.UI
 
 		private float mValue;
 
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+		public SliderEvent onValueChanged { get; } = new SliderEvent();
 
 		public float value
 		{
@@ -77,16 +75,12 @@ namespace UnityEngine.UI
 		private Vector3 mPrevPosition;
 		private Vector2 mPrevSize;
 
-		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+		public ScrollRectEvent onValueChanged { get; } = new ScrollRectEvent();
 
 		// The content's parent is the viewport. 0 = content's bottom/left edge at the viewport's, 1 = top/right.
-		public float horizontalNormalizedPosition { get => GetNormalized(0); set => SetNormalized(0, value); }
-		public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(1, value); }
-		public Vector2 normalizedPosition
-		{
-			get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-			set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
-		}
+		public float horizontalNormalizedPosition => GetNormalized(0);
+		public float verticalNormalizedPosition => GetNormalized(1);
+		public Vector2 normalizedPosition => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
 
 		private Rect ViewRect => content.parent is RectTransform v ? v.rect : ((RectTransform)transform).rect;
 
@@ -98,17 +92,6 @@ namespace UnityEngine.UI
 			float viewMin = axis == 0 ? view.xMin : view.yMin;
 			if (hidden <= 0f) return contentMin < viewMin ? 1f : 0f;
 			return (viewMin - contentMin) / hidden;
-		}
-
-		private void SetNormalized(int axis, float value)
-		{
-			Rect view = ViewRect, c = content.rect;
-			float hidden = axis == 0 ? c.width - view.width : c.height - view.height;
-			float viewMin = axis == 0 ? view.xMin : view.yMin;
-			float min = viewMin - value * hidden - (axis == 0 ? c.xMin : c.yMin);
-			Vector3 p = content.localPosition;
-			if (axis == 0) p.x = min; else p.y = min;
-			content.localPosition = p;
 		}
 
 		// As in Unity, a moved or resized content raises onValueChanged once a frame.
@@ -126,13 +109,13 @@ namespace UnityEngine.UI
 
 	public class LayoutGroup : UIBehaviour
 	{
-		public RectOffset padding { get; set; } = new RectOffset();
+		public RectOffset padding { get; } = new RectOffset();
 	}
 
 	public class GridLayoutGroup : LayoutGroup
 	{
 		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
 		public Vector2 spacing { get; set; } = Vector2.zero;
-		public int constraintCount { get; set; } = 2;
+		public int constraintCount { get; } = 2;
 	}
 }
