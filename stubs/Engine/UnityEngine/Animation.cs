@@ -1,9 +1,9 @@
 // Stand-in for UnityEngine's Animator, RuntimeAnimatorController, AnimatorOverrideController,
 // AnimationClip and AnimationEvent. There are no clip assets: a clip is a name, a length and the
 // events added to it. Play(state) starts the clip of that name in the controller (an override
-// replaces the base clip of the same name), and an Animator starts with the controller's entry state,
-// if the Player gives one; as the Animator's time passes each event's time, the
-// event's function is sent to the GameObject by name (SendMessage). A clip plays once and stops.
+// replaces the base clip of the same name); an Animator starts with its controller's entry state
+// where the Player gives one. As the Animator's time passes each event's time, the event's
+// function is sent to the GameObject by name (SendMessage). A clip plays once and stops.
 // The asset's state machine is reduced to what the code drives: setting an int parameter to a value
 // plays the state the controller maps that value to (the Player gives the map); other parameters
 // are only remembered.
