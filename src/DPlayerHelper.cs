@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 using BrinoRel.Util;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Numerics;
 using BrinoRel.Util;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 
 public class GetItemTipHelper : MonoBehaviour{
    private static GetItemTipHelper _instance;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Numerics;
 using BrinoRel.UI.Component;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 
 public class UIPanelGetItem : IFUIAnimatorPanel
 {

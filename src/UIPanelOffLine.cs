@@ -5,6 +5,7 @@ using System;
 using System.Numerics;
 using System.Text;
 using UnityEngine;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine.UI;
 using static BrinoRel.Event.EventKit;
 using static UnityEngine.UI.GridLayoutGroup;
