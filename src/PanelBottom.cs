@@ -9,12 +9,14 @@ using BrinoRel.Util;
 public abstract class PanelBottom : IFUIPanel
 {
     public Ease mEaseType = Ease.Linear;//动画
+    protected Tweener mAniTween;//本面板的动画tween
 
     public abstract void ShowNew(Action cb=null, bool ani = true);
     public abstract void HideNew(Action cb = null);
 
     public void ShowAni(int anidir)
     {
+        if (mAniTween != null) mAniTween.Kill();//杀掉前一个动画tween
         ShowNew(null,anidir!=0);
 
         RectTransform rectTransform = this.GetComponent<RectTransform>();
@@ -24,7 +26,7 @@ public abstract class PanelBottom : IFUIPanel
 
             if (anidir == -1)
             {
-                DOTween.To(() =>
+                mAniTween = DOTween.To(() =>
                 {
                     return width;
                 },
@@ -40,7 +42,7 @@ public abstract class PanelBottom : IFUIPanel
             }
             else if (anidir == 1)
             {
-                DOTween.To(() =>
+                mAniTween = DOTween.To(() =>
                 {
                     return -width;
                 },
@@ -89,13 +91,13 @@ public abstract class PanelBottom : IFUIPanel
             RectTransform rectTransform = this.GetComponent<RectTransform>();
             if (rectTransform != null)
             {
-                DOTween.Clear(false);//杀掉前一个动画tween
+                if (mAniTween != null) mAniTween.Kill();//杀掉前一个动画tween
 
                 float width = rectTransform.rect.width;
 
                 if (anidir == -1)
                 {
-                    DOTween.To(() =>
+                    mAniTween = DOTween.To(() =>
                     {
                         return 0;
                     },
@@ -111,7 +113,7 @@ public abstract class PanelBottom : IFUIPanel
                 }
                 else if (anidir == 1)
                 {
-                    DOTween.To(() =>
+                    mAniTween = DOTween.To(() =>
                     {
                         return 0;
                     },

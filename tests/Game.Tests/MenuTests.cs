@@ -64,6 +64,11 @@ namespace Game.Tests
 			Assert.Equal(600f, menu.localPosition.y);
 			Play.Do("tap BtnFold", "wait 1");
 			Assert.Equal(0f, menu.localPosition.y);
+
+			// Switching bottom tabs while the menu folds and a panel slides out stops neither.
+			Play.Do("tap BtnFurniture", "wait 0.5", "tap BtnFold", "wait 0.1", "tap TabCat", "wait 0.1", "tap TabBag", "wait 1");
+			Assert.Equal(600f, menu.localPosition.y);
+			Assert.Equal((false, false, true), (Room.Active("UIPanelFurniture"), Room.Active("UIPanelCat"), Room.Active("UIPanelBag")));
 		}
 
 		[Fact]
