@@ -24,6 +24,8 @@ public class GetItemTipHelper : MonoBehaviour{
 
    private int mMaxIconCount = 20;
    List<TipIcon> mTipIconList = new List<TipIcon>();
+   List<TipIcon> mTipDiamondIconList = new List<TipIcon>();
+   List<TipIcon> mTipItemIconList = new List<TipIcon>();
 
    float mTick = 0;
 
@@ -118,7 +120,7 @@ public class GetItemTipHelper : MonoBehaviour{
          tipIconObject.transform.SetParent(transform);
          tipIconObject.transform.position = mCurrentTipDiamond.position;
          TipDiamond tipIcon = tipIconObject.GetComponent<TipDiamond>();
-         mTipIconList.Add(tipIcon);
+         mTipDiamondIconList.Add(tipIcon);
          tipIcon.MoveToPosition(mTipDiamondPoint.position);
 
          return;
@@ -128,11 +130,11 @@ public class GetItemTipHelper : MonoBehaviour{
          mTipDiamondList.RemoveAt(0);
          return;
       }
-      if(mTipIconList.Count > 0){
-         foreach(TipIcon tipIcon in mTipIconList){
+      if(mTipDiamondIconList.Count > 0){
+         foreach(TipIcon tipIcon in mTipDiamondIconList){
             tipIcon.StartMoveToPosition();
          }
-         mTipIconList.Clear();
+         mTipDiamondIconList.Clear();
       }
    }
 
@@ -156,9 +158,9 @@ public class GetItemTipHelper : MonoBehaviour{
          }
          GameObject tipIconObject = GameObject.Instantiate(mTipItem);
          tipIconObject.transform.SetParent(transform);
-         tipIconObject.transform.localPosition = mCurrentTipItem.position;
+         tipIconObject.transform.position = mCurrentTipItem.position;
          TipItem tipIcon = tipIconObject.GetComponent<TipItem>();
-         mTipIconList.Add(tipIcon);
+         mTipItemIconList.Add(tipIcon);
          tipIcon.SetItemId(mCurrentTipItem.id);
          tipIcon.MoveToPosition(mTipBagPoint.position);
          return;
@@ -168,11 +170,11 @@ public class GetItemTipHelper : MonoBehaviour{
          mTipItemList.RemoveAt(0);
          return;
       }
-      if(mTipIconList.Count > 0){
-         foreach(TipIcon tipIcon in mTipIconList){
+      if(mTipItemIconList.Count > 0){
+         foreach(TipIcon tipIcon in mTipItemIconList){
             tipIcon.StartMoveToPosition();
          }
-         mTipIconList.Clear();
+         mTipItemIconList.Clear();
       }
    }
 

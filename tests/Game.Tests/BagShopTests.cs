@@ -258,7 +258,14 @@ namespace Game.Tests
 				PlayerPrefs.SetString("currentSignTimestamp", "0");
 				Play.Do("op Canvas Menu_DailySign", "wait 1", "op UIPanelDailySign getsignaward", "wait 1");
 				Assert.Contains("mItemName \"小鱼干\"\n      mItemCount \"5\"", Play.Do("show UIPanelGetItem"));
-				Play.Do("tap BtnGetItemClose", "wait 1");
+				// The tips' layer spans the screen, so (as under a screen-space canvas) it sits at the screen's centre;
+				// the item icons come up around that centre, where the tip was asked for.
+				Player.Commands.Find("GetItemTipHelper").transform.position = new Vector3(540, 960, 0);
+				Play.Do("tap BtnGetItemClose", "wait 0.2");
+				var icons = EngineLoop.FindObjectsOfType<TipItem>();
+				Assert.NotEmpty(icons);
+				Assert.All(icons, icon => Assert.InRange(icon.transform.position.x, 400f, 680f));
+				Play.Do("wait 0.8");
 				Assert.Equal(5, Count(220105));
 				Assert.Contains("TipItem(Clone)", Play.Do("show GetItemTipHelper"));
 				Assert.StartsWith("!", Play.Do("show UIPanelGetItem"));
