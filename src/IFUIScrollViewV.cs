@@ -1,7 +1,8 @@
 /*
- * Tracks rows added to a vertical ScrollRect and works out how tall their content would be. Start
+ * Tracks rows added to a vertical ScrollRect and sizes their content to fit them. Start
  * locks scrolling to vertical only, and AddItem records rows. UpdateItemList counts the active
- * rows, and ClearItemList destroys every recorded row instead of pooling it.
+ * rows and sets the content's height, and ClearItemList destroys every recorded row instead of
+ * pooling it.
  */
 using BrinoRel.UI.Component;
 using UnityEngine;
@@ -34,7 +35,7 @@ public class IFUIScrollViewV : IFBaseComponent
         base.Awake();
         if(ScrollViewContent == null)
         {
-            gameObject.transform.Find("mScrollView.ScrollViewContent");
+            ScrollViewContent = gameObject.transform.Find("mScrollView.ScrollViewContent")?.gameObject;
         }
         this.GetOrNullCheckComponentOrInChindren(ref mScrollRect);
     }
@@ -89,8 +90,9 @@ public class IFUIScrollViewV : IFBaseComponent
             tmpSize++;
         }
         // Rows are rounded up, and gaps fall only between rows. For example, 5 active items at 2
-        // per row make 3 rows, so height 10 and margin 10 give 30+20 = 50.
-        float mContentHeight = tmpSize * tmpInfoHeight + (tmpSize - 1) * mMargin;
+        // per row make 3 rows, so height 10 and margin 10 give 30+20 = 50; no rows give 0.
+        float mContentHeight = tmpSize > 0 ? tmpSize * tmpInfoHeight + (tmpSize - 1) * mMargin : 0;
+        mContentRect.SetHeight(mContentHeight);
     }
     public void AddItem(GameObject obj)
     {
