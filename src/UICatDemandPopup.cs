@@ -19,7 +19,7 @@ public class UICatDemandPopup : MonoBehaviour
 
     private void Awake()
     {
-        mAnimator = mAnimator ?? GetComponent<Animator>();
+        if (mAnimator == null) mAnimator = GetComponent<Animator>();
         if (mAnimator != null && mAnimatorOverrideController == null)
         {
             // The override controller is assigned only after the event is added, so the animator
