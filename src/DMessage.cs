@@ -40,6 +40,7 @@ public class DMessage : IFAnimatorPlayer
     {
         base.PlayClipIn(() =>
         {
+            if (cb != null) cb();
             PlayClipOut();
         });
     }
@@ -47,6 +48,7 @@ public class DMessage : IFAnimatorPlayer
     {
         base.PlayClipOut(() =>
         {
+            if (cb != null) cb();
             gameObject.SetActive(false);
             Destroy(gameObject);
         });

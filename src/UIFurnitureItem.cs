@@ -55,6 +55,10 @@ public class UIFurnitureItem : IFBaseComponent
         base.Awake();
         mIcon.material = Instantiate(mIcon.material);
     }
+    void OnDestroy()
+    {
+        if (mIcon != null) Destroy(mIcon.material);
+    }
     protected new void Start()
     {
         base.Start();

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
 	}
 
-	// The scripts also put it on methods (IFUIGridLayoutContentJustify.Update).
 	public sealed class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
