@@ -631,8 +631,7 @@ public class SpineCatAnimationController : MonoBehaviour
                 mCurrentShowParentSlot = SpineCatAnimationController.STATENAME_Stand;
                 if (state == CatAniState.STATE_Move)
                 {
-                    skeletonAnimation.loop = true;
-                    skeletonAnimation.AnimationName = AniWalk;
+                    PlayAnimationByName(AniWalk);
                     mCurrentAnimation = AniWalk;
 
                     if (mSpineCatMoveController != null)
@@ -642,8 +641,7 @@ public class SpineCatAnimationController : MonoBehaviour
                 }
                 else
                 {
-                    skeletonAnimation.loop = true;
-                    skeletonAnimation.AnimationName = AniRun;
+                    PlayAnimationByName(AniRun);
                     mCurrentAnimation = AniRun;
 
                     if (mSpineCatMoveController != null)
