@@ -321,6 +321,7 @@ public class SpineCatAnimationController : MonoBehaviour
             spinedel = s =>
             {
                 skeletonAnimation.AnimationState.Complete -= spinedel;
+                if (mCurrentAnimation != ani) return; // 已被其他动画替换
                 skeletonAnimation.loop = true;
                 skeletonAnimation.AnimationName = AniIdle1;
                 mCurrentAnimation = AniIdle1;
@@ -339,6 +340,7 @@ public class SpineCatAnimationController : MonoBehaviour
             spinedel = s =>
              {
                  skeletonGraphic.AnimationState.Complete -= spinedel;
+                 if (mCurrentAnimation != ani) return; // 已被其他动画替换
                  PlayAnimationGraphics(AniIdle1, true);
                  mCurrentAnimation = AniIdle1;
                  if (slotname != null)
@@ -394,6 +396,7 @@ public class SpineCatAnimationController : MonoBehaviour
             dele = (a) =>
             {
                 skeletonAnimation.AnimationState.Complete -= dele;
+                if (mCurrentAnimation != AniIdle3) return; // 已被其他动画替换
                 skeletonAnimation.loop = true;
                 skeletonAnimation.AnimationName = AniIdle1;
                 mCurrentAnimation = AniIdle1;
@@ -411,6 +414,7 @@ public class SpineCatAnimationController : MonoBehaviour
             dele = (a) =>
             {
                 skeletonGraphic.AnimationState.Complete -= dele;
+                if (mCurrentAnimation != AniIdle3) return; // 已被其他动画替换
                 PlayAnimationGraphics(AniIdle1, true);
                 mCurrentAnimation = AniIdle1;
                 if (cb != null)

@@ -59,6 +59,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AWalkThatCutsAPoseShortKeepsWalkingPastItsFirstLoop()
+		{
+			Play.StartInRoom();
+			var cat = OwnCat(100001);
+			var anim = cat.GetComponent<SpineCatAnimationController>();
+			cat.transform.position = new Vector3(30, 10, 0); // far from every move point: no arrival soon
+			anim.PlayAnimationTurned();
+			anim.ChangeState(CatAniState.STATE_Move);
+			Play.Do("wait 1.5");
+			Assert.True(anim.IsAnimationMove());
+			Assert.Contains(cat.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName, new[] { "Walk", "Run" });
+		}
+
+		[Fact]
 		public void RoomObjectsGetTheirDepthRankEveryTenthOfASecond()
 		{
 			Play.StartInRoom();
