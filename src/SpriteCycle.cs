@@ -33,9 +33,10 @@ public class SpriteCycle : MonoBehaviour {
             // of 2, a value of 10 becomes 5. A scale of zero or less skips this step.
             var scale = transform.localScale.x;
             mPosition = value;
+            var localPosition = value;
             if (scale > 0)
             {
-                mPosition = mPosition / scale;
+                localPosition = value / scale;
             }
 
             Vector3 pos = Vector3.zero;
@@ -58,7 +59,7 @@ public class SpriteCycle : MonoBehaviour {
 
             // The C# remainder keeps the sign of the value being divided. For example, with a
             // total width of 6, a position of -7 gives -1.
-            var normalized = mPosition % totalWidth;
+            var normalized = localPosition % totalWidth;
 
             for (int i = 0; i < spriteRenderers.Count; ++i)
             {
