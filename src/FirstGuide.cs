@@ -146,10 +146,12 @@ public class FirstGuide : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the skip button, shows the loading spinner and starts loading the next scene.
+    /// Hides the skip button, shows the loading spinner and starts loading the next scene, once:
+    /// the clip's end after a skip finds the spinner on and does nothing.
     /// </summary>
     void OnGuideStoryComplete()
     {
+        if (mLoadingRotate.activeSelf) return;
         mStorySkipBtn.gameObject.SetActive(false);
         mLoadingRotate.SetActive(true);
         StartCoroutine(LoadScene());
