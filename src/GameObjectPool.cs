@@ -52,7 +52,7 @@ public class GameObjectPool : MonoBehaviour
         for (int i = 0; i < tmpList.Count; i++)
         {
             GameObject tmpObj = tmpList[i];
-            if (!tmpObj.activeInHierarchy)
+            if (!tmpObj.activeSelf)
             {
                 tmpObj.SetActive(true);
                 return tmpObj;
