@@ -373,7 +373,7 @@ public class GameScene : IFUIPanel
         List<SortObject> objlistTmp = new List<SortObject>();
         int count = objlist.Count;
 
-        if (count > 1)
+        if (count > 0)
         {
             //先快速排序 等级X排序
             QuickSort.Quick_Sort(objlist, 0, count - 1, (ss1, ss2) =>
