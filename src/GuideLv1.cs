@@ -145,6 +145,11 @@ public class GuideLv1 : MonoBehaviour
 					mShowGuide = false;
 				});
 			}
+			else // 按钮不可点: 菜单关闭后再引导
+			{
+				mShowDelay = 0.5f;
+				mShowGuide = false;
+			}
 		});
 	}
 	
@@ -190,6 +195,10 @@ public class GuideLv1 : MonoBehaviour
 					item.mBtnGet.ClearExtButtonOnClickedCallBack();
 					mShowGuide = false;
 				});
+			}
+			else // 按钮不可点: 菜单关闭后再引导
+			{
+				mShowGuide = false;
 			}
 		});
 
