@@ -81,7 +81,7 @@ public class DPlayerHelper
 
     public void SaveDPlayer(bool im = false)
     {
-        needSaveIM = im;
+        needSaveIM |= im; // 普通保存不取消立即保存
     }
 
     /// <summary>
@@ -113,6 +113,7 @@ public class DPlayerHelper
     {
         Data = new DPlayer();
         needSaveIM = true;
+        mCachedUnlockedArea2 = false;
     }
     #endregion
 
@@ -1171,12 +1172,13 @@ public class DPlayerHelper
             }
 
             //重新赋值这几个任务
-            List<CD5Mission> dayTask = CfgDataHelper.Instance.CfgCD5MissionListDaily;
+            List<CD5Mission> dayTask = CfgDataHelper.Instance.CfgCD5MissionListDaily?.ToList(); // 抽过的不再抽
             if (dayTask != null)
             {
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < 3 && dayTask.Count > 0; i++)
                 {
                     CD5Mission c = dayTask[UnityEngine.Random.Range(0, dayTask.Count)];
+                    dayTask.Remove(c);
                     mtasklist.Add(new DTask { mstatistics = new DStatistics { mMissionId = c.id, mConditionId = c.condition } });
                 }
             }
