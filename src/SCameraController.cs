@@ -269,7 +269,7 @@ public class SCameraController : MonoBehaviour
 
             SpriteRenderer sr = GameScene.instance.mCameraCollider;
             if (sr != null)
-                b.Encapsulate(sr.bounds);
+                b = sr.bounds;
 
             Camera c = Camera.main;
             float vertExtent = c.orthographicSize; // camera size        
