@@ -790,7 +790,7 @@ public class SpineCatAnimationController : MonoBehaviour
                 var state = list[i];
                 var percent = state.percent;
                 var per = Random.Range(0, 100);
-                if (percent <= per)
+                if (per < percent)
                 {
                     ChangeState(state.state);
                     return state.delay;
