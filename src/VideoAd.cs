@@ -75,6 +75,7 @@ public class VideoAd : MonoBehaviour
         if (SDKManager.Instance != null && SDKManager.Instance.CanPlayRewardVideoLoaded)
         {
             mAdShowTick = UnityEngine.Random.Range(150, 600);
+            mAdLoadTick = mAdShowTick; // the load timer waits out the same cooldown
             SDKManager.SendEventS("Freegift_Show");
 
             mIFUIButton.gameObject.SetActive(false);
