@@ -111,13 +111,13 @@ public class UIPanelBagSkillItem : MonoBehaviour
                         int second = 0;
                         float lasttime = item.mSkillLastSeconds;
 
-                        if (lasttime > 3600)
+                        if (lasttime >= 3600)
                         {
                             hour = (int)(lasttime / 3600);
                             lasttime %= 3600;
                         }
 
-                        if (lasttime > 60)
+                        if (lasttime >= 60)
                         {
                             minut = (int)(lasttime / 60);
                             lasttime %= 60;

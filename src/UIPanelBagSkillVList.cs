@@ -24,9 +24,11 @@ public class UIPanelBagSkillVList : IFUIScrollListV
     {
         mUpdateTick -= Time.deltaTime;
 
+        bool tick = false;//定时刷新不回到顶部
         if (mUpdateTick < 0)
         {
             mUpdateTick = 0.5f;
+            tick = !mNeedUpdateItem;
             mNeedUpdateItem = true;
         }
 
@@ -39,7 +41,7 @@ public class UIPanelBagSkillVList : IFUIScrollListV
             InitAllSkillItem();
             UpdateShopItem();
             UpdateContentHeight();
-            ScrollToTop();
+            if (!tick) ScrollToTop();
 
             //刷新
             ClearAllItem();

@@ -129,12 +129,12 @@ public class UIPanelCatLike : IFUIPanel
 
 	protected void InitCat()
     {
+		mInitCat = true;
 		if (mSpineCat)
 		{
 			DMiao miao = DPlayerHelper.Instance.GetCatById(this.catid);
 			if (miao != null)
 			{
-				mInitCat = true;
 				mSpineCat.RandomCatState = false;
 				mSpineCat.SetCatData(miao, true);
 				mSpineCat.UpdateSkin();
@@ -461,5 +461,7 @@ public class UIPanelCatLike : IFUIPanel
 	public void OnAniClipOutFinished()
 	{
 		this.gameObject.SetActive(false);
+		if (mCallBackHide != null)
+			mCallBackHide();
 	}
 }

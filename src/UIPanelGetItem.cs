@@ -31,6 +31,7 @@ public class UIPanelGetItem : IFUIAnimatorPanel
             {
                 Hide(() =>
                     {
+                        OnPanelHide();
                         if (OnGetItemCallBack != null)
                         {
                             OnGetItemCallBack();
@@ -57,6 +58,7 @@ public class UIPanelGetItem : IFUIAnimatorPanel
 
     private void OnPanelHide()
     {
+        mItemPreviewList.ForEach(d => d.gameObject.SetActive(false));
     }
 
     private void OnPlayVideo()
@@ -74,6 +76,7 @@ public class UIPanelGetItem : IFUIAnimatorPanel
     {
         Hide(() =>
             {
+                OnPanelHide();
                 if (OnGetItemx2CallBack != null)
                 {
                     OnGetItemx2CallBack();
@@ -98,7 +101,7 @@ public class UIPanelGetItem : IFUIAnimatorPanel
 
     public UIPanelGetItemIcon InstanceItemObject()
     {
-        var obj = mItemPreviewList.FirstOrDefault(d => !d.gameObject.activeInHierarchy);
+        var obj = mItemPreviewList.FirstOrDefault(d => !d.gameObject.activeSelf);
         if (obj == null)
         {
             obj = GameObject.Instantiate<GameObject>(mItemIconPrefab, mPreviewParentTransform).GetComponent<UIPanelGetItemIcon>();

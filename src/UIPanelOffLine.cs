@@ -159,12 +159,12 @@ public class UIPanelOffLine : IFUIPanel
                 if (cnt > 0)
                 {
                     int hour = 0, min = 0;
-                    if (offlineTime > 60 * 60)
+                    if (offlineTime >= 60 * 60)
                     {
                         hour = offlineTime / (60 * 60);
                         offlineTime %= (60 * 60);
                     }
-                    if (offlineTime > 60)
+                    if (offlineTime >= 60)
                     {
                         min = offlineTime / 60;
                         offlineTime %= 60;

@@ -70,6 +70,12 @@ public class UIPanelShopGiftItem : IFBaseComponent
         icon.material = UnityEngine.Object.Instantiate(icon.material);
     }
 
+    private void OnDestroy()
+    {
+        Destroy(mButton_WatchADBtn.GetComponent<Image>().material);
+        Destroy(mButton_WatchADBtnIcon.material);
+    }
+
     // Start is called before the first frame update
     void Start()
     {

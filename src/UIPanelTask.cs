@@ -52,7 +52,7 @@ public class UIPanelTask : IFUIPanel{
          .DOScale(new Vector3(0, 0, 1), 0.2f)
          .SetEase(Ease.OutExpo)
          .OnComplete(() => {
-            base.Close(null);
+            base.Close(cb);
          });
    }
 

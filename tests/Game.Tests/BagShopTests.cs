@@ -54,6 +54,11 @@ namespace Game.Tests
 			foreach (int id in new[] { 260101, 260102, 260103 }) Helper.AddItem(id, 1);
 			var plus = Helper.Data.mGoldcoinPlus.Value;
 			OpenBagTab(601);
+			// The list refreshes twice a second and keeps where the player scrolled it.
+			var content = (RectTransform)Player.Commands.Find("SkillList/Content").transform;
+			content.anchoredPosition = new Vector2(0, 300);
+			Play.Do("wait 1");
+			Assert.Equal(300f, content.anchoredPosition.y);
 
 			var gold = Helper.Data.mGoldcoin.Value;
 			Play.Do("op UIPanelBagSkill UseSkill id=260103");
@@ -269,6 +274,17 @@ namespace Game.Tests
 				Assert.Equal(5, Count(220105));
 				Assert.Contains("TipItem(Clone)", Play.Do("show GetItemTipHelper"));
 				Assert.StartsWith("!", Play.Do("show UIPanelGetItem"));
+
+				// Two rewards added while the popup is hidden show as two icons; the next popup shows only its own.
+				var popup = GMainGame.Instance.mUIPanelGetItem;
+				popup.AddShowItemDiamond(3);
+				popup.AddShowItem(220105, 1);
+				popup.ShowUIPanelGetItem(false, null);
+				Assert.Equal(2, Play.Do("wait 1", "show UIPanelGetItem").Split("ItemIcon(Clone)").Length - 1);
+				Play.Do("tap BtnGetItemClose", "wait 1");
+				popup.AddShowItemDiamond(3);
+				popup.ShowUIPanelGetItem(false, null);
+				Assert.Equal(1, Play.Do("wait 1", "show UIPanelGetItem").Split("ItemIcon(Clone)").Length - 1);
 			}
 		}
 	}

@@ -159,6 +159,12 @@ namespace Game.Tests
 			Assert.Contains("\"小白\"", Play.Do("show UIPanelCatLike"));
 			Play.Do("wait 31");
 			Assert.Equal((1f, 1f), (Cat(100001).px, Cat(100001).py));
+
+			// Opened again for a cat the player does not own, it shows that cat with no level.
+			Play.Do("op UIPanelCatLike fadeout", "op Canvas catdetails id=100003", "wait 0.5");
+			string profile = Play.Do("show UIPanelCatLike");
+			Assert.Contains($"\"{CfgDataHelper.Instance.GetCD1MiaoByIDLevel(100003, 1).Name}\"", profile);
+			Assert.Contains("mText_Lv \"LV?\"", profile);
 		}
 
 		// Rules: a cat's upgrade waits for its furniture and the comfort level and ends at the top level;
