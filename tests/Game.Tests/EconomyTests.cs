@@ -26,6 +26,7 @@ namespace Game.Tests
 
 			Play.Do("wait 9.4");
 			Assert.Equal(20, Gold);
+			Assert.Single(GMainGame.Instance.mUIGold.coinObject.GetComponent<Animator>().runtimeAnimatorController.animationClips[0].events);
 
 			DPlayerHelper.Instance.AddItem(260102, 1);
 			DPlayerHelper.Instance.GetItemByID(260102).mSkillLastSeconds = 60;

@@ -194,6 +194,8 @@ namespace Game.Tests
 			Assert.Contains("请输入兑换码", Play.Do("show MessageTipHelper"));
 			Play.Do("set mInputField_XCode nothing", "tap BtnExchange");
 			Assert.Contains("兑换码无效", Play.Do("show MessageTipHelper"));
+			// Both tips share the prefab's clips: each still ends with one finish event.
+			Assert.Single(MessageTipHelper.Instance.mTipMessage.GetComponent<DMessage>().AniClip_In.events);
 			Play.Do("set mInputField_XCode Whosyourdaddy", "tap BtnExchange");
 			Assert.Equal(diamonds + 2000, Diamonds);
 			Play.Do("quit");

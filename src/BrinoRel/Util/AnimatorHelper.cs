@@ -34,7 +34,7 @@ namespace BrinoRel.Util
             if (animationClip != null)
             {
                 //如果对应自定义事件方法名不为空，则在对应的动画上生成挂接动画事件
-                if (evtFunction != null && evtFunction.Length > 0)
+                if (evtFunction != null && evtFunction.Length > 0 && !System.Array.Exists(animationClip.events, e => e.functionName == evtFunction))
                 {
                     AnimationEvent evt = new AnimationEvent();
                     evt.time = animationClip.length;

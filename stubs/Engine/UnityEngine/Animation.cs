@@ -24,6 +24,7 @@ namespace UnityEngine
 		public float length { get; set; }
 
 		public void AddEvent(AnimationEvent evt) => mEvents.Add(evt);
+		public AnimationEvent[] events => mEvents.ToArray();
 	}
 
 	public class RuntimeAnimatorController : Object

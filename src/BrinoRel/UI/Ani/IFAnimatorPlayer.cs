@@ -82,7 +82,10 @@ namespace BrinoRel.UI.Ani
                         time = AniClip_In.length,
                         functionName = "OnAniClipInFinished"
                     };
-                    AniClip_In.AddEvent(animationEvent);
+                    if (!Array.Exists(AniClip_In.events, e => e.functionName == animationEvent.functionName))
+                    {
+                        AniClip_In.AddEvent(animationEvent);
+                    }
                     mAnimatorOverrideController[KeyAnimationClipIn] = AniClip_In;
                 }
                 if (AniClip_Standby != null)
@@ -92,7 +95,10 @@ namespace BrinoRel.UI.Ani
                         time = AniClip_Standby.length,
                         functionName = "OnAniClipStandbyFinished"
                     };
-                    AniClip_Standby.AddEvent(animationEvent);
+                    if (!Array.Exists(AniClip_Standby.events, e => e.functionName == animationEvent.functionName))
+                    {
+                        AniClip_Standby.AddEvent(animationEvent);
+                    }
                     mAnimatorOverrideController[KeyAnimationClipStandby] = AniClip_Standby;
                 }
                 if (AniClip_Out != null)
@@ -102,7 +108,10 @@ namespace BrinoRel.UI.Ani
                         time = AniClip_Out.length,
                         functionName = "OnAniClipOutFinished"
                     };
-                    AniClip_Out.AddEvent(animationEvent);
+                    if (!Array.Exists(AniClip_Out.events, e => e.functionName == animationEvent.functionName))
+                    {
+                        AniClip_Out.AddEvent(animationEvent);
+                    }
                     mAnimatorOverrideController[KeyAnimationClipOut] = AniClip_Out;
                 }
 
