@@ -184,7 +184,7 @@ namespace BrinoRel.Util
             {
                 vector2 += renderer.bounds.center;
             }
-            vector2 /= (float)parent.GetComponentsInChildren<Transform>().Length;
+            vector2 /= (float)Math.Max(1, componentsInChildren.Length);
             // The box starts with zero size at the averaged point, then grows to cover every
             // renderer. With no renderers, the centre stays at zero.
             var bounds = new Bounds(vector2, Vector3.zero);
@@ -212,7 +212,7 @@ namespace BrinoRel.Util
             {
                 vector += renderer.bounds.center;
             }
-            vector /= (float)parent.GetComponentsInChildren<Transform>().Length;
+            vector /= (float)Math.Max(1, componentsInChildren.Length);
             var bounds = new Bounds(vector, Vector3.zero);
             foreach (Renderer renderer2 in componentsInChildren)
             {
