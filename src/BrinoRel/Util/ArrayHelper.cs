@@ -10,7 +10,7 @@ namespace BrinoRel.Util
 
         public static bool PutItemToArray<T>(T item, ref List<T> arr, Func<T, bool> eqcb)
         {
-            if (arr == null || arr.Count < 1 || eqcb == null)
+            if (arr == null || eqcb == null)
             {
                 return false;
             }
@@ -67,7 +67,7 @@ namespace BrinoRel.Util
             int c = arr.Count;
             for (int i = 0; i < c; i++)
             {
-                int j = RANDOM.Next(c);
+                int j = RANDOM.Next(i, c);
                 T temp = arr[i];
                 arr[i] = arr[j];
                 arr[j] = temp;
