@@ -139,6 +139,7 @@ namespace BrinoRel.UI.Ani
             if (mAnimator != null)
             {
                 mAnimator.StopPlayback();
+                mAnimator.SetInteger(ClipState, IFAnimatorPlayer.ANIMATOR_STOP);
             }
         }
 
