@@ -74,11 +74,11 @@ namespace BrinoRel.UI.Component
 
             if (finishedCallBack)
             {
-                mAnimatorEvents.Add(aniname, "OnAniClipInFinished");
+                mAnimatorEvents[aniname] = "OnAniClipInFinished";
             }
             else
             {
-                mAnimatorEvents.Add(aniname, null);
+                mAnimatorEvents[aniname] = null;
             }
         }
 
@@ -102,11 +102,11 @@ namespace BrinoRel.UI.Component
 
             if (finishedCallBack)
             {
-                mAnimatorEvents.Add(aniname, "OnAniClipOutFinished");
+                mAnimatorEvents[aniname] = "OnAniClipOutFinished";
             }
             else
             {
-                mAnimatorEvents.Add(aniname, null);
+                mAnimatorEvents[aniname] = null;
             }
         }
 
