@@ -1,6 +1,6 @@
 // Stand-in for DOTween (namespace DG.Tweening): tweens on floats, Transform.position and
 // Transform.localScale with an ease curve, From, delays, sequences (Append/Join), OnComplete at
-// the end, Kill/Clear without callbacks. They advance with the frame clock on EngineLoop.PostUpdate.
+// the end, Kill/Clear/DOKill without callbacks. They advance with the frame clock on EngineLoop.PostUpdate.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,7 +61,7 @@ namespace DG.Tweening
 		private readonly float mDuration;
 		private readonly Func<Vector3> mGet;
 		private readonly Action<Vector3> mSet;
-		private readonly UnityEngine.Object mTarget;
+		internal readonly UnityEngine.Object mTarget;
 		private Vector3 mFrom;
 		private Vector3 mTo;
 		private bool mFromSet;
@@ -217,6 +217,14 @@ namespace DG.Tweening
 
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
 			=> DOTween.Add(new Tweener(() => target.localScale, v => target.localScale = v, endValue, duration, target));
+
+		// Kills the tweens on that target; no callbacks.
+		public static int DOKill(this Component target)
+		{
+			var on = DOTween.sTweens.FindAll(t => t is Tweener w && ReferenceEquals(w.mTarget, target));
+			foreach (var t in on) t.Kill();
+			return on.Count;
+		}
 	}
 
 	public static class TweenSettingsExtensions

@@ -111,6 +111,7 @@ namespace BrinoRel.UI.Component
             {
                 //播放弹窗动画
                 Transform animatorTransform = mAnimationTransform;
+                animatorTransform.DOKill();
                 animatorTransform.localScale = Vector3.zero;
                 animatorTransform.DOScale(new Vector3(1, 1, 1), 0.2f)
                          .SetEase(Ease.OutSine)
