@@ -180,12 +180,12 @@ public class UIPanelShopGiftItem : IFBaseComponent
                     int m = 0;
                     int s = 0;
                     float t = x;
-                    if (t > 3600)
+                    if (t >= 3600)
                     {
                         h = ((int) (t / 3600));
                         t = t % 3600;
                     }
-                    if (t > 60)
+                    if (t >= 60)
                     {
                         m = (int) (t / 60);
                         t = t % 60;

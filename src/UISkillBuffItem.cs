@@ -35,12 +35,12 @@ public class UISkillBuffItem : MonoBehaviour
                 int m = 0;
                 int s = 0;
                 float sec = item.mSkillLastSeconds;
-                if (sec > 3600f)
+                if (sec >= 3600f)
                 {
                     h = (int)(sec / 3600f);
                     sec = sec % 3600f;
                 }
-                if (sec > 60f)
+                if (sec >= 60f)
                 {
                     m = (int)(sec/ 60f);
                     sec = sec % 60f;
