@@ -120,7 +120,7 @@ public class GMainGame : IFUIPanel
 
     // 标记为退出
     bool mExitB = false;
-    // 退出定时器，为0时执行退出
+    // 退出定时器，归0前再按一次执行退出，归0后取消退出标记
     float mExitTime = 0;
 
     protected void Update()
@@ -130,6 +130,7 @@ public class GMainGame : IFUIPanel
         if (mExitB)
         {
             mExitTime -= Time.deltaTime;
+            if (mExitTime < 0) mExitB = false;
         }
 
         if (Input.GetKeyDown(KeyCode.Escape))
@@ -210,7 +211,7 @@ public class GMainGame : IFUIPanel
                 {
                     if (mExitB == true)
                     {
-                        if (mExitTime < 0)
+                        if (mExitTime >= 0)
                         {
                             Application.Quit();
                         }

@@ -205,6 +205,15 @@ public class SDKManager : MonoBehaviour
         },
         request =>
         {
+            // A failed download falls back to the bundled Resources config too, as the parse
+            // failure above does.
+            TextAsset configRequest = Resources.Load<TextAsset>("data/Cfg");
+            var configData = JsonUtility.FromJson<DConfig>(configRequest.text);
+            if (configData != null)
+            {
+                mAppCfg = JsonUtility.FromJson<AppCfg>(configData.app_config);
+            }
+            LoadAd();
         });
     }
     

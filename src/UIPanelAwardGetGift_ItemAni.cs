@@ -29,6 +29,8 @@ public class UIPanelAwardGetGift_ItemAni : MonoBehaviour
   public Text mItemCount;
   [HeaderName("技能等级图列表")]
   public List<Sprite> mSkillBgImageList;
+  [HeaderName("技能等级图")]
+  public Image mSkillBgImage;
   [HeaderName("技能图标")]
   public Image mSkillIcon;
   [HeaderName("技能名字")]
@@ -124,6 +126,7 @@ public class UIPanelAwardGetGift_ItemAni : MonoBehaviour
           boxid = 3;
         }
         string sbox = string.Format("skill_box{0}", boxid);
+        mSkillBgImage.sprite = mSkillBgImageList.FirstOrDefault(d => d.name == sbox);
 
         string sicon = string.Format("{0}", citem.id);
         mSkillIcon.sprite = CfgDataHelper.Instance.mIconList.FirstOrDefault(d => d.name == sicon);

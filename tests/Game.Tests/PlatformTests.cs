@@ -42,10 +42,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithoutTheServerAdsStayOffAndAReplyThatIsNotJsonFallsBackToTheBundledConfig()
+		public void WithoutTheServerOrWithAReplyThatIsNotJsonAdsFallBackToTheBundledConfig()
 		{
 			Play.StartInRoom();
-			Assert.False(SDKManager.Instance.CanShowAD_Vivo());
+			Assert.True(SDKManager.Instance.CanShowAD_Vivo());
 
 			string portal = Play.NewDataFolder();
 			Directory.CreateDirectory(Path.Combine(portal, "app/appid"));
