@@ -11,7 +11,7 @@ namespace BrinoRel.UI.Component
         [Tooltip("进度条的Image对象")]
         [HeaderName("进度条的Image对象")]
         public UnityEngine.UI.Image bar;
-        float mTargetPencent;
+        float mTargetPercent;
 
         protected new void Start()
         {
@@ -32,18 +32,18 @@ namespace BrinoRel.UI.Component
             if (bar != null)
             {
                 var cur = bar.fillAmount;
-                var tg = this.mTargetPencent;
+                var tg = this.mTargetPercent;
             }
         }
 
-        public void SetProgress(float percent, bool immediatel = true)
+        public void SetProgress(float percent, bool immediately = true)
         {
             var fac = percent / 100f;
-            if (immediatel)
+            if (immediately)
             {
                 bar.fillAmount = fac;
             }
-            mTargetPencent = fac;
+            mTargetPercent = fac;
         }
     }
 }
