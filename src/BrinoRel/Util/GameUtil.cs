@@ -170,30 +170,30 @@ namespace BrinoRel.Util
 
         public Vector3 GetTransformCenterV3(Transform parent)
         {
-            Vector3 vector = parent.localPosition;
-            Quaternion quaternion = parent.localRotation;
+            Vector3 localPosition = parent.localPosition;
+            Quaternion localRotation = parent.localRotation;
             Vector3 localScale = parent.localScale;
             // Resetting the pose puts the renderer bounds in the parent's own frame. The saved
             // local values are put back before returning.
             parent.position = Vector3.zero;
             parent.rotation = Quaternion.Euler(Vector3.zero);
             parent.localScale = Vector3.one;
-            Vector3 vector2 = Vector3.zero;
+            Vector3 center = Vector3.zero;
             Renderer[] componentsInChildren = parent.GetComponentsInChildren<Renderer>();
             foreach (Renderer renderer in componentsInChildren)
             {
-                vector2 += renderer.bounds.center;
+                center += renderer.bounds.center;
             }
-            vector2 /= (float)Math.Max(1, componentsInChildren.Length);
+            center /= (float)Math.Max(1, componentsInChildren.Length);
             // The box starts with zero size at the averaged point, then grows to cover every
             // renderer. With no renderers, the centre stays at zero.
-            var bounds = new Bounds(vector2, Vector3.zero);
-            foreach (Renderer renderer2 in componentsInChildren)
+            var bounds = new Bounds(center, Vector3.zero);
+            foreach (Renderer renderer in componentsInChildren)
             {
-                bounds.Encapsulate(renderer2.bounds);
+                bounds.Encapsulate(renderer.bounds);
             }
-            parent.localPosition = vector;
-            parent.localRotation = quaternion;
+            parent.localPosition = localPosition;
+            parent.localRotation = localRotation;
             parent.localScale = localScale;
             return bounds.center + parent.position;
         }
@@ -206,17 +206,17 @@ namespace BrinoRel.Util
             parent.position = Vector3.zero;
             parent.rotation = Quaternion.Euler(Vector3.zero);
             parent.localScale = Vector3.one;
-            Vector3 vector = Vector3.zero;
+            Vector3 center = Vector3.zero;
             Renderer[] componentsInChildren = parent.GetComponentsInChildren<Renderer>();
             foreach (Renderer renderer in componentsInChildren)
             {
-                vector += renderer.bounds.center;
+                center += renderer.bounds.center;
             }
-            vector /= (float)Math.Max(1, componentsInChildren.Length);
-            var bounds = new Bounds(vector, Vector3.zero);
-            foreach (Renderer renderer2 in componentsInChildren)
+            center /= (float)Math.Max(1, componentsInChildren.Length);
+            var bounds = new Bounds(center, Vector3.zero);
+            foreach (Renderer renderer in componentsInChildren)
             {
-                bounds.Encapsulate(renderer2.bounds);
+                bounds.Encapsulate(renderer.bounds);
             }
             parent.position = position;
             parent.rotation = rotation;
