@@ -184,7 +184,7 @@ namespace BrinoRel.Util
             {
                 center += renderer.bounds.center;
             }
-            center /= (float)Math.Max(1, componentsInChildren.Length);
+            center /= Math.Max(1, componentsInChildren.Length);
             // The box starts with zero size at the averaged point, then grows to cover every
             // renderer. With no renderers, the centre stays at zero.
             var bounds = new Bounds(center, Vector3.zero);
@@ -212,7 +212,7 @@ namespace BrinoRel.Util
             {
                 center += renderer.bounds.center;
             }
-            center /= (float)Math.Max(1, componentsInChildren.Length);
+            center /= Math.Max(1, componentsInChildren.Length);
             var bounds = new Bounds(center, Vector3.zero);
             foreach (Renderer renderer in componentsInChildren)
             {
