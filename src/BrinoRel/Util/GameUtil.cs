@@ -84,8 +84,7 @@ namespace BrinoRel.Util
             {
                 return true;
             }
-            var touchs = Input.touches;
-            foreach (var touch in touchs)
+            foreach (var touch in Input.touches)
             {
                 if (EventSystem.current.IsPointerOverGameObject(touch.fingerId))
                 {
@@ -223,10 +222,9 @@ namespace BrinoRel.Util
             parent.localScale = localScale;
             // Enumerating a Transform visits direct children only. Each child is shifted by the
             // centre in world units, and the parent then moves by the same amount.
-            foreach (object obj in parent)
+            foreach (Transform child in parent)
             {
-                var transform = (Transform)obj;
-                transform.position -= bounds.center;
+                child.position -= bounds.center;
             }
             parent.transform.position = bounds.center + parent.position;
         }
