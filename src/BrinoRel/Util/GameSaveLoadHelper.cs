@@ -17,8 +17,7 @@ namespace BrinoRel.Util
                     using (StreamReader sr = File.OpenText(path))
                     {
                         string dataAsJson = sr.ReadToEnd();
-                        T data = JsonUtility.FromJson<T>(dataAsJson);
-                        return data;
+                        return JsonUtility.FromJson<T>(dataAsJson);
                     }
                 }
                 catch (System.Exception e)
