@@ -39,8 +39,8 @@ namespace BrinoRel.Util
                 if (GameUtil.Instance.GetUVInSpriteFromPosition(ref uv, out renderer) == true)
                 {
                     Texture2D spriteTexture = renderer.sprite.texture;
-                    int spriteX = (int)(uv.x * (float)(spriteTexture.width));
-                    int spriteY = (int)(uv.y * (float)(spriteTexture.height));
+                    int spriteX = (int)(uv.x * spriteTexture.width);
+                    int spriteY = (int)(uv.y * spriteTexture.height);
 
                     int spriteWidth = spriteTexture.width;
                     int spriteHeight = spriteTexture.height;
