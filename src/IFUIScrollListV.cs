@@ -82,7 +82,6 @@ public abstract class IFUIScrollListV : MonoBehaviour
     {
         var content_rt = mScrollContent.GetComponent<RectTransform>();
 
-        var max_count = mMaxItemCount;
         float t = 0;
 
         // 防止差值为0的情况下除以除数为0
