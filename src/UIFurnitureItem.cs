@@ -152,8 +152,8 @@ public class UIFurnitureItem : IFBaseComponent
     {
         if (mUpgradeEffect != null)
         {
-            GameObject gameObject = Instantiate(mUpgradeEffect, transform);
-            UICatItemUpgrade catItemUpgrade = gameObject.GetComponent<UICatItemUpgrade>();
+            GameObject go = Instantiate(mUpgradeEffect, transform);
+            UICatItemUpgrade catItemUpgrade = go.GetComponent<UICatItemUpgrade>();
             if (catItemUpgrade != null)
             {
                 catItemUpgrade.PlayUpgradeEffect();
@@ -161,7 +161,7 @@ public class UIFurnitureItem : IFBaseComponent
             else
             {
                 Debug.LogWarning("UICatItemUpgrade effect is null!!!!~~~~~~~~~~~~~~~~~~~~");
-                Destroy(gameObject);
+                Destroy(go);
             }
         }
     }
