@@ -68,7 +68,7 @@ public class UICatItem : IFBaseComponent
     
     private CD1Miao mCachedCD1MiaoLv1; // 等级 1 的缓存，用于解锁前显示
     private CD1Miao mCachedCD1Miao;
-    private CD1Miao mCachedCD1Miao1;
+    private CD1Miao mCachedCD1MiaoNext;
     public void UpdateUI()
     {
         mLockedObj.SetActive(false);
@@ -135,19 +135,19 @@ public class UICatItem : IFBaseComponent
             mCachedCD1Miao = CfgDataHelper.Instance.GetCD1MiaoByIDLevel(id, catInfo.lv);
         }
           
-        if (mCachedCD1Miao1 == null || mCachedCD1Miao1.id != id || mCachedCD1Miao1.lv != catInfo.lv + 1)
+        if (mCachedCD1MiaoNext == null || mCachedCD1MiaoNext.id != id || mCachedCD1MiaoNext.lv != catInfo.lv + 1)
         {
-            mCachedCD1Miao1 = CfgDataHelper.Instance.GetCD1MiaoByIDLevel(id, catInfo.lv+1);
+            mCachedCD1MiaoNext = CfgDataHelper.Instance.GetCD1MiaoByIDLevel(id, catInfo.lv+1);
         }
 
-        CD1Miao miao1 = mCachedCD1Miao;
-        CD1Miao miao2 = mCachedCD1Miao1;
+        CD1Miao curMiao = mCachedCD1Miao;
+        CD1Miao nextMiao = mCachedCD1MiaoNext;
         
-        if (miao1 != null)
+        if (curMiao != null)
         {
-            mIcon.sprite = CfgDataHelper.Instance.GetResByID(miao1.r4);
-            mName.text = CfgDataHelper.Instance.GetCfgCDLangByID(miao1.name);
-            mUpgradeText.text = BigInt.GetIntNumberAndUnit(miao1.updatecost);
+            mIcon.sprite = CfgDataHelper.Instance.GetResByID(curMiao.r4);
+            mName.text = CfgDataHelper.Instance.GetCfgCDLangByID(curMiao.name);
+            mUpgradeText.text = BigInt.GetIntNumberAndUnit(curMiao.updatecost);
         }
         else
         {
@@ -156,15 +156,15 @@ public class UICatItem : IFBaseComponent
             mUpgradeText.text = "";
         }
 
-        if (miao1 != null)
+        if (curMiao != null)
         {
-            if (miao2 != null)
+            if (nextMiao != null)
             {
-                mStateText.text = string.Format("+{0}<sprite=0> / +{1}<sprite=0>", BigInt.GetIntNumberAndUnit(miao1.gain), BigInt.GetIntNumberAndUnit(miao2.gain));
+                mStateText.text = string.Format("+{0}<sprite=0> / +{1}<sprite=0>", BigInt.GetIntNumberAndUnit(curMiao.gain), BigInt.GetIntNumberAndUnit(nextMiao.gain));
             }
             else
             {
-                mStateText.text = string.Format("+{0}<sprite=0>", BigInt.GetIntNumberAndUnit(miao1.gain));               
+                mStateText.text = string.Format("+{0}<sprite=0>", BigInt.GetIntNumberAndUnit(curMiao.gain));               
             }
         }
         else
