@@ -40,15 +40,15 @@ public class UIGold : IFBaseComponent
         if(mFollowTargetTransform!= null)
         {
             var transform = this.transform;
-            Vector3 localPosition = transform.position;
+            Vector3 position = transform.position;
             Vector3 followTargetPosition = mFollowTargetTransform.position;
             if(followTargetPosition.y<mBottomPosition.y)
             {
                 followTargetPosition.y = mBottomPosition.y;
             }
-            localPosition.x = transform.position.x;
-            localPosition.y = followTargetPosition.y;
-            this.transform.position = localPosition;
+            position.x = transform.position.x;
+            position.y = followTargetPosition.y;
+            this.transform.position = position;
         }
 
     }
