@@ -63,17 +63,17 @@ public abstract class PanelBottom : IFUIPanel
         }
     }
 
-    public void OnShowAniUpdate(float v2)
+    public void OnShowAniUpdate(float offsetX)
     {
         RectTransform rectTransform = this.GetComponent<RectTransform>();
         if (rectTransform != null)
         {
 
             Vector2 offsetmin = rectTransform.offsetMin;
-            offsetmin.x = v2;
+            offsetmin.x = offsetX;
             rectTransform.offsetMin = offsetmin;
             Vector2 offsetmax = rectTransform.offsetMax;
-            offsetmax.x = v2;
+            offsetmax.x = offsetX;
             rectTransform.offsetMax = offsetmax;
         }
     }
