@@ -23,7 +23,7 @@ public class GetItemTipHelper : MonoBehaviour{
    public GameObject mTipItem;
 
    private int mMaxIconCount = 20;
-   List<TipIcon> mTipIconList = new List<TipIcon>();
+   List<TipIcon> mTipCoinIconList = new List<TipIcon>();
    List<TipIcon> mTipDiamondIconList = new List<TipIcon>();
    List<TipIcon> mTipItemIconList = new List<TipIcon>();
 
@@ -80,7 +80,7 @@ public class GetItemTipHelper : MonoBehaviour{
          tipIconObject.transform.SetParent(transform);
          tipIconObject.transform.position = mCurrentTipCoin.position;
          TipCoin tipIcon = tipIconObject.GetComponent<TipCoin>();
-         mTipIconList.Add(tipIcon);
+         mTipCoinIconList.Add(tipIcon);
          tipIcon.MoveToPosition(mTipGoldPoint.position);
 
          return;
@@ -90,11 +90,11 @@ public class GetItemTipHelper : MonoBehaviour{
          mTipCoinList.RemoveAt(0);
          return;
       }
-      if(mTipIconList.Count > 0){
-         foreach(TipIcon tipIcon in mTipIconList){
+      if(mTipCoinIconList.Count > 0){
+         foreach(TipIcon tipIcon in mTipCoinIconList){
             tipIcon.StartMoveToPosition();
          }
-         mTipIconList.Clear();
+         mTipCoinIconList.Clear();
       }
    }
 
