@@ -129,14 +129,14 @@ public class UIFurnitureItem : IFBaseComponent
                 level = fur.lv;
             }
             var cd3Furniture = CfgDataHelper.Instance.GetCD3FurnitureByIDLevel(id, level);//当前等级
-            var cd3Furniture2 = CfgDataHelper.Instance.GetCD3FurnitureByIDLevel(id, level+1);//下个等级
-            if (cd3Furniture!=null && cd3Furniture2 != null)
+            var nextCd3Furniture = CfgDataHelper.Instance.GetCD3FurnitureByIDLevel(id, level+1);//下个等级
+            if (cd3Furniture!=null && nextCd3Furniture != null)
             {
                 mIcon.sprite = CfgDataHelper.Instance.GetResByID(cd3Furniture.r3);
                 mName.text = CfgDataHelper.Instance.GetCfgCDLangByID(cd3Furniture.name);
                 mBuyObjOptionUpgradePrice.text = BigInt.GetIntNumberAndUnit(cd3Furniture.updatecost);
                 mUnBuyObjOptionPrice.text = BigInt.GetIntNumberAndUnit(cd3Furniture.updatecost);
-                mBuyObjOptionR2.text = string.Format("舒适度+{0}", cd3Furniture2.comfort- cd3Furniture.comfort);
+                mBuyObjOptionR2.text = string.Format("舒适度+{0}", nextCd3Furniture.comfort- cd3Furniture.comfort);
             }
             else
             {
