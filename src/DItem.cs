@@ -44,24 +44,24 @@ public class DItem
 
     public void UseSkill()
     {
-        CD4Skill cD = CfgDataHelper.Instance.GetCD4SkillByItemID(id);
-        if (cD != null)
+        CD4Skill skill = CfgDataHelper.Instance.GetCD4SkillByItemID(id);
+        if (skill != null)
         {
             SDKManager.SendEventS("Skill_use", "skillid", id);
 
             //增加
-            if(cD.stp == 1)
+            if(skill.stp == 1)
             {
-                mSkillLastSeconds = cD.p1 * 60;
+                mSkillLastSeconds = skill.p1 * 60;
             }
-            else if (cD.stp == 2)
+            else if (skill.stp == 2)
             {
-                mSkillLastSeconds = cD.p1 * 60;
+                mSkillLastSeconds = skill.p1 * 60;
             }
-            else if (cD.stp == 3)
+            else if (skill.stp == 3)
             {
                 //金币立刻得到
-                DPlayerHelper.Instance.AddGoldByPlus(cD.p1);
+                DPlayerHelper.Instance.AddGoldByPlus(skill.p1);
             }
         }
     }
