@@ -961,14 +961,14 @@ public class DPlayerHelper
         {
             return;
         }
-        DFurniture dc2 = Data.mDFurnitureList.FirstOrDefault(d => d.id == cd.id);
-        if (dc2 == null)
+        DFurniture df = Data.mDFurnitureList.FirstOrDefault(d => d.id == cd.id);
+        if (df == null)
         {
             Data.mDFurnitureList.Add(new DFurniture { id = cd.id, lv = 1 });
         }
         else
         {
-            dc2.lv = 1;
+            df.lv = 1;
         }
         if (cd.updatecost >= 0)//大于0才进行扣费
         {
@@ -1091,15 +1091,15 @@ public class DPlayerHelper
     #region 任务数据相关
     public BigInteger GetGold(int gold, int unit)
     {
-        BigInteger b = new BigInteger(gold);
+        BigInteger total = new BigInteger(gold);
         if (unit > 0)
         {
             for (int i = 0; i < unit; i++)
             {
-                b = b * GOLDUNITM;
+                total = total * GOLDUNITM;
             }
         }
-        return b;
+        return total;
     }
 
     internal void InitUserTask()
@@ -1293,7 +1293,7 @@ public class DPlayerHelper
     {
         if (Data == null)
             return;
-        DTask d = Data.mDTaskList.FirstOrDefault(d1 => d1.TaskId == id);
+        DTask d = Data.mDTaskList.FirstOrDefault(task => task.TaskId == id);
         if (d != null)
         {
             if (d.Completed)
