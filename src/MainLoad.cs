@@ -28,7 +28,7 @@ public class MainLoad : MonoBehaviour{
    };
    // Start is called before the first frame update
    void Start(){
-      string tips = mTipsList[(int)UnityEngine.Random.Range(0, mTipsList.Count)];
+      string tips = mTipsList[UnityEngine.Random.Range(0, mTipsList.Count)];
       mTipsText.text = tips;
       StartCoroutine(LoadScene());
    }
