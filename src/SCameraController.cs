@@ -96,12 +96,12 @@ public class SCameraController : MonoBehaviour
                 }
                 mMousePositonMove = (Vector2)(Camera.main.ScreenToWorldPoint(touchWorldPoint) - Camera.main.transform.position);
 
-                float yd = touchWorldPoint.x - CameraDirP.x;
-                float xd = touchWorldPoint.y - CameraDirP.y;
+                float xd = touchWorldPoint.x - CameraDirP.x;
+                float yd = touchWorldPoint.y - CameraDirP.y;
                 CameraDirP.x = Mathf.SmoothDamp(CameraDirP.x, touchWorldPoint.x, ref CameraDirXCurrentVelocity, 0.1f);
                 CameraDirP.y = Mathf.SmoothDamp(CameraDirP.y, touchWorldPoint.y, ref CameraDirYCurrentVelocity, 0.1f);
-                CameraDir.x = yd;
-                CameraDir.y = xd;
+                CameraDir.x = xd;
+                CameraDir.y = yd;
 
                 if (!mMouseMove)
                 {
