@@ -152,16 +152,16 @@ public class SpineCatAnimationController : MonoBehaviour
             int jumpPoint = 50; // 跳跃状态;
             int movePoint = 80; // 移动状态;
             this.mStateChangeMap = new Dictionary<CatAniState, List<CatState>>();
-            var move = new List<CatState>();
-            move.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
-            move.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
-            move.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
-            move.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
-            move.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
-            move.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
-            move.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
-            move.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
-            mStateChangeMap.Add(CatAniState.STATE_Stand, move);
+            var stand = new List<CatState>();
+            stand.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
+            stand.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
+            stand.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
+            stand.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
+            stand.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
+            stand.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
+            stand.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
+            stand.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
+            mStateChangeMap.Add(CatAniState.STATE_Stand, stand);
 
             var situ = new List<CatState>();
             situ.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
@@ -219,16 +219,16 @@ public class SpineCatAnimationController : MonoBehaviour
             sit.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
             mStateChangeMap.Add(CatAniState.STATE_Sit, sit);
 
-            var move1 = new List<CatState>();
-            move1.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
-            move1.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
-            move1.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
-            move1.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
-            move1.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
-            move1.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
-            move1.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
-            move1.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
-            mStateChangeMap.Add(CatAniState.STATE_Move, move1);
+            var move = new List<CatState>();
+            move.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
+            move.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
+            move.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
+            move.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
+            move.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
+            move.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
+            move.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
+            move.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
+            mStateChangeMap.Add(CatAniState.STATE_Move, move);
 
             var run = new List<CatState>();
             run.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
