@@ -333,8 +333,7 @@ public class GameScene : IFUIPanel
 
     public SpineCat GetCat(int id)
     {
-        var ff = mSpineCatList.FirstOrDefault(d => d.id == id);
-        return ff;
+        return mSpineCatList.FirstOrDefault(d => d.id == id);
     }
 
     public SpineCat AddCat(DMiao dmao)

@@ -21,7 +21,6 @@ public class TestSortingOrder : MonoBehaviour
     {
         // The field's list is sorted in place, so the order carries over from one frame to the
         // next.
-        List<SortObject> mSortingList = this.mSortingList;
         for (int i = 0; i < mSortingList.Count; i++) 
         {
             SortObject mSortI = mSortingList [i];
