@@ -45,7 +45,7 @@ public class CatTouched : TouchedAbleGameObject
     {
         if(mCatDetails == null)
         {
-            SpineCatAnimationController mSpine = GetComponent<SpineCatAnimationController>();
+            SpineCatAnimationController spineCatAnimationController = GetComponent<SpineCatAnimationController>();
             Vector3 NewPosition = transform.position;
             NewPosition.x = 0f;
             NewPosition.y += 0.3f;
@@ -61,7 +61,7 @@ public class CatTouched : TouchedAbleGameObject
                 if(spineCat != null)
                 {
                     catTouchedMenu.SetCatId(spineCat.id);
-                    catTouchedMenu.FollowCat(mSpine);
+                    catTouchedMenu.FollowCat(spineCatAnimationController);
                     catTouchedMenu.FadeIn();
                 }
             }

@@ -83,12 +83,12 @@ public class ClickToMoveTest : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Path callback. When b is true, the list contents are replaced by the points, and an empty
-	/// array leaves no waypoints. When b is false, the previous route stays.
+	/// Path callback. When pathFound is true, the list contents are replaced by the points, and an empty
+	/// array leaves no waypoints. When pathFound is false, the previous route stays.
 	/// </summary>
-	private void SetPath(Vector2[] points, bool b)
+	private void SetPath(Vector2[] points, bool pathFound)
 	{
-		if (b) {
+		if (pathFound) {
 			if (mRoadPoint == null) {
 				mRoadPoint = new List<Vector2> ();              
 			}

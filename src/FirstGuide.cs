@@ -120,9 +120,9 @@ public class FirstGuide : MonoBehaviour
         mSkipBtnGameobject.transform.position = Camera.main.WorldToScreenPoint(mSkipBtnTargetTransform.position);
     }
 
-    void UpdateText(AniText mCurrentAniText)
+    void UpdateText(AniText aniText)
     {
-        mText.text = mCurrentAniText.text;
+        mText.text = aniText.text;
 
     }
 
