@@ -87,26 +87,26 @@ public class SCameraController : MonoBehaviour
         if (mTouchedDown)
         {
             mMoveToTarget = false;
-            Vector2 touchWorldPoint;
+            Vector2 touchScreenPoint;
             {
-                touchWorldPoint = Input.mousePosition;
+                touchScreenPoint = Input.mousePosition;
                 if (Input.touchCount > 0)
                 {
-                    touchWorldPoint = Input.GetTouch(0).position;
+                    touchScreenPoint = Input.GetTouch(0).position;
                 }
-                mMousePositonMove = (Vector2)(Camera.main.ScreenToWorldPoint(touchWorldPoint) - Camera.main.transform.position);
+                mMousePositonMove = (Vector2)(Camera.main.ScreenToWorldPoint(touchScreenPoint) - Camera.main.transform.position);
 
-                float xd = touchWorldPoint.x - CameraDirP.x;
-                float yd = touchWorldPoint.y - CameraDirP.y;
-                CameraDirP.x = Mathf.SmoothDamp(CameraDirP.x, touchWorldPoint.x, ref CameraDirXCurrentVelocity, 0.1f);
-                CameraDirP.y = Mathf.SmoothDamp(CameraDirP.y, touchWorldPoint.y, ref CameraDirYCurrentVelocity, 0.1f);
+                float xd = touchScreenPoint.x - CameraDirP.x;
+                float yd = touchScreenPoint.y - CameraDirP.y;
+                CameraDirP.x = Mathf.SmoothDamp(CameraDirP.x, touchScreenPoint.x, ref CameraDirXCurrentVelocity, 0.1f);
+                CameraDirP.y = Mathf.SmoothDamp(CameraDirP.y, touchScreenPoint.y, ref CameraDirYCurrentVelocity, 0.1f);
                 CameraDir.x = xd;
                 CameraDir.y = yd;
 
                 if (!mMouseMove)
                 {
-                    float xDistance = touchWorldPoint.x - mMousePositonDefault.x;
-                    float yDistance = touchWorldPoint.y - mMousePositonDefault.y;
+                    float xDistance = touchScreenPoint.x - mMousePositonDefault.x;
+                    float yDistance = touchScreenPoint.y - mMousePositonDefault.y;
 
                     float xdstance = System.Math.Abs(xDistance);
                     float ydstance = System.Math.Abs(yDistance);
@@ -114,7 +114,7 @@ public class SCameraController : MonoBehaviour
                     {
                         mMouseMove = true;
                         GameUtil.Instance.TouchMove();
-                        mCameraPositon = Camera.main.ScreenToWorldPoint(touchWorldPoint);
+                        mCameraPositon = Camera.main.ScreenToWorldPoint(touchScreenPoint);
                     }
                 }
                 else
