@@ -443,7 +443,7 @@ public class SpineCatAnimationController : MonoBehaviour
     public void ShowSlot(string bonename)
     {
         mCurrentShowParentSlot = bonename;
-        mSpineCatSkin.ShowDlot(skeleton, bonename);
+        mSpineCatSkin.ShowSlot(skeleton, bonename);
     }
 
     /// <summary>

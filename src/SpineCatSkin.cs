@@ -1,6 +1,6 @@
 /*
  * The cat's look on its Spine skeleton. SetCatSkinId picks the skin named after the cat
- * (the id without 100000: "1".."10"). ShowDlot runs on every skeleton update with the bone of the
+ * (the id without 100000: "1".."10"). ShowSlot runs on every skeleton update with the bone of the
  * current posture (Stand, Sit, Situp, Lie, LieSupine, CuddleUp): a slot belongs to a posture when
  * one of its ancestor bones carries that posture's name; the current posture's slots are shown
  * (alpha 1), the other postures' slots hidden (alpha 0), and slots of no posture stay as they are.
@@ -39,7 +39,7 @@ public class SpineCatSkin : MonoBehaviour
     /// <summary>
     /// 显示当前姿势的插槽, 隐藏其它姿势的插槽
     /// </summary>
-    public void ShowDlot(Skeleton skeleton, string bonename)
+    public void ShowSlot(Skeleton skeleton, string bonename)
     {
         var slots = skeleton.Slots;
         for (int i = 0; i < slots.Count; i++)
