@@ -83,7 +83,7 @@ public class UIPanelBag : PanelBottom
   {
     if (op == "filter")
     {
-      int filter = GetIntParamKV("ft", evt.TargetParams, new int?(0));
+      int filter = GetIntParamKV("ft", evt.TargetParams, 0);
       SelectBag(filter);
       SelectedFilterButton(filter);
     }
@@ -165,7 +165,7 @@ public class UIPanelBag : PanelBottom
       for (int i = 0; i < mIFUISelectButton_Filter.Count; i++)
       {
         IFUISelectButton btn = mIFUISelectButton_Filter[i];
-        int bfilter = btn.GetIntParamKV("ft", new int?(-1));
+        int bfilter = btn.GetIntParamKV("ft", -1);
         btn.Select = bfilter == filter;
       }
     }
