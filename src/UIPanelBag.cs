@@ -172,13 +172,13 @@ public class UIPanelBag : PanelBottom
   }
   public void ShowTabDot(int tab)
   {
-    if(tab == 101 || tab == 102){
+    if(tab == FILTER_GIFT || tab == 102){
       mRedDotGift.SetActive(true);
       mRedDotGiftShow = true;
-    }else if(tab == 201){
+    }else if(tab == FILTER_ITEM){
       mRedDotItem.SetActive(true);
       mRedDotItemShow = true;
-    }else if(tab == 601){
+    }else if(tab == FILTER_SKILL){
       mRedDotSkill.SetActive(true);
       mRedDotSkillShow = true;
     }
