@@ -214,15 +214,15 @@ public class UIPanelBagGiftItem : MonoBehaviour
 
     public string GetLastTimeString(long seconds)
     {
-        long dayseconds = 3600;
+        long hourseconds = 3600;
         long minutesecond = 60;
         long hour = 0;
         long minute = 0;
         long second = 0;
-        if (seconds >= dayseconds)
+        if (seconds >= hourseconds)
         {
-            hour = seconds / dayseconds;
-            seconds = seconds % dayseconds;
+            hour = seconds / hourseconds;
+            seconds = seconds % hourseconds;
         }
 
         if (seconds >= minutesecond)

@@ -22,7 +22,7 @@ public class UIPanelBagItem : IFUIPanel
     public UIBagItemTip mUIBagItemTipRight;
 
     bool mNeedUpdate = false;
-    int mSelectedItemIndex = 0;
+    int mSelectedItemId = 0;
 
     // Use this for initialization
     void Start()
@@ -73,14 +73,14 @@ public class UIPanelBagItem : IFUIPanel
             CD2Item cd_item = CfgDataHelper.Instance.GetCD2ItemByID(itemid);
             if (finditem != null && cd_item != null)
             {
-                if (mSelectedItemIndex == itemid)
+                if (mSelectedItemId == itemid)
                 {
-                    mSelectedItemIndex = 0;
+                    mSelectedItemId = 0;
                     HideTip();
                 }
                 else
                 {
-                    mSelectedItemIndex = itemid;
+                    mSelectedItemId = itemid;
 
                     int itemindex = finditem.index % mUIPanelBagItemVList.mItemHSize;
 
@@ -110,7 +110,7 @@ public class UIPanelBagItem : IFUIPanel
         mUIBagItemTipLeft.gameObject.SetActive(false);
         mUIBagItemTipMiddle.gameObject.SetActive(false);
         mUIBagItemTipRight.gameObject.SetActive(false);
-        mSelectedItemIndex = 0;
+        mSelectedItemId = 0;
     }
 
     void ShowBagItemTip(int index, int hsize, string name, string detail, Vector3 position)
