@@ -65,8 +65,6 @@ public class UIPanelBagItem : IFUIPanel
     {
         if (op == "itemtip")
         {
-            var itemlist = mUIPanelBagItemVList.mBagItemList;
-
             int itemid = GetIntParamKV("id", evt.TargetParams, 0);
 
             UIPanelBagItemItem finditem = mUIPanelBagItemVList.GetBagItemById(itemid);

@@ -106,8 +106,7 @@ public class UIPanelShop : PanelBottom
         {
             IFUISelectButton filterButton = mIFUISelectButton_Filter[i];
             string? t = filterButton.GetStringParamKV("ft");
-            bool s = t == ft;
-            filterButton.Select = s;
+            filterButton.Select = t == ft;
         }
     }
     public void ShowPanel(string ft)
