@@ -206,8 +206,8 @@ public class UIPanelAwardGet : IFUIPanel
             }
             if (rlist.Count > 0)
             {
-                int nii = UnityEngine.Random.Range(0, rlist.Count);
-                CD2Item ndata = rlist[nii];
+                int randomIndex = UnityEngine.Random.Range(0, rlist.Count);
+                CD2Item ndata = rlist[randomIndex];
 
                 if (mCurrentGiftItem == null)
                 {
@@ -251,16 +251,16 @@ public class UIPanelAwardGet : IFUIPanel
                     nCount++;
                 }
             }
-            float t = 0.8f - nCount * 0.05f;
-            float w = 240.0f * t;
-            float pos = -w * nCount / 2 + w / 2;
+            float scale = 0.8f - nCount * 0.05f;
+            float width = 240.0f * scale;
+            float pos = -width * nCount / 2 + width / 2;
             for (int i = 0; i < mGiftItemPreviewList.Count; i++)
             {
                 if (mGiftItemPreviewList[i].gameObject.activeInHierarchy)
                 {
-                    mGiftItemPreviewList[i].transform.localScale = new Vector3(t, t, 1.0f);
-                    mGiftItemPreviewList[i].transform.localPosition = new Vector3(pos, -45.0f - 30.0f * t, 0.0f);
-                    pos += w;
+                    mGiftItemPreviewList[i].transform.localScale = new Vector3(scale, scale, 1.0f);
+                    mGiftItemPreviewList[i].transform.localPosition = new Vector3(pos, -45.0f - 30.0f * scale, 0.0f);
+                    pos += width;
                 }
             }
 

@@ -105,8 +105,8 @@ public class UIPanelShop : PanelBottom
         for (int i = 0; i < mIFUISelectButton_Filter.Count; i++)
         {
             IFUISelectButton filterButton = mIFUISelectButton_Filter[i];
-            string? t = filterButton.GetStringParamKV("ft");
-            filterButton.Select = t == ft;
+            string? buttonFilter = filterButton.GetStringParamKV("ft");
+            filterButton.Select = buttonFilter == ft;
         }
     }
     public void ShowPanel(string ft)
