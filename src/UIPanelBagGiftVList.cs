@@ -85,7 +85,7 @@ public class UIPanelBagGiftVList : IFUIScrollListVX
 
         int total = allitem.Count;
         
-        List<DItem> mallGiftList = new List<DItem>();
+        List<DItem> allGiftList = new List<DItem>();
 
         for (int i = 0; i < total; i++)
         {
@@ -95,12 +95,12 @@ public class UIPanelBagGiftVList : IFUIScrollListVX
             {
                 if (cd.it == 101 || cd.it == 102)
                 {
-                    mallGiftList.Add(item);
+                    allGiftList.Add(item);
                 }
             }
         }
 
-        mallGiftList.Sort((i1, i2) =>
+        allGiftList.Sort((i1, i2) =>
         {
             CD2Item cd1 = CfgDataHelper.Instance.GetCD2ItemByID(i1.id);
             CD2Item cd2 = CfgDataHelper.Instance.GetCD2ItemByID(i2.id);
@@ -114,9 +114,9 @@ public class UIPanelBagGiftVList : IFUIScrollListVX
             return 0;
         });
 
-        for (int i = 0; i < mallGiftList.Count; i++)
+        for (int i = 0; i < allGiftList.Count; i++)
         {
-            DItem item = mallGiftList[i];
+            DItem item = allGiftList[i];
             mGiftList.Add(item);
         }
 

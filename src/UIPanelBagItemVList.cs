@@ -60,16 +60,16 @@ public class UIPanelBagItemVList : IFUIScrollListVX
 
         mBagItemList.Clear();
 
-        List<DItem> mallitem = DPlayerHelper.Instance.ItemList;
-        if (mallitem == null)
+        List<DItem> allitem = DPlayerHelper.Instance.ItemList;
+        if (allitem == null)
         {
             return;
         }
 
-        int total = mallitem.Count;
+        int total = allitem.Count;
         for (int i = 0; i < total; i++)
         {
-            DItem item = mallitem[i];
+            DItem item = allitem[i];
 
             if (item.id > 0 && item.count > 0)
             {

@@ -78,28 +78,28 @@ public class UIPanelBagSkillVList : IFUIScrollListV
 
         mSkillItemList.Clear();
 
-        List<DItem> mallitem = DPlayerHelper.Instance.ItemList;
-        if (mallitem == null)
+        List<DItem> allitem = DPlayerHelper.Instance.ItemList;
+        if (allitem == null)
         {
             return;
         }
 
-        int total = mallitem.Count;
+        int total = allitem.Count;
 
-        List<DItem> mAllSkillItem = new List<DItem>();
+        List<DItem> allSkillItem = new List<DItem>();
 
         for (int i = 0; i < total; i++)
         {
-            DItem item = mallitem[i];
+            DItem item = allitem[i];
             CD2Item cfg = CfgDataHelper.Instance.GetCD2ItemByID(item.id);
 
             if (item.id > 0 && cfg != null && cfg.it == 601 && CfgDataHelper.Instance.GetCD4SkillByID(cfg.p1) != null)
             {
-                mAllSkillItem.Add(item);
+                allSkillItem.Add(item);
             }
         }
 
-        mAllSkillItem.Sort((i1, i2) =>
+        allSkillItem.Sort((i1, i2) =>
         {
             CD2Item cd1 = CfgDataHelper.Instance.GetCD2ItemByID(i1.id);
             CD2Item cd2 = CfgDataHelper.Instance.GetCD2ItemByID(i2.id);
@@ -111,9 +111,9 @@ public class UIPanelBagSkillVList : IFUIScrollListV
             return 0;
         });
 
-        for (int i = 0; i < mAllSkillItem.Count; i++)
+        for (int i = 0; i < allSkillItem.Count; i++)
         {
-            DItem item = mAllSkillItem[i];
+            DItem item = allSkillItem[i];
             mSkillItemList.Add(item);
         }
     }
