@@ -95,7 +95,7 @@ public class UIPanelCat : PanelBottom
 
             evt.Done();
         }
-        else if (op == "getitem") // PANEL-CAT-猫咪收养
+        else if (op == "getitem") // 猫咪收养
         {
             int id = GetIntParamKV("id", evt.TargetParams);
             if (id > 0)
@@ -124,7 +124,7 @@ public class UIPanelCat : PanelBottom
 
             evt.Done();
         }
-        else if (op == "filter") // PANEL-CAT-筛选类型的按钮树
+        else if (op == "filter") // 筛选类型的按钮树
         {
             int filter = GetIntParamKV("ft", evt.TargetParams);
             if (filter == FILTER_ALL)
