@@ -83,7 +83,7 @@ public class UIPanelBag : PanelBottom
   {
     if (op == "filter")
     {
-      int filter = GetIntParamKV("ft", evt.TargetParams, new int?(0));
+      int filter = GetIntParamKV("ft", evt.TargetParams, 0);
       SelectBag(filter);
       SelectedFilterButton(filter);
     }
@@ -165,20 +165,20 @@ public class UIPanelBag : PanelBottom
       for (int i = 0; i < mIFUISelectButton_Filter.Count; i++)
       {
         IFUISelectButton btn = mIFUISelectButton_Filter[i];
-        int bfilter = btn.GetIntParamKV("ft", new int?(-1));
+        int bfilter = btn.GetIntParamKV("ft", -1);
         btn.Select = bfilter == filter;
       }
     }
   }
   public void ShowTabDot(int tab)
   {
-    if(tab == 101 || tab == 102){
+    if(tab == FILTER_GIFT || tab == 102){
       mRedDotGift.SetActive(true);
       mRedDotGiftShow = true;
-    }else if(tab == 201){
+    }else if(tab == FILTER_ITEM){
       mRedDotItem.SetActive(true);
       mRedDotItemShow = true;
-    }else if(tab == 601){
+    }else if(tab == FILTER_SKILL){
       mRedDotSkill.SetActive(true);
       mRedDotSkillShow = true;
     }

@@ -105,9 +105,8 @@ public class UIPanelShop : PanelBottom
         for (int i = 0; i < mIFUISelectButton_Filter.Count; i++)
         {
             IFUISelectButton filterButton = mIFUISelectButton_Filter[i];
-            string? t = filterButton.GetStringParamKV("ft");
-            bool s = t == ft;
-            filterButton.Select = s;
+            string? buttonFilter = filterButton.GetStringParamKV("ft");
+            filterButton.Select = buttonFilter == ft;
         }
     }
     public void ShowPanel(string ft)
