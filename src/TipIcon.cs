@@ -15,9 +15,7 @@ public class TipIcon : MonoBehaviour{
 
    public void MoveToPosition(Vector3 position){
       targetPosition = position;
-      Vector3 oldScale = transform.localScale;
-      oldScale = new Vector3(0, 0, 0);
-      transform.localScale = oldScale;
+      transform.localScale = new Vector3(0, 0, 0);
       var oldPos = transform.position;
       Vector3 middlePos = new Vector3(oldPos.x + Random.Range(0f, 260f) - 130f, oldPos.y + Random.Range(0f, 60f), oldPos.z);
       Vector3 topPos = new Vector3(middlePos.x, middlePos.y + 20 + Random.Range(0f, 60f), middlePos.z);
