@@ -59,25 +59,25 @@ public class PTaskFloat : MonoBehaviour
         mTaskName.text = taskName;
     }
 
-    int ShowTaskFloatIng = 0;
+    int mShowState = 0;
 
     internal bool IsHide()
     {
-        return ShowTaskFloatIng == 0;
+        return mShowState == 0;
     }
 
     internal bool IsShow()
     {
-        return ShowTaskFloatIng == 2;
+        return mShowState == 2;
     }
 
     public void ShowTaskFloat()
     {
-        if (ShowTaskFloatIng == 1)
+        if (mShowState == 1)
         {
             return;
         }
-        ShowTaskFloatIng = 1;
+        mShowState = 1;
 
         mAnimator.Play(ANI_TaskIn, 0, 0f);
         mAnimator.Update(0f);
@@ -85,7 +85,7 @@ public class PTaskFloat : MonoBehaviour
 
     public void OnANI_TaskIn_Finished()
     {
-        ShowTaskFloatIng = 2;
+        mShowState = 2;
         mAnimator.Play(ANI_TaskStandby, 0, 0f);
         mAnimator.Update(0f);
     }
@@ -96,11 +96,11 @@ public class PTaskFloat : MonoBehaviour
 
     public void HideTaskFloat()
     {
-        if (ShowTaskFloatIng == 3)
+        if (mShowState == 3)
         {
             return;
         }
-        ShowTaskFloatIng = 3;
+        mShowState = 3;
 
         mAnimator.Play(ANI_TaskOut, 0, 0f);
         mAnimator.Update(0f);
@@ -108,6 +108,6 @@ public class PTaskFloat : MonoBehaviour
 
     public void OnANI_TaskOut_Finished()
     {
-        ShowTaskFloatIng = 0;
+        mShowState = 0;
     }
 }
