@@ -51,7 +51,7 @@ public class MenuFoldRight : IFBaseComponent
     public void MenuFold()
     {
         float time = 0.75f;
-        Image mMenuBtnFoldImage = mMenuBtnFold.GetComponent<Image>();
+        Image foldImage = mMenuBtnFold.GetComponent<Image>();
 
         if (mMenuFolded)
         {
@@ -59,20 +59,20 @@ public class MenuFoldRight : IFBaseComponent
             float transY = mMenuTrans.transform.localPosition.y;
             DOTween.To(()=> transY, v => OnMenuFoldingUpdate(v),0, time).SetEase(mEaseType).OnComplete(()=> OnMenuFoldingComplete());
             
-            Vector3 rotX = mMenuBtnFold.transform.rotation.eulerAngles;
-            DOTween.To(()=> rotX.z, v => OnMenuRotateUpdate(v),360, time).SetEase(mEaseType).OnComplete(()=> OnMenuFoldingComplete());
+            Vector3 eulerAngles = mMenuBtnFold.transform.rotation.eulerAngles;
+            DOTween.To(()=> eulerAngles.z, v => OnMenuRotateUpdate(v),360, time).SetEase(mEaseType).OnComplete(()=> OnMenuFoldingComplete());
 
-            mMenuBtnFoldImage.sprite = mMenuIconUnFold;
+            foldImage.sprite = mMenuIconUnFold;
         }
         else
         {
             mMenuFolded = true;
-            mMenuBtnFoldImage.sprite = mMenuIconFolded;
+            foldImage.sprite = mMenuIconFolded;
             float transY = mMenuTrans.transform.localPosition.y;
             DOTween.To(()=> transY, v => OnMenuFoldingUpdate(v),mMenuFoldedY, time).SetEase(mEaseType).OnComplete(()=> OnMenuFoldingComplete());
             
-            Vector3 rotX = mMenuBtnFold.transform.rotation.eulerAngles;
-            DOTween.To(()=> rotX.z, v => OnMenuRotateUpdate(v),0, time).SetEase(mEaseType).OnComplete(()=> OnMenuRotateComplete());
+            Vector3 eulerAngles = mMenuBtnFold.transform.rotation.eulerAngles;
+            DOTween.To(()=> eulerAngles.z, v => OnMenuRotateUpdate(v),0, time).SetEase(mEaseType).OnComplete(()=> OnMenuRotateComplete());
         }
     }
 
@@ -94,10 +94,10 @@ public class MenuFoldRight : IFBaseComponent
 
     public void OnMenuRotateComplete()
     {
-        Image mMenuBtnFoldImage = mMenuBtnFold.GetComponent<Image>();
+        Image foldImage = mMenuBtnFold.GetComponent<Image>();
         if (mMenuFolded)
         {
-            mMenuBtnFoldImage.sprite = mMenuIconFolded;
+            foldImage.sprite = mMenuIconFolded;
         }
     }
 }
