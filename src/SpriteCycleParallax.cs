@@ -11,11 +11,11 @@ public class SpriteCycleParallax : MonoBehaviour {
     public Transform target;
     public Vector2 factor;
 
-    private SpriteCycle spriteCicle;
+    private SpriteCycle spriteCycle;
 
     void Awake()
     {
-        spriteCicle = GetComponent<SpriteCycle>();
+        spriteCycle = GetComponent<SpriteCycle>();
     }
 
     void Start()
@@ -28,13 +28,13 @@ public class SpriteCycleParallax : MonoBehaviour {
 
     void Update()
     {
-        if (target && spriteCicle)
+        if (target && spriteCycle)
         {
             // For example, with factor.x 0.5 and the target at x=10, the strip scrolls by 5.
-            spriteCicle.position = target.position.x * factor.x;
-            var y = transform.localPosition;
-            y.y = target.position.y * factor.y;
-            transform.localPosition = y;
+            spriteCycle.position = target.position.x * factor.x;
+            var pos = transform.localPosition;
+            pos.y = target.position.y * factor.y;
+            transform.localPosition = pos;
         }
     }
 }
