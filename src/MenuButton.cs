@@ -48,7 +48,7 @@ public class MenuButton : IFUIPanel {
 	/// callback, so a finished show also releases a hide lock and the reverse.
 	/// </summary>
 	private bool mShowing;
-	private bool mHidding;
+	private bool mHiding;
 
 	/// <summary>
 	/// One-shot callback run after the next show animation completes, then cleared.
@@ -92,7 +92,7 @@ public class MenuButton : IFUIPanel {
 		}
 		mMenuBottomAnimation.Show (delegate() {
 			mShowing = false;
-			mHidding  = false;
+			mHiding  = false;
 
 			if (mGuideLv1ShowCB != null) {
 				mGuideLv1ShowCB();
@@ -109,13 +109,13 @@ public class MenuButton : IFUIPanel {
 	}
 
 	/// <summary>
-	/// Only mHidding is checked here, so a hide can start while a show animation is still running.
+	/// Only mHiding is checked here, so a hide can start while a show animation is still running.
 	/// </summary>
 	public void Hide(Action cb = null){
-		if (mHidding) {
+		if (mHiding) {
 			return;
 		}
-		mHidding = true;
+		mHiding = true;
 
 		if (mUIPanelBag != null) {
 			mUIPanelBag.HideTip ();
@@ -134,7 +134,7 @@ public class MenuButton : IFUIPanel {
 			if(mUIPanelShop != null && mUIPanelShop.gameObject.activeInHierarchy){
 				mUIPanelShop.HideAni(0);
 			}
-			mHidding = false;
+			mHiding = false;
 			mShowing = false;
 			base.Hide(null);
 		});
