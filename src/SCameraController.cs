@@ -63,10 +63,10 @@ public class SCameraController : MonoBehaviour
     protected float currentVelocityX;
     protected float currentVelocityY;
 
-    protected Vector2 mCameraPositon;
-    protected Vector2 mMousePositonMove;
+    protected Vector2 mCameraPosition;
+    protected Vector2 mMousePositionMove;
     protected bool mMouseMove;
-    protected Vector3 mMousePositonDefault = new Vector2();
+    protected Vector3 mMousePositionDefault = new Vector2();
 
     protected Vector2 CameraDir;
     protected Vector2 CameraDirP = new Vector2();
@@ -94,7 +94,7 @@ public class SCameraController : MonoBehaviour
                 {
                     touchScreenPoint = Input.GetTouch(0).position;
                 }
-                mMousePositonMove = (Vector2)(Camera.main.ScreenToWorldPoint(touchScreenPoint) - Camera.main.transform.position);
+                mMousePositionMove = (Vector2)(Camera.main.ScreenToWorldPoint(touchScreenPoint) - Camera.main.transform.position);
 
                 float xd = touchScreenPoint.x - CameraDirP.x;
                 float yd = touchScreenPoint.y - CameraDirP.y;
@@ -105,21 +105,21 @@ public class SCameraController : MonoBehaviour
 
                 if (!mMouseMove)
                 {
-                    float xDistance = touchScreenPoint.x - mMousePositonDefault.x;
-                    float yDistance = touchScreenPoint.y - mMousePositonDefault.y;
+                    float xDistance = touchScreenPoint.x - mMousePositionDefault.x;
+                    float yDistance = touchScreenPoint.y - mMousePositionDefault.y;
 
-                    float xdstance = System.Math.Abs(xDistance);
-                    float ydstance = System.Math.Abs(yDistance);
-                    if (xdstance > 10.0f || ydstance > 10.0f)
+                    float xAbsDistance = System.Math.Abs(xDistance);
+                    float yAbsDistance = System.Math.Abs(yDistance);
+                    if (xAbsDistance > 10.0f || yAbsDistance > 10.0f)
                     {
                         mMouseMove = true;
                         GameUtil.Instance.TouchMove();
-                        mCameraPositon = Camera.main.ScreenToWorldPoint(touchScreenPoint);
+                        mCameraPosition = Camera.main.ScreenToWorldPoint(touchScreenPoint);
                     }
                 }
                 else
                 {
-                    Vector2 targetP = mCameraPositon - mMousePositonMove;
+                    Vector2 targetP = mCameraPosition - mMousePositionMove;
                     float x = Mathf.Clamp(targetP.x, leftBound, rightBound);
                     float y = Mathf.Clamp(targetP.y, bottomBound, topBound);
                     main.transform.position = new Vector3(targetP.x, y, main.transform.position.z);
@@ -238,13 +238,13 @@ public class SCameraController : MonoBehaviour
 
     public void OnTouchedScreen()
     {
-        mMousePositonDefault = Input.mousePosition;
+        mMousePositionDefault = Input.mousePosition;
         if (Input.touchCount > 0)
         {
-            mMousePositonDefault = Input.GetTouch(0).position;
+            mMousePositionDefault = Input.GetTouch(0).position;
         }
 
-        CameraDirP = mMousePositonDefault;
+        CameraDirP = mMousePositionDefault;
         mMouseMove = false;
         mTouchedDown = true;
 
