@@ -163,16 +163,16 @@ public class SpineCatAnimationController : MonoBehaviour
             stand.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
             mStateChangeMap.Add(CatAniState.STATE_Stand, stand);
 
-            var situ = new List<CatState>();
-            situ.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
-            situ.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
-            situ.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
-            situ.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
-            situ.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
-            situ.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
-            situ.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
-            situ.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
-            mStateChangeMap.Add(CatAniState.STATE_SitUp, situ);
+            var sitUp = new List<CatState>();
+            sitUp.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
+            sitUp.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
+            sitUp.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
+            sitUp.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
+            sitUp.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
+            sitUp.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
+            sitUp.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
+            sitUp.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
+            mStateChangeMap.Add(CatAniState.STATE_SitUp, sitUp);
 
             var cuddleUp = new List<CatState>();
             cuddleUp.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
@@ -242,16 +242,16 @@ public class SpineCatAnimationController : MonoBehaviour
             mStateChangeMap.Add(CatAniState.STATE_Run, run);
 
 
-            var jumb = new List<CatState>();
-            jumb.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
-            jumb.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
-            jumb.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
-            jumb.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
-            jumb.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
-            jumb.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
-            jumb.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
-            jumb.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
-            mStateChangeMap.Add(CatAniState.STATE_Jump, jumb);
+            var jump = new List<CatState>();
+            jump.Add(new CatState() { state = CatAniState.STATE_Move, percent = movePoint, delay = 3 });
+            jump.Add(new CatState() { state = CatAniState.STATE_Jump, percent = jumpPoint, delay = 3 });
+            jump.Add(new CatState() { state = CatAniState.STATE_SitUp, percent = jumpPoint, delay = 3 });
+            jump.Add(new CatState() { state = CatAniState.STATE_Lei, percent = jumpPoint, delay = 3 });
+            jump.Add(new CatState() { state = CatAniState.STATE_Sit, percent = jumpPoint, delay = 3 });
+            jump.Add(new CatState() { state = CatAniState.STATE_CuddleUp, percent = jumpPoint, delay = 3 });
+            jump.Add(new CatState() { state = CatAniState.STATE_LeiSupine, percent = jumpPoint, delay = 3 });
+            jump.Add(new CatState() { state = CatAniState.STATE_Stand, percent = jumpPoint, delay = 3 });
+            mStateChangeMap.Add(CatAniState.STATE_Jump, jump);
         }
 
 
