@@ -201,8 +201,8 @@ public class GameScene : IFUIPanel
             for (int i = 0; i < FurnitureList.Count; i++)
             {
                 var item = FurnitureList[i];
-                var ff = mFurnitureObjectList.FirstOrDefault(d => d.id == item.id);
-                if (ff == null)
+                var existingFurniture = mFurnitureObjectList.FirstOrDefault(d => d.id == item.id);
+                if (existingFurniture == null)
                 {
                     //增加家具
                     UnityEngine.Object o = UnityEngine.Resources.Load(string.Format("PFurniture/Furniture{0}", item.id));
@@ -251,8 +251,8 @@ public class GameScene : IFUIPanel
             for (int i = 0; i < itemList.Count; i++)
             {
                 var item = itemList[i];
-                var ff = mSpineCatList.FirstOrDefault(d => d.id == item.id);
-                if (ff == null)
+                var existingCat = mSpineCatList.FirstOrDefault(d => d.id == item.id);
+                if (existingCat == null)
                 {
                     //增加猫
                     GameObject _obj = Object.Instantiate(mCatPrefab, mCatParentNode);
@@ -284,8 +284,8 @@ public class GameScene : IFUIPanel
     {
         mSortUpdateTick = 0;
 
-        var ff = mFurnitureObjectList.FirstOrDefault(d => d.id == id);
-        if (ff == null)
+        var existingFurniture = mFurnitureObjectList.FirstOrDefault(d => d.id == id);
+        if (existingFurniture == null)
         {
             //增加家具
             UnityEngine.Object o = UnityEngine.Resources.Load(string.Format("PFurniture/Furniture{0}", id));
@@ -339,8 +339,8 @@ public class GameScene : IFUIPanel
     public SpineCat AddCat(DMiao dmao)
     {
         mSortUpdateTick = 0;
-        var ff = mSpineCatList.FirstOrDefault(d => d.id == dmao.id);
-        if (ff == null)
+        var existingCat = mSpineCatList.FirstOrDefault(d => d.id == dmao.id);
+        if (existingCat == null)
         {
             GameObject _obj = Object.Instantiate(mCatPrefab, mCatParentNode);
             var spineCat = _obj.GetComponent<SpineCat>();
