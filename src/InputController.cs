@@ -71,14 +71,14 @@ public class InputController : MonoBehaviour
                 {
                     GameUtil.Instance.TouchDown();
                     Vector2 touchWorldPoint = main.ScreenToWorldPoint(Input.mousePosition);
-                    RaycastHit2D r = Physics2D.Raycast(touchWorldPoint, Vector2.zero);
+                    RaycastHit2D hit = Physics2D.Raycast(touchWorldPoint, Vector2.zero);
 
-                    if (r.collider != null)
+                    if (hit.collider != null)
                     {
-                        TouchedAbleGameObject tagj = r.collider.GetComponent<TouchedAbleGameObject>();
-                        if (tagj != null)
+                        TouchedAbleGameObject touchedObject = hit.collider.GetComponent<TouchedAbleGameObject>();
+                        if (touchedObject != null)
                         {
-                            mCurrentTouchedGameObject = tagj;
+                            mCurrentTouchedGameObject = touchedObject;
                             mCurrentTouchedGameObject.OnTouchDown();
                             mTouchedDown = true;
                             if (mSCameraController != null)
