@@ -113,35 +113,35 @@ public class UIPanelDailySign : IFUIPanel
         mButtonGetSignAwardx2.SetButtonHandleCustom();
         mButtonGetSignAward.UpdateParam("op", "getsignaward");
         mButtonGetSignAwardx2.UpdateParam("op", "getsignawardx2");
-        var mIconFirst = mButtonGetSignAward.GetComponent<Image>();
-        var mIconSecond = mButtonGetSignAwardx2.GetComponent<Image>();
-        var mIconSecondBtn = mButtonGetSignAwardx2Icon;
+        var signAward = mButtonGetSignAward.GetComponent<Image>();
+        var signAwardx2 = mButtonGetSignAwardx2.GetComponent<Image>();
+        var signAwardx2Icon = mButtonGetSignAwardx2Icon;
         if (CanSignToday())
         {
             mButtonGetSignAward.SetEnable(true);
             if (SDKManager.Instance != null && SDKManager.Instance.CanPlayRewardVideoLoaded)
             {
                 mButtonGetSignAwardx2.gameObject.SetActive(false);
-                mIconSecond.materialForRendering.SetFloat("_GrayscaleAmount", 0f);
-                mIconSecondBtn.materialForRendering.SetFloat("_GrayscaleAmount", 0f);
+                signAwardx2.materialForRendering.SetFloat("_GrayscaleAmount", 0f);
+                signAwardx2Icon.materialForRendering.SetFloat("_GrayscaleAmount", 0f);
             }
             else
             {
                 mButtonGetSignAwardx2.SetEnable(false);
                 mButtonGetSignAwardx2.gameObject.SetActive(false);
-                mIconSecond.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
-                mIconSecondBtn.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
+                signAwardx2.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
+                signAwardx2Icon.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
             }
-            mIconFirst.materialForRendering.SetFloat("_GrayscaleAmount", 0f);
+            signAward.materialForRendering.SetFloat("_GrayscaleAmount", 0f);
         }
         else
         {
             mButtonGetSignAward.SetEnable(false);
             mButtonGetSignAwardx2.SetEnable(false);
             mButtonGetSignAwardx2.gameObject.SetActive(false);
-            mIconFirst.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
-            mIconSecond.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
-            mIconSecondBtn.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
+            signAward.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
+            signAwardx2.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
+            signAwardx2Icon.materialForRendering.SetFloat("_GrayscaleAmount", 1f);
         }
 
         long signDayTime;
