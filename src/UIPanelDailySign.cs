@@ -63,7 +63,7 @@ public class UIPanelDailySign : IFUIPanel
     {
         if (op == "getsignaward")
         {
-            if(!IsSignedTody())
+            if(!IsSignedToday())
             {
                 int day = PlayerPrefs.GetInt("currentSignDay", 0);
                 day += 1;
@@ -89,7 +89,7 @@ public class UIPanelDailySign : IFUIPanel
         }
         else if (op == "getsignawardx2")
         {
-            if (!IsSignedTody())
+            if (!IsSignedToday())
             {
                 SDKManager.SendEventS("Daily_2X");
                 if (SDKManager.Instance != null)
@@ -171,7 +171,7 @@ public class UIPanelDailySign : IFUIPanel
         var now = System.DateTime.Now;
         return new System.DateTimeOffset(new System.DateTime(now.Year, now.Month, now.Day)).ToUnixTimeSeconds();
     }
-    bool IsSignedTody()
+    bool IsSignedToday()
     {
         long signDayTime;
         long.TryParse(PlayerPrefs.GetString("currentSignTimestamp", "0"), out signDayTime);
