@@ -121,16 +121,16 @@ public class UIPanelAwardGet : IFUIPanel
     }
     void UpdateBox()
     {
-        CD2Item msdata = mCItem;
-        int geshu = 1;
-        if (msdata.rarity == 5) geshu = 1;
-        else if (msdata.rarity == 4) geshu = 1;
-        else if (msdata.rarity == 3) geshu = 2;
-        else if (msdata.rarity == 2) geshu = 3;
-        else if (msdata.rarity == 1) geshu = 4;
+        CD2Item item = mCItem;
+        int boxId = 1;
+        if (item.rarity == 5) boxId = 1;
+        else if (item.rarity == 4) boxId = 1;
+        else if (item.rarity == 3) boxId = 2;
+        else if (item.rarity == 2) boxId = 3;
+        else if (item.rarity == 1) boxId = 4;
 
-        string sprite_lid = $"lid_{geshu}";
-        string sprite_box = $"award_{geshu}";
+        string sprite_lid = $"lid_{boxId}";
+        string sprite_box = $"award_{boxId}";
         mImage_Lib.sprite = mGiftIconList.FirstOrDefault(d => d.name == sprite_lid);
         mImage_Box.sprite = mGiftIconList.FirstOrDefault(d => d.name == sprite_box);
     }

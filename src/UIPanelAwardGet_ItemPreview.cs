@@ -89,12 +89,12 @@ public class UIPanelAwardGet_ItemPreview : MonoBehaviour
             else if (dataitem.it == 601)
             {
                 mNodeSkill.SetActive(true);
-                int geshu = 1;
-                if (dataitem.rarity == 6) geshu = 1;
-                else if (dataitem.rarity == 7) geshu = 2;
-                else if (dataitem.rarity == 8) geshu = 3;
+                int boxId = 1;
+                if (dataitem.rarity == 6) boxId = 1;
+                else if (dataitem.rarity == 7) boxId = 2;
+                else if (dataitem.rarity == 8) boxId = 3;
 
-                string sr = string.Format("skill_box{0}", geshu == 1 ? 1 : geshu == 2 ? 2 : 3);
+                string sr = string.Format("skill_box{0}", boxId == 1 ? 1 : boxId == 2 ? 2 : 3);
                 mSkillBgImage.sprite = mSkillBgImageList.FirstOrDefault(d => d.name == sr);
 
                 string iconid = string.Format("{0}", dataitem.id);

@@ -231,19 +231,19 @@ public class UIPanelShopGiftItem : IFBaseComponent
             if (cd2 != null)
             {
                 // 设置箱子图标
-                int lslIndex = 1;
+                int boxId = 1;
                 if (cd2.rarity == 5)
-                    lslIndex = 1;
+                    boxId = 1;
                 else if (cd2.rarity == 4)
-                    lslIndex = 1;
+                    boxId = 1;
                 else if (cd2.rarity == 3)
-                    lslIndex = 2;
+                    boxId = 2;
                 else if (cd2.rarity == 2)
-                    lslIndex = 3;
+                    boxId = 3;
                 else if (cd2.rarity == 1)
-                    lslIndex = 4;
-                var sprite_lid = string.Format("lid_{0}", lslIndex);
-                var sprite_box = string.Format("award_{0}", lslIndex);
+                    boxId = 4;
+                var sprite_lid = string.Format("lid_{0}", boxId);
+                var sprite_box = string.Format("award_{0}", boxId);
                 mImage_Lib.sprite = mGiftIconList.FirstOrDefault((d) => { return d.name == sprite_lid; });
                 mImage_Box.sprite = mGiftIconList.FirstOrDefault((d) => { return d.name == sprite_box; });
 
