@@ -108,7 +108,7 @@ public class UIPanelAwardGet_ItemAni : MonoBehaviour
                 else if (dataitem.rarity == 7) boxId = 2;
                 else if (dataitem.rarity == 8) boxId = 3;
         
-                string sr = string.Format("skill_box{0}", boxId == 1 ? 1 : boxId == 2 ? 2 : 3);
+                string sr = string.Format("skill_box{0}", boxId);
                 mSkillBgImage.sprite = mSkillBgImageList.FirstOrDefault(d => d.name == sr);
 
                 string sicon = string.Format("{0}", dataitem.id);
