@@ -151,36 +151,36 @@ public class UIPanelCatLike : IFUIPanel
 		else if(op == "catupgrade")
 		{
 			//升级
-			CD2CatLike mCD2CatLike = null;
+			CD2CatLike catLike = null;
 			DMiao miao = DPlayerHelper.Instance.GetCatById(this.catid);
 			if(miao != null)
 			{
-				mCD2CatLike = CfgDataHelper.Instance.GetCD2CatLikeByIDLevel(miao.id, miao.mIntimacy + 1);
+				catLike = CfgDataHelper.Instance.GetCD2CatLikeByIDLevel(miao.id, miao.mIntimacy + 1);
 			}
-			if(mCD2CatLike != null)
+			if(catLike != null)
 			{
 				bool enoughFlag = true;
-				if(mCD2CatLike.i1id > 0 && mCD2CatLike.i1c > 0)
+				if(catLike.i1id > 0 && catLike.i1c > 0)
 				{
-					int count = DPlayerHelper.Instance.GetItemCountByID(mCD2CatLike.i1id);
-					if (count < mCD2CatLike.i1c)
+					int count = DPlayerHelper.Instance.GetItemCountByID(catLike.i1id);
+					if (count < catLike.i1c)
 						enoughFlag = false;
 				}
-				if (enoughFlag && mCD2CatLike.i2id > 0 && mCD2CatLike.i2c > 0)
+				if (enoughFlag && catLike.i2id > 0 && catLike.i2c > 0)
 				{
-					int count = DPlayerHelper.Instance.GetItemCountByID(mCD2CatLike.i2id);
-					if (count < mCD2CatLike.i2c)
+					int count = DPlayerHelper.Instance.GetItemCountByID(catLike.i2id);
+					if (count < catLike.i2c)
 						enoughFlag = false;
 				}
 				if(enoughFlag)
 				{
-					if (mCD2CatLike.i1id > 0 && mCD2CatLike.i1c > 0)
+					if (catLike.i1id > 0 && catLike.i1c > 0)
 					{
-						DPlayerHelper.Instance.AddItem(mCD2CatLike.i1id, -mCD2CatLike.i1c);
+						DPlayerHelper.Instance.AddItem(catLike.i1id, -catLike.i1c);
 					}
-					if (mCD2CatLike.i2id > 0 && mCD2CatLike.i2c > 0)
+					if (catLike.i2id > 0 && catLike.i2c > 0)
 					{
-						DPlayerHelper.Instance.AddItem(mCD2CatLike.i2id, -mCD2CatLike.i2c);
+						DPlayerHelper.Instance.AddItem(catLike.i2id, -catLike.i2c);
 					}
 					miao.mIntimacy++;
 					UpdateUI();
@@ -343,7 +343,7 @@ public class UIPanelCatLike : IFUIPanel
 			}
 
 			//等级和亲密度
-			CD2CatLike mCD2CatLike = null;
+			CD2CatLike catLike = null;
 			DMiao miao = DPlayerHelper.Instance.GetCatById(this.catid);
 			if (miao != null)
             {
@@ -360,20 +360,20 @@ public class UIPanelCatLike : IFUIPanel
 				}
 				mText_Lv.text = $"LV{miao.lv}";
 				mIFProgressBar_Like.SetProgress(miao.mIntimacy * 20f, true);
-				mCD2CatLike = CfgDataHelper.Instance.GetCD2CatLikeByIDLevel(miao.id, miao.mIntimacy + 1);
+				catLike = CfgDataHelper.Instance.GetCD2CatLikeByIDLevel(miao.id, miao.mIntimacy + 1);
 			}
-			if (mCD2CatLike != null)
+			if (catLike != null)
 			{
 				int index = 0;
-				if (mCD2CatLike.i1id > 0 && mCD2CatLike.i1c > 0)
+				if (catLike.i1id > 0 && catLike.i1c > 0)
 				{
-					mUIPanelCatLike_Item[index].SetItemData(mCD2CatLike.i1id, mCD2CatLike.i1c);
+					mUIPanelCatLike_Item[index].SetItemData(catLike.i1id, catLike.i1c);
 					mUIPanelCatLike_Item[index].gameObject.SetActive(true);
 					index++;
 				}
-				if (mCD2CatLike.i2id > 0 && mCD2CatLike.i2c > 0)
+				if (catLike.i2id > 0 && catLike.i2c > 0)
 				{
-					mUIPanelCatLike_Item[index].SetItemData(mCD2CatLike.i2id, mCD2CatLike.i2c);
+					mUIPanelCatLike_Item[index].SetItemData(catLike.i2id, catLike.i2c);
 					mUIPanelCatLike_Item[index].gameObject.SetActive(true);
 					index++;
 				}
