@@ -205,10 +205,10 @@ public class UIPanelCatLike : IFUIPanel
 			}
 			if (this.catid > minCatId)
 			{
-				int CurrentId = this.catid - 1;
-				if (DPlayerHelper.Instance.HaveCat(CurrentId))
+				int prevCatId = this.catid - 1;
+				if (DPlayerHelper.Instance.HaveCat(prevCatId))
 				{
-					this.catid = CurrentId;
+					this.catid = prevCatId;
 					mNeedUpdateCatSkin = true;
 					UpdateUI();
                 }
@@ -232,10 +232,10 @@ public class UIPanelCatLike : IFUIPanel
 			}
 			if (this.catid < maxCatId)
 			{
-				int CurrentId = this.catid + 1;
-				if (DPlayerHelper.Instance.HaveCat(CurrentId))
+				int nextCatId = this.catid + 1;
+				if (DPlayerHelper.Instance.HaveCat(nextCatId))
 				{
-					this.catid = CurrentId;
+					this.catid = nextCatId;
 					mNeedUpdateCatSkin = true;
 					UpdateUI();
 				}
