@@ -107,7 +107,7 @@ public class UIPanelBagSkillItem : MonoBehaviour
                         mUsingGameobject.SetActive(true);
 
                         int hour = 0;
-                        int minut = 0;
+                        int minute = 0;
                         int second = 0;
                         float lasttime = item.mSkillLastSeconds;
 
@@ -119,13 +119,13 @@ public class UIPanelBagSkillItem : MonoBehaviour
 
                         if (lasttime >= 60)
                         {
-                            minut = (int)(lasttime / 60);
+                            minute = (int)(lasttime / 60);
                             lasttime %= 60;
                         }
 
                         second = (int)lasttime;
 
-                        mSkillLastTime.text = string.Format("{0:d2}:{1:d2}:{2:d2}", hour, minut, second);
+                        mSkillLastTime.text = string.Format("{0:d2}:{1:d2}:{2:d2}", hour, minute, second);
                     }
                     else
                     {
