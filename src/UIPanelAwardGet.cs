@@ -90,8 +90,8 @@ public class UIPanelAwardGet : IFUIPanel
             }
             for (int i = 0; i < mGiftItemList.Count; i++)
             {
-                TDGItem nitem = mGiftItemList[i];
-                DPlayerHelper.Instance.AddItem(nitem.id, nitem.count);
+                TDGItem giftItem = mGiftItemList[i];
+                DPlayerHelper.Instance.AddItem(giftItem.id, giftItem.count);
             }
             mGiftItemList.Clear();
             Hide();
@@ -189,8 +189,8 @@ public class UIPanelAwardGet : IFUIPanel
         if (mGItemList.Count > 0)
         {
             mShowItemAnimation = true;
-            var nitem = mGItemList[0];
-            mGItemList.Remove(nitem);
+            var nextItem = mGItemList[0];
+            mGItemList.Remove(nextItem);
             var nlist = CfgDataHelper.Instance.CfgCD2ItemList;
             var rlist = new List<CD2Item>();
             for (int i = 0; i < nlist.Count; i++)
@@ -198,7 +198,7 @@ public class UIPanelAwardGet : IFUIPanel
                 CD2Item data = nlist[i];
                 if (data.it == 201 || data.it == 601)
                 {
-                    if (data.rarity == nitem.rarity)
+                    if (data.rarity == nextItem.rarity)
                     {
                         rlist.Add(data);
                     }
@@ -217,7 +217,7 @@ public class UIPanelAwardGet : IFUIPanel
 
                 TDGItem gItem = new TDGItem();
                 gItem.id = ndata.id;
-                gItem.count = nitem.count;
+                gItem.count = nextItem.count;
                 mGiftItemList.Add(gItem);
 
                 var tpitem = mGiftItemPreviewList.FirstOrDefault(d => !d.gameObject.activeInHierarchy);
@@ -237,7 +237,7 @@ public class UIPanelAwardGet : IFUIPanel
             else
             {
                 mShowItemAnimation = false;
-                Debug.LogWarning("OnShowGiftItem.Get rlist Count=0!!! rarity:" + nitem.rarity);
+                Debug.LogWarning("OnShowGiftItem.Get rlist Count=0!!! rarity:" + nextItem.rarity);
             }
         }
         else
