@@ -90,8 +90,8 @@ public class UIPanelAwardGet : IFUIPanel
             }
             for (int i = 0; i < mGiftItemList.Count; i++)
             {
-                TDGItem nitem = mGiftItemList[i];
-                DPlayerHelper.Instance.AddItem(nitem.id, nitem.count);
+                TDGItem giftItem = mGiftItemList[i];
+                DPlayerHelper.Instance.AddItem(giftItem.id, giftItem.count);
             }
             mGiftItemList.Clear();
             Hide();
@@ -121,16 +121,16 @@ public class UIPanelAwardGet : IFUIPanel
     }
     void UpdateBox()
     {
-        CD2Item msdata = mCItem;
-        int geshu = 1;
-        if (msdata.rarity == 5) geshu = 1;
-        else if (msdata.rarity == 4) geshu = 1;
-        else if (msdata.rarity == 3) geshu = 2;
-        else if (msdata.rarity == 2) geshu = 3;
-        else if (msdata.rarity == 1) geshu = 4;
+        CD2Item item = mCItem;
+        int boxId = 1;
+        if (item.rarity == 5) boxId = 1;
+        else if (item.rarity == 4) boxId = 1;
+        else if (item.rarity == 3) boxId = 2;
+        else if (item.rarity == 2) boxId = 3;
+        else if (item.rarity == 1) boxId = 4;
 
-        string sprite_lid = $"lid_{geshu}";
-        string sprite_box = $"award_{geshu}";
+        string sprite_lid = $"lid_{boxId}";
+        string sprite_box = $"award_{boxId}";
         mImage_Lib.sprite = mGiftIconList.FirstOrDefault(d => d.name == sprite_lid);
         mImage_Box.sprite = mGiftIconList.FirstOrDefault(d => d.name == sprite_box);
     }
@@ -189,8 +189,8 @@ public class UIPanelAwardGet : IFUIPanel
         if (mGItemList.Count > 0)
         {
             mShowItemAnimation = true;
-            var nitem = mGItemList[0];
-            mGItemList.Remove(nitem);
+            var nextItem = mGItemList[0];
+            mGItemList.Remove(nextItem);
             var nlist = CfgDataHelper.Instance.CfgCD2ItemList;
             var rlist = new List<CD2Item>();
             for (int i = 0; i < nlist.Count; i++)
@@ -198,7 +198,7 @@ public class UIPanelAwardGet : IFUIPanel
                 CD2Item data = nlist[i];
                 if (data.it == 201 || data.it == 601)
                 {
-                    if (data.rarity == nitem.rarity)
+                    if (data.rarity == nextItem.rarity)
                     {
                         rlist.Add(data);
                     }
@@ -217,7 +217,7 @@ public class UIPanelAwardGet : IFUIPanel
 
                 TDGItem gItem = new TDGItem();
                 gItem.id = ndata.id;
-                gItem.count = nitem.count;
+                gItem.count = nextItem.count;
                 mGiftItemList.Add(gItem);
 
                 var tpitem = mGiftItemPreviewList.FirstOrDefault(d => !d.gameObject.activeInHierarchy);
@@ -237,7 +237,7 @@ public class UIPanelAwardGet : IFUIPanel
             else
             {
                 mShowItemAnimation = false;
-                Debug.LogWarning("OnShowGiftItem.Get rlist Count=0!!! rarity:" + nitem.rarity);
+                Debug.LogWarning("OnShowGiftItem.Get rlist Count=0!!! rarity:" + nextItem.rarity);
             }
         }
         else
