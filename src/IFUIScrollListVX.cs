@@ -65,16 +65,16 @@ public abstract class IFUIScrollListVX : MonoBehaviour
      */
     public void UpdateContentItems()
     {
-        RectTransform mRect = mScrollContent.GetComponent<RectTransform>();
+        RectTransform contentRect = mScrollContent.GetComponent<RectTransform>();
         int count = mMaxItemCount;
         float persent = 0;
-        if (mRect.offsetMin.y != 0)
+        if (contentRect.offsetMin.y != 0)
         {
             // Scroll fraction taken from the content's offsets: offsetMax.y 300 and offsetMin.y
             // -700 give 300/1000 = 0.3.
-            persent = mRect.offsetMax.y / (Mathf.Abs(mRect.offsetMin.y) + mRect.offsetMax.y);
+            persent = contentRect.offsetMax.y / (Mathf.Abs(contentRect.offsetMin.y) + contentRect.offsetMax.y);
         }
-        float width = mRect.rect.width;
+        float width = contentRect.rect.width;
         float startX = -width / 2.0f;
         float spaceX = width / mItemHSize; //每个Item的宽度
 
@@ -123,7 +123,7 @@ public abstract class IFUIScrollListVX : MonoBehaviour
         }
 
 
-        Transform mParent = mScrollContent.transform;
+        Transform parent = mScrollContent.transform;
         for (int i = showMin; i <= showMax; i++)
         {
             // Rows that already show their index are kept as they are, and only missing indexes
@@ -142,7 +142,7 @@ public abstract class IFUIScrollListVX : MonoBehaviour
                 tmpObj = mOjectPool.GetPoolObject();
                 if (tmpObj != null)
                 {
-                    tmpObj.transform.SetParent(mParent);
+                    tmpObj.transform.SetParent(parent);
                     IFUIScrollItem item = tmpObj.GetComponent<IFUIScrollItem>();
                     if (item == null)
                     {
@@ -152,13 +152,13 @@ public abstract class IFUIScrollListVX : MonoBehaviour
                     tmpObj.name = "n" + i;
                     OnUpdateItem(tmpObj, i);
                     /*  计算坐标 */
-                    RectTransform mItemRect = tmpObj.GetComponent<RectTransform>();
+                    RectTransform itemRect = tmpObj.GetComponent<RectTransform>();
                     // Column and row come from the index. With mItemHSize 2 and width 400, startX
                     // is -200 and spaceX is 200, so index 5 sits at X 0 and Y
                     // -2*mItemHeight-mPaddingTop.
                     int indexSize = i % mItemHSize;
-                    mItemRect.SetX(startX + indexSize * spaceX);
-                    mItemRect.SetY(-(i / mItemHSize) * mItemHeight - mPaddingTop);
+                    itemRect.SetX(startX + indexSize * spaceX);
+                    itemRect.SetY(-(i / mItemHSize) * mItemHeight - mPaddingTop);
                     mItemList.Add(tmpObj);
                 }
             }
@@ -193,8 +193,8 @@ public abstract class IFUIScrollListVX : MonoBehaviour
 
     protected void ScrollToTop()
     {
-        RectTransform mRect = mScrollContent.GetComponent<RectTransform>();
-        mRect.SetY(0);
+        RectTransform contentRect = mScrollContent.GetComponent<RectTransform>();
+        contentRect.SetY(0);
     }
 
     protected void UpdateContentHeight()
@@ -205,9 +205,9 @@ public abstract class IFUIScrollListVX : MonoBehaviour
         GameObject go = mOjectPool.GetPoolObject();
         if(go != null)
         {
-            RectTransform mRect = go.GetComponent<RectTransform>();
+            RectTransform itemRect = go.GetComponent<RectTransform>();
             float iheight = 0;
-            mRect.GetHeight(ref iheight);
+            itemRect.GetHeight(ref iheight);
             mItemHeight = iheight;
             // Rows are rounded up: 7 items at 2 per row make 4 rows, and with height 100 and both
             // paddings 15 the content becomes 430.

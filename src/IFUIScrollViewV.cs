@@ -71,28 +71,28 @@ public class IFUIScrollViewV : IFBaseComponent
      */
     public void UpdateItemList()
     {
-        RectTransform mContentRect = ScrollViewContent.GetComponent<RectTransform>();
+        RectTransform contentRect = ScrollViewContent.GetComponent<RectTransform>();
 
         //计算ITEM 个数
-        int mContentCount = 0;
+        int contentCount = 0;
         // Only active rows are counted, so hidden rows take no space.
         mItemList.ForEach(gobj =>
         {
             if (gobj.activeSelf)
             {
-                mContentCount++;
+                contentCount++;
             }
         });
         int tmpInfoHeight = mHeight;
-        int tmpSize = mContentCount / mHSize;
-        if (mContentCount % mHSize > 0)
+        int tmpSize = contentCount / mHSize;
+        if (contentCount % mHSize > 0)
         {
             tmpSize++;
         }
         // Rows are rounded up, and gaps fall only between rows. For example, 5 active items at 2
         // per row make 3 rows, so height 10 and margin 10 give 30+20 = 50; no rows give 0.
-        float mContentHeight = tmpSize > 0 ? tmpSize * tmpInfoHeight + (tmpSize - 1) * mMargin : 0;
-        mContentRect.SetHeight(mContentHeight);
+        float contentHeight = tmpSize > 0 ? tmpSize * tmpInfoHeight + (tmpSize - 1) * mMargin : 0;
+        contentRect.SetHeight(contentHeight);
     }
     public void AddItem(GameObject obj)
     {
