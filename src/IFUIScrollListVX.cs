@@ -67,12 +67,12 @@ public abstract class IFUIScrollListVX : MonoBehaviour
     {
         RectTransform contentRect = mScrollContent.GetComponent<RectTransform>();
         int count = mMaxItemCount;
-        float persent = 0;
+        float percent = 0;
         if (contentRect.offsetMin.y != 0)
         {
             // Scroll fraction taken from the content's offsets: offsetMax.y 300 and offsetMin.y
             // -700 give 300/1000 = 0.3.
-            persent = contentRect.offsetMax.y / (Mathf.Abs(contentRect.offsetMin.y) + contentRect.offsetMax.y);
+            percent = contentRect.offsetMax.y / (Mathf.Abs(contentRect.offsetMin.y) + contentRect.offsetMax.y);
         }
         float width = contentRect.rect.width;
         float startX = -width / 2.0f;
@@ -80,7 +80,7 @@ public abstract class IFUIScrollListVX : MonoBehaviour
 
         // With 0.3 of 50 items at one per row, showMin is 15-1 = 14 and showMax is 19. The range
         // is inclusive, so mShowCount+1 rows are shown.
-        int showMin = (int)(persent * count) - mItemHSize;
+        int showMin = (int)(percent * count) - mItemHSize;
         if (showMin < 0)
         {
             showMin = 0;
