@@ -83,7 +83,6 @@ public class IFUIScrollViewV : IFBaseComponent
                 contentCount++;
             }
         });
-        int tmpInfoHeight = mHeight;
         int tmpSize = contentCount / mHSize;
         if (contentCount % mHSize > 0)
         {
@@ -91,7 +90,7 @@ public class IFUIScrollViewV : IFBaseComponent
         }
         // Rows are rounded up, and gaps fall only between rows. For example, 5 active items at 2
         // per row make 3 rows, so height 10 and margin 10 give 30+20 = 50; no rows give 0.
-        float contentHeight = tmpSize > 0 ? tmpSize * tmpInfoHeight + (tmpSize - 1) * mMargin : 0;
+        float contentHeight = tmpSize > 0 ? tmpSize * mHeight + (tmpSize - 1) * mMargin : 0;
         contentRect.SetHeight(contentHeight);
     }
     public void AddItem(GameObject obj)
