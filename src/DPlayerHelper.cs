@@ -1106,8 +1106,8 @@ public class DPlayerHelper
     {
         if (Data == null)
             return;
-        List<DStatistics> mstatistics = null;
-        List<DTask> mtasklist = null;
+        List<DStatistics> statisticsList = null;
+        List<DTask> taskList = null;
         if (Data.mDTaskDoneList == null)
         {
             Data.mDTaskDoneList = new List<DTask>();
@@ -1135,8 +1135,8 @@ public class DPlayerHelper
         }
 
 
-        mtasklist = Data.mDTaskList;
-        mstatistics = Data.mDStatisticsList;
+        taskList = Data.mDTaskList;
+        statisticsList = Data.mDStatisticsList;
         long currenttime = GameUtil.Instance.CurrentDayTimeStamp;//时间戳为当天的0:0:0时间毫秒数
         if (Data.mTaskDayTime < currenttime)
         {
@@ -1144,7 +1144,7 @@ public class DPlayerHelper
             Data.mTaskDayTime = currenttime;
             //把日常数据清空
             List<DTask> removedaily = new List<DTask>();
-            foreach (DTask d in mtasklist)
+            foreach (DTask d in taskList)
             {
                 if (d.IsDailyTask())
                 {
@@ -1154,11 +1154,11 @@ public class DPlayerHelper
 
             foreach (DTask d in removedaily)
             {
-                mtasklist.Remove(d);
+                taskList.Remove(d);
             }
 
             List<DStatistics> removestatis = new List<DStatistics>();
-            foreach (DStatistics s in mstatistics)
+            foreach (DStatistics s in statisticsList)
             {
                 if (s.IsDailyTask() || CfgDataHelper.Instance.CfgCD5MissionListDaily.Exists(m => m.condition == s.mConditionId))
                 {
@@ -1168,7 +1168,7 @@ public class DPlayerHelper
 
             foreach (DStatistics s in removestatis)
             {
-                mstatistics.Remove(s);
+                statisticsList.Remove(s);
             }
 
             //重新赋值这几个任务
@@ -1179,7 +1179,7 @@ public class DPlayerHelper
                 {
                     CD5Mission c = dayTask[UnityEngine.Random.Range(0, dayTask.Count)];
                     dayTask.Remove(c);
-                    mtasklist.Add(new DTask { mstatistics = new DStatistics { mMissionId = c.id, mConditionId = c.condition } });
+                    taskList.Add(new DTask { mstatistics = new DStatistics { mMissionId = c.id, mConditionId = c.condition } });
                 }
             }
         }
@@ -1269,20 +1269,20 @@ public class DPlayerHelper
     {
         if (Data == null)
             return;
-        List<DStatistics> mstatistics = null;
-        List<DTask> mtasklist = null;
-        mtasklist = Data.mDTaskList;
-        mstatistics = Data.mDStatisticsList;
-        if (mtasklist != null)
+        List<DStatistics> statisticsList = null;
+        List<DTask> taskList = null;
+        taskList = Data.mDTaskList;
+        statisticsList = Data.mDStatisticsList;
+        if (taskList != null)
         {
-            foreach (DTask d in mtasklist)
+            foreach (DTask d in taskList)
             {
                 d.UpdateStatistics();
             }
         }
-        if (mstatistics != null)
+        if (statisticsList != null)
         {
-            foreach (DStatistics stat in mstatistics)
+            foreach (DStatistics stat in statisticsList)
             {
                 stat.UpdateData();
             }
@@ -1331,11 +1331,11 @@ public class DPlayerHelper
     {
         if (Data == null)
             return null;
-        List<DStatistics> mstatistics = null;
-        mstatistics = Data.mDStatisticsList;
-        if (mstatistics != null)
+        List<DStatistics> statisticsList = null;
+        statisticsList = Data.mDStatisticsList;
+        if (statisticsList != null)
         {
-            return mstatistics.FirstOrDefault(d => d.IsCondition(conditionId));
+            return statisticsList.FirstOrDefault(d => d.IsCondition(conditionId));
         }
         return null;
     }
@@ -1344,24 +1344,24 @@ public class DPlayerHelper
     {
         if (Data == null)
             return;
-        List<DStatistics> mstatistics = null;
-        List<DTask> mtasklist = null;
-        mtasklist = Data.mDTaskList;
-        mstatistics = Data.mDStatisticsList;
-        if (mtasklist != null)
+        List<DStatistics> statisticsList = null;
+        List<DTask> taskList = null;
+        taskList = Data.mDTaskList;
+        statisticsList = Data.mDStatisticsList;
+        if (taskList != null)
         {
-            foreach (DTask d in mtasklist)
+            foreach (DTask d in taskList)
             {
                 d.UpdateStatisticsData(conditionId, param1);
             }
         }
-        if (mstatistics != null)
+        if (statisticsList != null)
         {
-            DStatistics stat = mstatistics.FirstOrDefault(s => s.IsCondition(conditionId));
+            DStatistics stat = statisticsList.FirstOrDefault(s => s.IsCondition(conditionId));
             if (stat == null)
             {
                 stat = new DStatistics { mConditionId = conditionId };
-                mstatistics.Add(stat);
+                statisticsList.Add(stat);
             }
             stat.UpdateStatisticsData(conditionId, param1);
         }
