@@ -656,13 +656,13 @@ public class DPlayerHelper
         }
     }
 
-    private float mCkeckOpenGiftTick = 0;
+    private float mCheckOpenGiftTick = 0;
     private bool mHaveWaitOpenGiftCache = false;
     public bool HaveWaitOpenGift()
     {
-        if(Time.realtimeSinceStartup > mCkeckOpenGiftTick)
+        if(Time.realtimeSinceStartup > mCheckOpenGiftTick)
         {
-            mCkeckOpenGiftTick = Time.realtimeSinceStartup + 0.5f;
+            mCheckOpenGiftTick = Time.realtimeSinceStartup + 0.5f;
             List<DItem> itemlist = Data.mDItemList;
             if (itemlist != null)
             {
