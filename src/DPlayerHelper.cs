@@ -144,7 +144,7 @@ public class DPlayerHelper
 
     public int ComfortProgress { get { return mComfortProgress; } }
 
-    private int LastCLevel = 0;
+    private int mLastComfortLv = 0;
 
     private float mNextComfortEventTick = 0;
     /// <summary>
@@ -156,7 +156,7 @@ public class DPlayerHelper
         {
             mComfort = 0;
             mComfortLv = 1;
-            LastCLevel = mComfortLv;
+            mLastComfortLv = mComfortLv;
             return;
         }
         int tempcomfort = 0;
@@ -186,10 +186,10 @@ public class DPlayerHelper
             mNextComfortEventTick = Time.realtimeSinceStartup + 10;//10s une fois
             SDKManager.SendEventS("Comfort", "value", mComfort);
         }
-        if (LastCLevel != mComfortLv && mComfortLv > 1)
+        if (mLastComfortLv != mComfortLv && mComfortLv > 1)
         {
-            LastCLevel = mComfortLv;
-            SDKManager.SendEventS("Levelup", "level", LastCLevel);
+            mLastComfortLv = mComfortLv;
+            SDKManager.SendEventS("Levelup", "level", mLastComfortLv);
         }
 
         mComfortProgress = 0;
