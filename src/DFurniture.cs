@@ -9,10 +9,10 @@ public class DFurniture
 
     internal DFurniture Clone()
     {
-        DFurniture dmc = new DFurniture();
-        dmc.id = this.id;
-        dmc.lv = this.lv;
-        dmc.mNextItemTick = this.mNextItemTick;
-        return dmc;
+        DFurniture df = new DFurniture();
+        df.id = this.id;
+        df.lv = this.lv;
+        df.mNextItemTick = this.mNextItemTick;
+        return df;
     }
 }

@@ -12,10 +12,10 @@ public class DItem
 
     public DItem Clone()
     {
-        DItem dmc = new DItem();
-        dmc.id = this.id;
-        dmc.count = this.count;
-        return dmc;
+        DItem di = new DItem();
+        di.id = this.id;
+        di.count = this.count;
+        return di;
     }
 
     public void Open()
