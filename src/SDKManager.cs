@@ -189,8 +189,8 @@ public class SDKManager : MonoBehaviour
                     // Any exception in the online path, including a parse failure, falls back to
                     // the bundled Resources config; this path refreshes mAppCfg and loads ads but
                     // does not call SetAdSDKParam.
-                    TextAsset configRequest = Resources.Load<TextAsset>("data/Cfg");
-                    var configData = JsonUtility.FromJson<DConfig>(configRequest.text);
+                    TextAsset configAsset = Resources.Load<TextAsset>("data/Cfg");
+                    var configData = JsonUtility.FromJson<DConfig>(configAsset.text);
                     if (configData != null)
                     {
                         mAppCfg = JsonUtility.FromJson<AppCfg>(configData.app_config);
@@ -207,8 +207,8 @@ public class SDKManager : MonoBehaviour
         {
             // A failed download falls back to the bundled Resources config too, as the parse
             // failure above does.
-            TextAsset configRequest = Resources.Load<TextAsset>("data/Cfg");
-            var configData = JsonUtility.FromJson<DConfig>(configRequest.text);
+            TextAsset configAsset = Resources.Load<TextAsset>("data/Cfg");
+            var configData = JsonUtility.FromJson<DConfig>(configAsset.text);
             if (configData != null)
             {
                 mAppCfg = JsonUtility.FromJson<AppCfg>(configData.app_config);
